@@ -1,0 +1,1301 @@
+/*
+ * A static toolbox that many forms call into without creating objects or keeping state of its own.
+ * Message text is expanded by ReplaceKeyMarker, which uses ExtractBetweenTwoStrings, getRandom and
+ * exactDatetime. AI replies are assembled by requestResponseGPT, which needs
+ * getGPTModelBySelectedId and bindLanguaheCodes to accept the keys stored in the settings. The
+ * per-session setting readers, checkReminders and checkSchedule each open a new
+ * SqLiteBaseRepository, query it, and map the DataTable rows. The only shared state touched is
+ * process-wide: the MaterialSkinManager singleton and the ServicePointManager security settings.
+ */
+using MaterialSkin;
+using MaterialSkin.Controls;
+using Models;
+using Newtonsoft.Json;
+using OpenAI_API;
+using OpenAI_API.Chat;
+using OpenAI_API.Models;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using System.Linq;
+using System.Text;
+using LanviTec.Alerts;
+using LanviTec.Constants;
+using LanviTec.Model;
+using LanviTec.Models;
+using WASender.enums;
+using WASender.Models;
+
+namespace LanviTec
+{
+    /// <summary>
+    /// Must stay a static, non-nested class because it declares extension methods
+    /// (acceptOnlyNumbers, RemoveSpecialCharacters). Apart from the two image strings at the end it
+    /// holds no fields, and each database helper creates its own repository instance per call.
+    /// </summary>
+    public static class Utils
+    {
+        /// <summary>
+        /// Builds one HTML string with three parts: the campaign message in a panel, a success/fail
+        /// summary panel, and a bordered table with one row per number followed by one row per
+        /// group. The Bootstrap stylesheet is inlined, so the result does not depend on any file
+        /// when it is opened later.
+        /// </summary>
+        public static string GenerateReport(BroadcastTransactionModel broadcastTransactionModel)
+        {
+            // The path is relative, so it resolves against the process working directory. A
+            // missing file throws before any HTML is built.
+            var bootstrapCss = File.ReadAllText("helpdocs//css//bootstrap.min.css");
+            var result = "<head> <meta charset=\"UTF-8\"></head><style>";
+            result += bootstrapCss + "</style>";
+            result += "<body><div class=\"container\">";
+            result += " ";
+            result += " <div class='panel panel-default'>";
+                result += "  <div class='panel-heading'>";
+                result += "  </div>";
+            result += "  <div class='panel-body'>";
+            // The message is appended as raw markup with no encoding, so any HTML it contains is
+            // rendered as HTML.
+            result += broadcastTransactionModel.message;
+            result += "  </div>";
+            result += "</div>";
+            result += "<br/>";
+
+
+            // A row counts as a success only when isSent is true and as a failure only when it is
+            // false. numbers is read without a null check, while groups is guarded.
+            var totalNumberSuccess = broadcastTransactionModel.numbers.Where(x => x.isSent == true).Count();
+            var totalNumberFail = broadcastTransactionModel.numbers.Where(x => x.isSent == false).Count();
+            // Groups add to the same two totals. Example: 3 numbers (2 sent, 1 not) plus 2 groups
+            // (1 sent, 1 not) gives TotalSuccess = 3 and TotalFail = 2.
+            totalNumberSuccess += broadcastTransactionModel.groups != null ? broadcastTransactionModel.groups.Where(x => x.isSent == true).Count() : 0;
+            totalNumberFail += broadcastTransactionModel.groups != null ? broadcastTransactionModel.groups.Where(x => x.isSent == false).Count() : 0;
+            result += " <div class='panel panel-default'>";
+            result += "  <div class='panel-heading'>";
+            result += "      " + Strings.Summery + " ";
+            result += "  </div>";
+            result += "  <div class='panel-body'>";
+            result += " " + Strings.TotalSuccess + " = " + totalNumberSuccess.ToString();
+            result += " / " + Strings.TotalFail + " = " + totalNumberFail.ToString();
+            result += "  </div>";
+            result += "</div>";
+            result += "<br/>";
+
+
+            result += "<table class=\"table table-bordered\">" +
+                "<thead>" +
+                "<tr>" +
+                "<th>" + Strings.ChatName + "</th>" +
+                "<th>Result</th>" +
+                "<th>" + Strings.SentDate + "</th>" +
+                "</tr>" +
+                "</thead>" +
+                "<tbody>";
+            // Each number row shows the number, its status text and its sentDate. The date is
+            // printed even when it is DateTime.MinValue, unlike the group rows below.
+            foreach (var row in broadcastTransactionModel.numbers)
+            {
+
+                result += "<tr>";
+                result += "<td>";
+                result += row.number;
+                result += "</td>";
+                result += "<td>";
+                result += row.status;
+                // When messages were selected, the same selectedMessages list is rendered as a
+                // nested table under every number row. The per-number status sits above that
+                // table.
+                if (broadcastTransactionModel.selectedMessages != null && broadcastTransactionModel.selectedMessages.Count() > 0)
+                {
+                    result += "<br/>";
+                    result += "<table class=\"table\">";
+                    result += "<thead>";
+                    result += "<tr>";
+                    result += "<th>";
+                    result += "Message Id";
+                    result += "</th>";
+                    result += "<th>";
+                    result += "Status";
+                    result += "</th>";
+                    result += "</tr>";
+                    result += "</thead>";
+                    // Message Ids are simple 1-based positions in selectedMessages, restarting at
+                    // 1 for each number row.
+                    var i = 1;
+                    foreach (var msg in broadcastTransactionModel.selectedMessages)
+                    {
+                        result += "<tr>";
+                        result += "<td>";
+                        result += i.ToString();
+                        result += "</td>";
+                        result += "<td>";
+                        // The reason text is concatenated directly after the status with no
+                        // separator. A null or empty reason adds nothing.
+                        result += msg.status + (msg.resson != "" && msg.resson != null ? msg.resson : "");
+                        result += "</td>";
+                        result += "</tr>";
+                        i++;
+                    }
+
+                    result += "</table>";
+
+                }
+
+                result += "</td>";
+                result += "<td>";
+                result += row.sentDate.ToString();
+                result += "</td>";
+                result += "</tr>";
+            }
+            // Group rows have no nested message table. They use GroupName in the first column
+            // instead of a number.
+            if (broadcastTransactionModel.groups != null)
+            {
+                foreach (var row in broadcastTransactionModel.groups)
+                {
+                    result += "<tr>";
+                    result += "<td>";
+                    result += row.GroupName;
+                    result += "</td>";
+                    result += "<td>";
+                    result += row.status;
+                    result += "</td>";
+                    result += "<td>";
+                    // A group that has not been sent keeps DateTime.MinValue, which is shown as an
+                    // empty cell rather than that year-one date.
+                    result += row.sentDate == DateTime.MinValue ? "" : row.sentDate.ToString();
+                    result += "</td>";
+                    result += "</tr>";
+                }
+            }
+
+            return result;
+        }
+        /// <summary>
+        /// Modal error box. Only the exact empty string triggers the localized default caption; a
+        /// null title is passed through as is.
+        /// </summary>
+        public static void showError(string messgae, string title = "")
+        {
+            if (title == "")
+                title = Strings.Error;
+            MessageBox.Show(messgae, title, MessageBoxButtons.OK, MessageBoxIcon.Error);
+        }
+        /// <summary>
+        /// Same as showError, but with the Information icon and the localized Info caption as the
+        /// default.
+        /// </summary>
+        public static void showMessage(string messgae, string title = "")
+        {
+            if (title == "")
+                title = Strings.Info;
+            MessageBox.Show(messgae, title, MessageBoxButtons.OK, MessageBoxIcon.Information);
+        }
+
+        /// <summary>
+        /// Extension that limits typing in the box to digits, control keys and a single decimal
+        /// point. All boxes share one static handler, and each extra call on the same box
+        /// subscribes that handler again.
+        /// </summary>
+        public static void acceptOnlyNumbers(this MaterialTextBox2 materialTextBox21)
+        {
+            materialTextBox21.KeyPress += MaterialTextBox21_KeyPress;
+        }
+
+        /// <summary>
+        /// Runs on every key press of a box wired up by acceptOnlyNumbers. Setting e.Handled to
+        /// true stops the character from being inserted. Control characters such as Backspace and
+        /// Ctrl+V pass through, so pasted text is not filtered here.
+        /// </summary>
+        private static void MaterialTextBox21_KeyPress(object sender, KeyPressEventArgs e)
+        {
+            // Rejects any printable character other than a digit or '.'. Minus signs and letters
+            // are therefore blocked.
+            if (!char.IsControl(e.KeyChar) && !char.IsDigit(e.KeyChar)
+               && (e.KeyChar != '.'))
+            {
+                e.Handled = true;
+            }
+
+            // only allow one decimal point
+            if (e.KeyChar == '.'
+                && (sender as TextBox).Text.IndexOf('.') > -1)
+            {
+                // The check looks at the whole current text, so a second '.' is refused even when
+                // the existing dot is selected and would be overwritten.
+                e.Handled = true;
+            }
+
+        }
+
+        /// <summary>
+        /// Strips phone-number formatting. Example: "+1 555-0100" becomes "15550100". A null input
+        /// throws.
+        /// </summary>
+        public static string sanitizeNumber(string number)
+        {
+            // Environment.NewLine is "\r\n" on Windows, so a lone "\n" inside the number survives.
+            // Trim only removes whitespace left at the two ends.
+            var strTelephone = number.Replace(" ", "").Replace(Environment.NewLine, "").Replace("+", "").Trim().Replace("-", "");
+            return strTelephone;
+        }
+        /// <summary>
+        /// Maps a stored model key to the library's Model constant by exact, case-sensitive
+        /// comparison. The accepted keys match those listed in bindModelCodes.
+        /// </summary>
+        public static OpenAI_API.Models.Model getGPTModelBySelectedId(string ID)
+        {
+            if (ID == "GPT4")
+                return OpenAI_API.Models.Model.GPT4;
+
+            else if (ID == "ChatGPTTurbo")
+                return OpenAI_API.Models.Model.ChatGPTTurbo;
+
+            else if (ID == "ChatGPTTurboInstruct")
+                return OpenAI_API.Models.Model.ChatGPTTurboInstruct;
+
+            else if (ID == "ChatGPTTurbo_1106")
+                return OpenAI_API.Models.Model.ChatGPTTurbo_1106;
+
+            else if (ID == "ChatGPTTurbo_16k")
+                return OpenAI_API.Models.Model.ChatGPTTurbo_16k;
+
+            else if (ID == "CurieText")
+                return OpenAI_API.Models.Model.CurieText;
+
+            else if (ID == "DALLE2")
+                return OpenAI_API.Models.Model.DALLE2;
+
+            else if (ID == "DALLE3")
+                return OpenAI_API.Models.Model.DALLE3;
+
+            else if (ID == "Davinci")
+                return OpenAI_API.Models.Model.Davinci;
+
+            else if (ID == "DavinciCode")
+                return OpenAI_API.Models.Model.DavinciCode;
+
+            else if (ID == "DavinciText")
+                return OpenAI_API.Models.Model.DavinciText;
+
+            else if (ID == "DefaultChatModel")
+                return OpenAI_API.Models.Model.DefaultChatModel;
+
+            else if (ID == "DefaultModel")
+                return OpenAI_API.Models.Model.DefaultModel;
+
+            else if (ID == "GPT4_32k_Context")
+                return OpenAI_API.Models.Model.GPT4_32k_Context;
+
+            else if (ID == "GPT4_Turbo")
+                return OpenAI_API.Models.Model.GPT4_Turbo;
+
+            else if (ID == "GPT4_Vision")
+                return OpenAI_API.Models.Model.GPT4_Vision;
+
+            else if (ID == "Whisper1")
+                return OpenAI_API.Models.Model.Whisper1;
+
+            // Any unmatched key, including the "0" placeholder from bindModelCodes, yields null.
+            return null;
+        }
+        /// <summary>
+        /// Removes only forward and back slashes. Every other character, including ':' and '.', is
+        /// kept.
+        /// </summary>
+        public static string sanitizeStringName(string selectedtext)
+        {
+            selectedtext = selectedtext.Replace("\\", "").Replace("/", "");
+            return selectedtext;
+        }
+        /// <summary>
+        /// Asks the chat service for a reply to UserInput. Messages are added in this order: stored
+        /// history for this number, the configured system prompts, the language instructions, and
+        /// finally the user input. The new exchange is returned but never written to history by
+        /// this method.
+        /// </summary>
+        public static async System.Threading.Tasks.Task<string> requestResponseGPT(global::Models.ChatGPTSettingsModel chatGPTSettingsModel, string UserInput,string number, bool _rememberBotChatHistory = true, List<ActiveChatMessagesModel> chatMsgs = null)
+        {
+       
+            // These are process-wide ServicePointManager settings, so TLS 1.2 becomes the only
+            // protocol for every later HTTP connection in the application, not just this request.
+            System.Net.ServicePointManager.Expect100Continue = true;
+            System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
+
+            OpenAIAPI api = new OpenAIAPI(chatGPTSettingsModel.APIKey);
+            Conversation chat = api.Chat.CreateConversation();
+            // An unrecognized Model key leaves chat.Model null (see getGPTModelBySelectedId).
+            chat.Model = getGPTModelBySelectedId(chatGPTSettingsModel.Model);
+            // Temperature and MaxTokens are optional strings. They are converted with the current
+            // culture, so text that cannot be parsed throws FormatException before any request is
+            // sent.
+            if (chatGPTSettingsModel.Temperature != "" && chatGPTSettingsModel.Temperature != null)
+            {
+                chat.RequestParameters.Temperature = Convert.ToDouble(chatGPTSettingsModel.Temperature);
+            }
+            if (chatGPTSettingsModel.MaxTokens != "" && chatGPTSettingsModel.MaxTokens != null)
+            {
+                chat.RequestParameters.MaxTokens = Convert.ToInt32(chatGPTSettingsModel.MaxTokens);
+            }
+            if (chatMsgs != null)
+            {
+                foreach (var cMsg in chatMsgs)
+                {
+                    if (cMsg.role == "user")
+                    {
+                        ChatMessage chatMessageUser = new ChatMessage(ChatMessageRole.User, cMsg.content);
+                    }
+                    else if (cMsg.role == "system")
+                    {
+                        ChatMessage chatMessageSystem = new ChatMessage(ChatMessageRole.Assistant, cMsg.content);
+                    }
+                }
+            }
+            if (_rememberBotChatHistory == true)
+            {
+                // Loads earlier exchanges for this number, limited by historyLenghth. Each one
+                // becomes a user/assistant pair in the order returned, so the model sees the
+                // earlier conversation before the new input.
+                var previousHistoryList = new SqLiteBaseRepository().gpt_getPrevious_responces(number, chatGPTSettingsModel.historyLenghth);
+                if (previousHistoryList != null && previousHistoryList.Count() > 0)
+                {
+                    foreach (var _history in previousHistoryList)
+                    {
+                        ChatMessage chatMessageUser = new ChatMessage(ChatMessageRole.User, _history.userInput);
+                        ChatMessage chatMessageSystem = new ChatMessage(ChatMessageRole.Assistant, _history.response);
+                        chat.Messages.Add(chatMessageUser);
+                        chat.Messages.Add(chatMessageSystem);
+                    }
+                }
+            }
+
+            // send system messages as set in the advance settigns
+            foreach (var _prompt in chatGPTSettingsModel.prompts)
+            {
+                // prompts is iterated without a null check, so the settings model must always
+                // carry a list, even an empty one.
+                chat.AppendSystemMessage(_prompt);
+            }
+            // Only the empty string skips this block. The value must be a key of
+            // bindLanguaheCodes, otherwise the lookup throws KeyNotFoundException. A null value
+            // passes the check and then makes the lookup throw ArgumentNullException.
+            if (chatGPTSettingsModel.language != "")
+            {
+                var codes = Utils.bindLanguaheCodes();
+                // The key "0" maps to an empty name, which would produce "Use  language only".
+                var selectedLanguage = codes[chatGPTSettingsModel.language];
+                chat.AppendSystemMessage("Use " + selectedLanguage + " language only");
+                chat.AppendSystemMessage("Do not use English except in programming languages if any");
+                chat.AppendSystemMessage("Translate any other language to the " + selectedLanguage + " language whenever possible");
+            }
+
+            // The user input is appended last so it follows all system instructions. The awaited
+            // call sends the whole conversation and returns only the reply text.
+            chat.AppendUserInput(UserInput);
+            string response = await chat.GetResponseFromChatbotAsync();
+
+            return response;
+        }
+        /// <summary>
+        /// Returns the stored source-language code for the session, or an empty string when no such
+        /// setting row exists. Only the first row is read if several match.
+        /// </summary>
+        public static string isMessageTranslation_Source_Short_code(string sessionId)
+        {
+            var dt2 = (new SqLiteBaseRepository()).getGeneralSettingBYName(statics.settingName_source_language_id,sessionId);
+            if (dt2.Rows.Count > 0)
+            {
+                return Convert.ToString(dt2.Rows[0]["settingValue"]);
+            }
+            else return string.Empty;
+        }
+
+        /// <summary>
+        /// True only when the first matching row holds exactly "YES" (case-sensitive). A missing
+        /// row or any other value gives false.
+        /// </summary>
+        public static bool isSignetureMessageEnabled(string sessionId)
+        {
+            var dt2 = (new SqLiteBaseRepository()).getGeneralSettingBYName(statics.settingName_ENABLED_SM, sessionId);
+            if (dt2.Rows.Count > 0)
+            {
+                string EnableSM = Convert.ToString(dt2.Rows[0]["settingValue"]);
+                if (EnableSM == "YES")
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+        /// <summary>
+        /// Returns the stored signature text for the session, or an empty string when no row
+        /// exists.
+        /// </summary>
+        public static string getSignetureText(string sessionId)
+        {
+            var dt2 = (new SqLiteBaseRepository()).getGeneralSettingBYName(statics.settingName_SIGNETURE_TEXT, sessionId);
+            if (dt2.Rows.Count > 0)
+            {
+                return Convert.ToString(dt2.Rows[0]["settingValue"]);
+            }
+            else return string.Empty;
+        }
+        /// <summary>
+        /// Returns the stored target-language code for the session, or an empty string when none is
+        /// saved. It mirrors isMessageTranslation_Source_Short_code.
+        /// </summary>
+        public static string isMessageTranslation_Target_Short_code(string sessionId)
+        {
+            var dt2 = (new SqLiteBaseRepository()).getGeneralSettingBYName(statics.settingName_target_language_id, sessionId);
+            if (dt2.Rows.Count > 0)
+            {
+                return Convert.ToString(dt2.Rows[0]["settingValue"]);
+            }
+            else return string.Empty;
+        }
+        /// <summary>
+        /// True only for an exact "YES" in the first row, the same rule as
+        /// isSignetureMessageEnabled.
+        /// </summary>
+        public static bool isMessageTranslationEnabled(string sessionId)
+        {
+            var dt2 = (new SqLiteBaseRepository()).getGeneralSettingBYName(statics.settingName_EnableTrans, sessionId);
+            if (dt2.Rows.Count > 0)
+            {
+                string EnableTrans = Convert.ToString(dt2.Rows[0]["settingValue"]);
+                if (EnableTrans == "YES")
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+        /// <summary>
+        /// Key/label pairs for a model picker. Keys and labels are identical, and each key except
+        /// "0" has a matching branch in getGPTModelBySelectedId.
+        /// </summary>
+        public static Dictionary<string, string> bindModelCodes()
+        {
+            Dictionary<string, string> dict = new Dictionary<string, string>();
+            // The "0" entry with an empty label is the first entry and serves as a "nothing
+            // selected" choice.
+            dict.Add("0", "");
+            dict.Add("GPT4", "GPT4");
+            dict.Add("ChatGPTTurbo", "ChatGPTTurbo");
+            dict.Add("ChatGPTTurboInstruct", "ChatGPTTurboInstruct");
+            dict.Add("ChatGPTTurbo_1106", "ChatGPTTurbo_1106");
+            dict.Add("ChatGPTTurbo_16k", "ChatGPTTurbo_16k");
+            dict.Add("CurieText", "CurieText");
+            dict.Add("DALLE2", "DALLE2");
+            dict.Add("DALLE3", "DALLE3");
+            dict.Add("Davinci", "Davinci");
+            dict.Add("DavinciCode", "DavinciCode");
+            dict.Add("DavinciText", "DavinciText");
+            dict.Add("DefaultChatModel", "DefaultChatModel");
+            dict.Add("DefaultModel", "DefaultModel");
+            dict.Add("GPT4_32k_Context", "GPT4_32k_Context");
+            dict.Add("GPT4_Turbo", "GPT4_Turbo");
+            dict.Add("GPT4_Vision", "GPT4_Vision");
+            dict.Add("Whisper1", "Whisper1");
+
+
+            return dict;
+        }
+
+        /// <summary>
+        /// Maps language codes to the English names that requestResponseGPT inserts into its system
+        /// instructions. Adding an entry here is enough for it to be accepted there.
+        /// </summary>
+        public static Dictionary<string, string> bindLanguaheCodes()
+        {
+            Dictionary<string, string> dict = new Dictionary<string, string>();
+            dict.Add("0", "");
+            dict.Add("am", "Amharic");
+            dict.Add("ar", "Arabic");
+            dict.Add("eu", "Basque");
+            dict.Add("bn", "Bengali");
+            dict.Add("en-GB", "English (UK)");
+            dict.Add("pt-BR", "Portuguese (Brazil)");
+            dict.Add("bg", "Bulgarian");
+            dict.Add("ca", "Catalan");
+            dict.Add("chr", "Cherokee");
+            dict.Add("hr", "Croatian");
+            dict.Add("cs", "Czech");
+            dict.Add("da", "Danish");
+            dict.Add("nl", "Dutch");
+            dict.Add("en", "English (US)");
+            dict.Add("et", "Estonian");
+            dict.Add("fil", "Filipino");
+            dict.Add("fi", "Finnish");
+            dict.Add("fr", "French");
+            dict.Add("de", "German");
+            dict.Add("el", "Greek");
+            dict.Add("gu", "Gujarati");
+            dict.Add("iw", "Hebrew");
+            dict.Add("hi", "Hindi");
+            dict.Add("hu", "Hungarian");
+            dict.Add("is", "Icelandic");
+            dict.Add("id", "Indonesian");
+            dict.Add("it", "Italian");
+            dict.Add("ja", "Japanese");
+            dict.Add("kn", "Kannada");
+            dict.Add("ko", "Korean");
+            dict.Add("lv", "Latvian");
+            dict.Add("lt", "Lithuanian");
+            dict.Add("ms", "Malay");
+            dict.Add("ml", "Malayalam");
+            dict.Add("mr", "Marathi");
+            dict.Add("no", "Norwegian");
+            dict.Add("pl", "Polish");
+            dict.Add("pt-PT", "Portuguese (Portugal)");
+            dict.Add("ro", "Romanian");
+            dict.Add("ru", "Russian");
+            dict.Add("sr", "Serbian");
+            dict.Add("zh-CN", "Chinese (PRC)");
+            dict.Add("sk", "Slovak");
+            dict.Add("sl", "Slovenian");
+            dict.Add("es", "Spanish");
+            dict.Add("sw", "Swahili");
+            dict.Add("sv", "Swedish");
+            dict.Add("ta", "Tamil");
+            dict.Add("te", "Telugu");
+            dict.Add("th", "Thai");
+            dict.Add("zh-TW", "Chinese (Taiwan)");
+            dict.Add("tr", "Turkish");
+            dict.Add("ur", "Urdu");
+            dict.Add("uk", "Ukrainian");
+            dict.Add("vi", "Vietnamese");
+            dict.Add("cy", "Welsh");
+            return dict;
+        }
+        /// <summary>
+        /// Builds dial-code to country-name pairs from a JSON list, after a leading "0"
+        /// placeholder. Example: a dial_code of "+44" is stored under the key "44".
+        /// </summary>
+        public static Dictionary<string, string> bindCountryCodes()
+        {
+            Dictionary<string, string> dict = new Dictionary<string, string>();
+            dict.Add("0", "");
+            // Read from the working directory on every call. A missing file throws, and so does
+            // malformed JSON during deserialization.
+            string json = File.ReadAllText("country.json");
+            var locations = Newtonsoft.Json.JsonConvert.DeserializeObject<List<CountryCodeModel>>(json);
+            foreach (var _location in locations)
+            {
+                // The '+' is stripped before the key is added, and the loaded model object itself
+                // is changed in place.
+                _location.dial_code = _location.dial_code.Replace("+", "");
+                // Dictionary.Add throws on a duplicate key. The empty catch keeps the first
+                // country seen for a shared dial code and skips the later ones.
+                try
+                {
+                    dict.Add(_location.dial_code, _location.name);
+                }
+                catch (Exception)
+                {
+                }
+            }
+
+            return dict;
+        }
+        /// <summary>
+        /// Loads every reminder for the session, then marks overdue ones as Missed both in the
+        /// database and in the returned list. justUpdated tells callers which reminders changed on
+        /// this call.
+        /// </summary>
+        public static List<ReminderModel> checkReminders(string ProfileID)
+        {
+            SqLiteBaseRepository sqLiteBaseRepository = new SqLiteBaseRepository();
+            List<ReminderModel> reminderCheckedList = new List<ReminderModel>();
+            // Column text comes from DataRow.ToString, so a DBNull status becomes an empty string,
+            // which the next loop treats as pending.
+            var reminderList = sqLiteBaseRepository.getReminderBySessionId(ProfileID);
+            foreach (DataRow reminderRow in reminderList.Rows)
+            {
+                ReminderModel reminderModel = new ReminderModel();
+                reminderModel.name = reminderRow["name"].ToString();
+                reminderModel.Id = reminderRow["Id"].ToString();
+                reminderModel.SessionId = reminderRow["SessionId"].ToString();
+                reminderModel.ReminderforID = reminderRow["ReminderforID"].ToString();
+                reminderModel.ReminderforText = reminderRow["ReminderforText"].ToString();
+                reminderModel.status = reminderRow["status"].ToString();
+                // The time has minute precision and seconds set to 0. Out-of-range parts throw
+                // ArgumentOutOfRangeException. Because all rows are parsed before the update loop,
+                // such a failure stops the method before any status is written.
+                var __datetime = new DateTime(Convert.ToInt32(reminderRow["year"].ToString()), Convert.ToInt32(reminderRow["month"].ToString()), Convert.ToInt32(reminderRow["day"].ToString()), Convert.ToInt32(reminderRow["hour"].ToString()), Convert.ToInt32(reminderRow["minute"].ToString()), 0);
+                reminderModel.reminderDatetime = __datetime;
+                reminderCheckedList.Add(reminderModel);
+            }
+            // Runs as a second pass over the parsed list, so database updates only start once
+            // every row has been read successfully.
+            foreach (var reminderModel in reminderCheckedList)
+            {
+                // Compares against local DateTime.Now. Example: a Pending reminder due at 10:30
+                // and checked at 10:31 becomes Missed. Reminders already Missed or in any other
+                // status are left alone, so a second call reports justUpdated false for them.
+                if (reminderModel.reminderDatetime < DateTime.Now && (reminderModel.status == null || reminderModel.status == "" || reminderModel.status == Strings.Pending))
+                {
+                    sqLiteBaseRepository.updateReminderStatus(reminderModel.Id, Strings.Missed);
+                    reminderModel.status = Strings.Missed;
+                    reminderModel.justUpdated = true;
+                }
+                else
+                {
+                    reminderModel.justUpdated = false;
+                }
+            }
+            return reminderCheckedList;
+        }
+        /// <summary>
+        /// Same two-pass pattern as checkReminders, applied to scheduled campaigns. Each schedule
+        /// also carries its campaign payload deserialized from JSON.
+        /// </summary>
+        public static List<ScheduleModel> checkSchedule(string ProfileID)
+        {
+            SqLiteBaseRepository sqLiteBaseRepository = new SqLiteBaseRepository();
+            List<ScheduleModel> scheduleCheckedList = new List<ScheduleModel>();
+            var scheduleList = sqLiteBaseRepository.getSchedulesBySessionId(ProfileID);
+            foreach (DataRow scheduleRow in scheduleList.Rows)
+            {
+                ScheduleModel scheduleModel = new ScheduleModel();
+                scheduleModel.name = scheduleRow["name"].ToString();
+                scheduleModel.Id = scheduleRow["Id"].ToString();
+                scheduleModel.sessionId = scheduleRow["sessionId"].ToString();
+                scheduleModel.status = scheduleRow["status"].ToString();
+                scheduleModel.camp_json_string = scheduleRow["camp_json_string"].ToString();
+                scheduleModel.day = Convert.ToInt32(scheduleRow["day"].ToString());
+                scheduleModel.month = Convert.ToInt32(scheduleRow["month"].ToString());
+                scheduleModel.year = Convert.ToInt32(scheduleRow["year"].ToString());
+                scheduleModel.hours = Convert.ToInt32(scheduleRow["hours"].ToString());
+                scheduleModel.minutes = Convert.ToInt32(scheduleRow["minutes"].ToString());
+
+                // The stored JSON holds the full BroadcastTransactionModel, so a malformed string
+                // makes JsonConvert throw, and the whole check stops for every schedule.
+                scheduleModel.broadcastTransactionModel = JsonConvert.DeserializeObject<BroadcastTransactionModel>(scheduleModel.camp_json_string);
+                // Built from the hours and minutes columns, which are named differently from the
+                // reminder table's hour and minute. Seconds are 0.
+                var __datetime = new DateTime(scheduleModel.year, scheduleModel.month, scheduleModel.day, scheduleModel.hours, scheduleModel.minutes, 0);
+                scheduleModel.scheduleDatetime = __datetime;
+                scheduleCheckedList.Add(scheduleModel);
+            }
+            foreach (var scheduleModel in scheduleCheckedList)
+            {
+                // Only schedules in the past whose status is empty or Pending are changed to
+                // Missed. Other statuses keep their value and get justUpdated false.
+                if (scheduleModel.scheduleDatetime < DateTime.Now && (scheduleModel.status == null || scheduleModel.status == "" || scheduleModel.status == Strings.Pending))
+                {
+                    sqLiteBaseRepository.updatescheduleStatus(scheduleModel.Id, Strings.Missed);
+                    scheduleModel.status = Strings.Missed;
+                    scheduleModel.justUpdated = true;
+                }
+                else
+                {
+                    scheduleModel.justUpdated = false;
+                }
+            }
+            return scheduleCheckedList;
+        }
+
+        /// <summary>
+        /// Each call creates a new Alert window. autoClose is passed to its constructor, and the
+        /// short and long texts go to its showAlert.
+        /// </summary>
+        public static void showAlert(string message, Alert.enmType alertType, bool autoClose = true, string longMessage = "")
+        {
+            Alert alert1 = new Alert(autoClose);
+            alert1.showAlert(message, alertType, longMessage);
+        }
+        /// <summary>
+        /// Sets the label's text and colour for a campaign state. Enum values not listed here leave
+        /// the label unchanged.
+        /// </summary>
+        public static void ChangeCampStatus(CampaignStatusEnum _campaignStatus, Label lblRunStatus)
+        {
+            if (_campaignStatus == CampaignStatusEnum.NotStarted)
+            {
+                lblRunStatus.ForeColor = Color.Orange;
+                lblRunStatus.Text = Strings.NotStarted;
+            }
+            else if (_campaignStatus == CampaignStatusEnum.Running)
+            {
+                lblRunStatus.ForeColor = Color.Green;
+                lblRunStatus.Text = Strings.Running;
+            }
+            else if (_campaignStatus == CampaignStatusEnum.Paused)
+            {
+                lblRunStatus.ForeColor = Color.Blue;
+                lblRunStatus.Text = Strings.Paused;
+            }
+            else if (_campaignStatus == CampaignStatusEnum.Stopped)
+            {
+                lblRunStatus.ForeColor = Color.Red;
+                lblRunStatus.Text = Strings.Stopped;
+            }
+            else if (_campaignStatus == CampaignStatusEnum.Error)
+            {
+                lblRunStatus.ForeColor = Color.DarkRed;
+                lblRunStatus.Text = Strings.Error;
+            }
+            else if (_campaignStatus == CampaignStatusEnum.Completed)
+            {
+                lblRunStatus.ForeColor = Color.DarkGray;
+                lblRunStatus.Text = Strings.Completed;
+            }
+            else if (_campaignStatus == CampaignStatusEnum.PausedDelaysettings)
+            {
+                // The delay pause uses the same green as Running but with its own text, so the two
+                // can only be told apart by the wording.
+                lblRunStatus.ForeColor = Color.Green;
+                lblRunStatus.Text = Strings.PausedDelaysettings;
+            }
+        }
+        /// <summary>
+        /// Same mapping idea as ChangeCampStatus, for initialisation states. Running and
+        /// Initialised share green and differ only in their text.
+        /// </summary>
+        public static void ChangeInitStatus(InitStatusEnum _initStatus, Label lblInitStatus)
+        {
+            if (_initStatus == InitStatusEnum.NotInitialised)
+            {
+                lblInitStatus.ForeColor = Color.Orange;
+                lblInitStatus.Text = Strings.NotInitialised;
+            }
+            else if (_initStatus == InitStatusEnum.Initialising)
+            {
+                lblInitStatus.ForeColor = Color.Gray;
+                lblInitStatus.Text = Strings.Initialising;
+            }
+            else if (_initStatus == InitStatusEnum.Running)
+            {
+                lblInitStatus.ForeColor = Color.Green;
+                lblInitStatus.Text = Strings.Running;
+            }
+            else if (_initStatus == InitStatusEnum.Initialised)
+            {
+                lblInitStatus.ForeColor = Color.Green;
+                lblInitStatus.Text = Strings.Initialised;
+            }
+            else if (_initStatus == InitStatusEnum.Error)
+            {
+                lblInitStatus.ForeColor = Color.DarkRed;
+                lblInitStatus.Text = Strings.Error;
+            }
+            else if (_initStatus == InitStatusEnum.Stopped)
+            {
+                lblInitStatus.ForeColor = Color.Red;
+                lblInitStatus.Text = Strings.Stopped;
+            }
+        }
+        /// <summary>
+        /// Returns the text between the first StartString and the next EndString after it,
+        /// optionally keeping either marker. Example: "Hi {{ KEY :a|b}} there" with "{{ KEY :" and
+        /// "}}" gives iPos1 = 3 + 8 = 11 and iPos2 = 14, so Substring(11, 3) is "a|b".
+        /// </summary>
+        public static string ExtractBetweenTwoStrings(string FullText, string StartString, string EndString, bool IncludeStartString, bool IncludeEndString)
+        {
+            try
+            {
+                int iPos1 = FullText.IndexOf(StartString) + StartString.Length;
+                // The search for EndString starts after StartString, so an end marker that appears
+                // earlier in the text is ignored.
+                int iPos2 = FullText.IndexOf(EndString, iPos1);
+
+                return (IncludeStartString ? StartString : "") +
+                        FullText.Substring(iPos1, iPos2 - iPos1) +
+                        (IncludeEndString ? EndString : "");
+            }
+            catch (Exception ex)
+            {
+                // When EndString is not found, iPos2 is -1, Substring gets a negative length and
+                // throws. In that case the exception's text is returned as the result.
+                return ex.ToString();
+            }
+        }
+        /// <summary>
+        /// Returns a value from min up to max − 1, since the upper bound of Random.Next is
+        /// exclusive. Example: getRandom(0, 3) gives 0, 1 or 2.
+        /// </summary>
+        public static int getRandom(int min, int max)
+        {
+            try
+            {
+                // A new time-seeded Random is created on every call in .NET Framework, so calls
+                // made in very quick succession can return the same number.
+                Random rand = new Random();
+                int randomNo = rand.Next(min, max);
+                return randomNo;
+            }
+            catch (Exception)
+            {
+
+                // Reached when min > max makes Random.Next throw ArgumentOutOfRangeException. The
+                // lower bound is then returned.
+                return min;
+            }
+
+        }
+        /// <summary>
+        /// Formats local time as year-month-day hour:minute:second with a 24-hour clock and no zero
+        /// padding. For example, five minutes and four seconds past nine appears as "9:5:4".
+        /// </summary>
+        public static string exactDatetime()
+        {
+            string datetime = "";
+            DateTime now = DateTime.Now;
+            datetime = now.Year.ToString() + "-" + now.Month.ToString() + "-" + now.Day.ToString() + " " + now.Hour.ToString() + ":" + now.Minute.ToString() + ":" + now.Second.ToString();
+            return datetime;
+        }
+
+        /// <summary>
+        /// Attaches a black tooltip with wheat-coloured text. Each call creates another ToolTip
+        /// component, so calling it twice on one control leaves two providers attached.
+        /// </summary>
+        public static void setTooltiop(Control control, string caption)
+        {
+            ToolTip ToolTip1 = new ToolTip();
+            ToolTip1.BackColor = Color.Black;
+            ToolTip1.ForeColor = Color.Wheat;
+            ToolTip1.SetToolTip(control, caption);
+        }
+
+        /// <summary>
+        /// Lets the user pick one file and appends it as a new row with the path and a "[No
+        /// Caption]" placeholder. Cancelling adds nothing.
+        /// </summary>
+        public static void selectFileForMessage(MaterialListView lstView)
+        {
+            OpenFileDialog dialog = new OpenFileDialog();
+            dialog.Title = "Select";
+            dialog.DefaultExt = "";
+            dialog.Multiselect = false;
+            if (dialog.ShowDialog() == DialogResult.OK)
+            {
+                string file = dialog.FileName;
+                long fileSize = (new FileInfo(file)).Length;
+                // Converts bytes to megabytes using 1024 × 1024. Example: 13,000,000 bytes is
+                // about 12.4, which is above the limit.
+                double sizeMB = ((fileSize / 1024.0f) / 1024.0f);
+                // The warning only informs. The file is still added to the list after the box is
+                // closed.
+                if (sizeMB > 12)
+                {
+                    MessageBox.Show(Strings.YouraretryingtosendLargefile, Strings.Warning, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                }
+                string[] msgAr = new string[] { file, "[No Caption]" };
+                ListViewItem msg = new ListViewItem(msgAr);
+                lstView.Items.Add(msg);
+            }
+        }
+        /// <summary>
+        /// DataGridView variant. It adds the path with an empty caption cell and performs no size
+        /// check.
+        /// </summary>
+        public static void selectFileForMessage(DataGridView lstView)
+        {
+            OpenFileDialog dialog = new OpenFileDialog();
+            dialog.Title = "Select";
+            dialog.DefaultExt = "";
+            dialog.Multiselect = false;
+            if (dialog.ShowDialog() == DialogResult.OK)
+            {
+                string file = dialog.FileName;
+                lstView.Rows.Add(file, "");
+            }
+        }
+        /// <summary>
+        /// On the Delete key, removes every selected grid row. Other keys do nothing.
+        /// </summary>
+        public static void removeListViewItem(KeyEventArgs e, DataGridView lstView)
+        {
+            if (e.KeyCode == Keys.Delete)
+            {
+                // The selection is copied into a separate list first, because removing rows while
+                // enumerating SelectedRows would modify that collection during the loop.
+                List<DataGridViewRow> rowsTBD = new List<DataGridViewRow>();
+                foreach (DataGridViewRow row in lstView.SelectedRows)
+                {
+                    rowsTBD.Add(row);
+                }
+                foreach (DataGridViewRow row in rowsTBD)
+                {
+                    lstView.Rows.Remove(row);
+                }
+            }
+        }
+        /// <summary>
+        /// ListView variant with the same copy-then-remove order, applied to SelectedItems.
+        /// </summary>
+        public static void removeListViewItem(KeyEventArgs e, MaterialListView lstView)
+        {
+            if (e.KeyCode == Keys.Delete)
+            {
+                List<ListViewItem> rowsTBD = new List<ListViewItem>();
+                foreach (ListViewItem row in lstView.SelectedItems)
+                {
+                    rowsTBD.Add(row);
+                }
+                foreach (ListViewItem row in rowsTBD)
+                {
+                    lstView.Items.Remove(row);
+                }
+            }
+        }
+        /// <summary>
+        /// Extension that keeps only ASCII letters, digits, '.' and '_'. Example: "Jo-hn 1.txt"
+        /// becomes "John1.txt". Accented and other non-ASCII letters are dropped as well.
+        /// </summary>
+        public static string RemoveSpecialCharacters(this string str)
+        {
+            StringBuilder sb = new StringBuilder();
+            foreach (char c in str)
+            {
+                if ((c >= '0' && c <= '9') || (c >= 'A' && c <= 'Z') || (c >= 'a' && c <= 'z') || c == '.' || c == '_')
+                {
+                    sb.Append(c);
+                }
+            }
+            return sb.ToString();
+        }
+        /// <summary>
+        /// The materialSkinManager argument is overwritten with the library singleton and never
+        /// read. The returned object is always MaterialSkinManager.Instance. The theme is forced to
+        /// LIGHT, and since the singleton is shared, the chosen scheme applies to every form it
+        /// manages.
+        /// </summary>
+        public static MaterialSkinManager SetColorScheme(MaterialSkinManager materialSkinManager, MaterialForm materialForm, ColorSchemeenum? colorSchemeenum = null)
+        {
+            // Material skin
+            materialSkinManager = MaterialSkinManager.Instance;
+            // The form must be registered before the theme and scheme are set so that it is
+            // restyled with them.
+            materialSkinManager.AddFormToManage(materialForm);
+            materialSkinManager.Theme = MaterialSkinManager.Themes.LIGHT;
+            // Without an argument the green scheme is used, the same as passing
+            // ColorSchemeenum.Green. An enum value with no branch below leaves whatever scheme the
+            // singleton already had.
+            if (colorSchemeenum == null)
+            {
+                materialSkinManager.ColorScheme = new ColorScheme(Primary.Green700, Primary.Green400,
+                   Primary.Green900, Accent.Green700, TextShade.WHITE);
+            }
+            else
+            {
+                if (colorSchemeenum == ColorSchemeenum.Green)
+                {
+                    materialSkinManager.ColorScheme = new ColorScheme(Primary.Green700, Primary.Green400,
+                   Primary.Green900, Accent.Green700, TextShade.WHITE);
+                }
+                else if (colorSchemeenum == ColorSchemeenum.Red)
+                {
+                    materialSkinManager.ColorScheme = new ColorScheme(
+                    Primary.Red700,
+                    Primary.Red400,
+                   Primary.Red900,
+                   Accent.Red700,
+                   TextShade.WHITE);
+                }
+                else if (colorSchemeenum == ColorSchemeenum.Amber)
+                {
+                    materialSkinManager.ColorScheme = new ColorScheme(
+                    Primary.Amber700,
+             Primary.Amber400,
+             Primary.Amber900,
+              Accent.Amber700,
+               TextShade.WHITE);
+                }
+                else if (colorSchemeenum == ColorSchemeenum.Blue)
+                {
+                    materialSkinManager.ColorScheme = new ColorScheme(
+                    Primary.Blue700,
+                    Primary.Blue400,
+                   Primary.Blue900,
+                   Accent.Blue700,
+                   TextShade.WHITE);
+                }
+
+                else if (colorSchemeenum == ColorSchemeenum.BlueGrey)
+                {
+                    // BlueGrey, Brown and Grey pair their primary shades with the Blue700 accent
+                    // instead of an accent of the same name.
+                    materialSkinManager.ColorScheme = new ColorScheme(
+                    Primary.BlueGrey700,
+                    Primary.BlueGrey400,
+                   Primary.BlueGrey900,
+                   Accent.Blue700,
+                   TextShade.WHITE);
+                }
+                else if (colorSchemeenum == ColorSchemeenum.Brown)
+                {
+                    materialSkinManager.ColorScheme = new ColorScheme(
+                   Primary.Brown700,
+                   Primary.Brown400,
+                  Primary.Brown900,
+                  Accent.Blue700,
+                  TextShade.WHITE);
+
+                }
+                else if (colorSchemeenum == ColorSchemeenum.Cyan)
+                {
+                    materialSkinManager.ColorScheme = new ColorScheme(
+                Primary.Cyan700,
+   Primary.Cyan400,
+     Primary.Cyan900,
+   Accent.Cyan700,
+   TextShade.WHITE);
+                }
+                else if (colorSchemeenum == ColorSchemeenum.DeepOrange)
+                {
+                    materialSkinManager.ColorScheme = new ColorScheme(
+         Primary.DeepOrange700,
+         Primary.DeepOrange400,
+  Primary.DeepOrange900,
+  Accent.DeepOrange700,
+  TextShade.WHITE);
+
+                }
+                else if (colorSchemeenum == ColorSchemeenum.DeepPurple)
+                {
+                    materialSkinManager.ColorScheme = new ColorScheme(
+         Primary.DeepPurple700,
+         Primary.DeepPurple400,
+  Primary.DeepPurple900,
+  Accent.DeepPurple700,
+  TextShade.WHITE);
+                }
+                else if (colorSchemeenum == ColorSchemeenum.Grey)
+                {
+                    materialSkinManager.ColorScheme = new ColorScheme(
+ Primary.Grey700,
+ Primary.Grey400,
+  Primary.Grey900,
+  Accent.Blue700,
+  TextShade.WHITE);
+                }
+                else if (colorSchemeenum == ColorSchemeenum.Indigo)
+                {
+                    materialSkinManager.ColorScheme = new ColorScheme(
+ Primary.Indigo700,
+ Primary.Indigo400,
+  Primary.Indigo900,
+  Accent.Indigo700,
+  TextShade.WHITE);
+                }
+                else if (colorSchemeenum == ColorSchemeenum.LightBlue)
+                {
+                    materialSkinManager.ColorScheme = new ColorScheme(
+     Primary.LightBlue700,
+     Primary.LightBlue400,
+ Primary.LightBlue900,
+ Accent.LightBlue700,
+ TextShade.WHITE);
+                }
+                else if (colorSchemeenum == ColorSchemeenum.Lime)
+                {
+                    materialSkinManager.ColorScheme = new ColorScheme(
+   Primary.Lime700,
+   Primary.Lime400,
+Primary.Lime900,
+Accent.Lime700,
+TextShade.WHITE);
+                }
+                else if (colorSchemeenum == ColorSchemeenum.Orange)
+                {
+                    materialSkinManager.ColorScheme = new ColorScheme(
+  Primary.Orange700,
+  Primary.Orange400,
+  Primary.Orange900,
+  Accent.Orange700,
+  TextShade.WHITE);
+                }
+                else if (colorSchemeenum == ColorSchemeenum.Pink)
+                {
+                    materialSkinManager.ColorScheme = new ColorScheme(
+       Primary.Pink700,
+       Primary.Pink400,
+       Primary.Pink900,
+      Accent.Pink700,
+      TextShade.WHITE);
+                }
+                else if (colorSchemeenum == ColorSchemeenum.Purple)
+                {
+                    materialSkinManager.ColorScheme = new ColorScheme(
+        Primary.Purple700,
+        Primary.Purple400,
+        Primary.Purple900,
+       Accent.Purple700,
+       TextShade.WHITE);
+                }
+                else if (colorSchemeenum == ColorSchemeenum.Teal)
+                {
+                    materialSkinManager.ColorScheme = new ColorScheme(
+      Primary.Teal700,
+      Primary.Teal400,
+      Primary.Teal900,
+   Accent.Teal700,
+   TextShade.WHITE);
+                }
+                else if (colorSchemeenum == ColorSchemeenum.Yellow)
+                {
+                    materialSkinManager.ColorScheme = new ColorScheme(
+  Primary.Yellow700,
+  Primary.Yellow400,
+  Primary.Yellow900,
+  Accent.Yellow700,
+  TextShade.WHITE);
+                }
+            }
+            // Callers can keep the returned singleton, but every form shares this same instance.
+            return materialSkinManager;
+
+        }
+        /// <summary>
+        /// Expands template markers line by line. A "{{ KEY :a|b}}" marker picks one option at
+        /// random, "{{ RANDOM }}" becomes a 5-digit number, and "{{sys.date}}" becomes the local
+        /// time. Named "{{param}}" markers are filled from the list, and backticks are removed at
+        /// the end.
+        /// </summary>
+        public static string ReplaceKeyMarker(string text, List<ParameterModel> parameterModelList = null)
+        {
+            // Splitting on '\n' only means CRLF text keeps a trailing '\r' on each line, so a CRLF
+            // blank line is "\r" and is not treated as empty.
+            string[] lines = text.Split('\n');
+            string replaceContent = "";
+            int i = 1;
+            foreach (var line in lines)
+            {
+                // Lines that are exactly empty are skipped and do not appear in the output at all.
+                if (line != "")
+                {
+                    string _line = line;
+                    // Only the first KEY marker on a line is chosen, through
+                    // ExtractBetweenTwoStrings. Replace then substitutes every identical copy of
+                    // that marker on the line with the same choice.
+                    if (line.Contains("{{ KEY :"))
+                    {
+                        string _KeyArray = ExtractBetweenTwoStrings(line, "{{ KEY :", "}}", false, false);
+                        string[] values = _KeyArray.Split('|');
+                        // The options are split on '|' and not trimmed, so "{{ KEY :Hi | Hello}}"
+                        // yields "Hi " or " Hello". Since getRandom's upper bound is exclusive,
+                        // the index always stays within the array.
+                        string randomSelectedValue = values[Utils.getRandom(0, values.Length)];
+                        _line = line.Replace("{{ KEY :" + _KeyArray + "}}", (randomSelectedValue));
+                    }
+                    // One number between 10000 and 49999 is drawn per line, so every RANDOM marker
+                    // on that line gets the same value.
+                    if (_line.Contains("{{ RANDOM }}"))
+                    {
+                        string randomValue = Utils.getRandom(10000, 50000).ToString();
+                        _line = _line.Replace("{{ RANDOM }}", randomValue);
+                    }
+                    if (_line.Contains("{{sys.date}}"))
+                    {
+                        _line = _line.Replace("{{sys.date}}", Utils.exactDatetime());
+                    }
+
+                    // The parameter check runs after the built-in markers, so a parameter value
+                    // that itself contains those markers is not expanded.
+                    if (parameterModelList != null)
+                    {
+                        foreach (var param in parameterModelList)
+                        {
+                            // The presence check ignores case, but Replace matches the exact
+                            // spelling of ParameterName.
+                            if (_line.ToLower().Contains("{{" + param.ParameterName.ToLower() + "}}"))
+                            {
+                                _line = _line.Replace("{{" + param.ParameterName + "}}", (param.ParameterValue));
+                            }
+                        }
+                    }
+
+                    // A '\n' is added after every kept line except the final element of the split,
+                    // so single newlines between lines are restored. Example: "a\nb" gives "a\n"
+                    // followed by "b".
+                    if ((i) < lines.Count())
+                    {
+                        _line = _line + "\n";
+                        replaceContent += _line;
+                    }
+                    else
+                    {
+                        replaceContent += _line;
+                    }
+                    i++;
+                }
+            }
+            // Backticks are removed from the whole result, including any that came from parameter
+            // values or KEY options.
+            replaceContent = replaceContent.Replace("`", "");
+            return replaceContent;
+
+
+        }
+        /// <summary>
+        /// Binds by the Name and Id properties of ComboboxItem. Items are appended without
+        /// clearing, so calling it twice lists each item twice.
+        /// </summary>
+        public static void fillCombobox(MaterialComboBox materialComboBox7, List<ComboboxItem> items)
+        {
+            materialComboBox7.DisplayMember = "Name";
+            materialComboBox7.ValueMember = "Id";
+            foreach (var item in items)
+            {
+                materialComboBox7.Items.Add(item);
+            }
+        }
+        public static void setCboSelectedItem(MaterialComboBox materialComboBox1, ComboboxItem messageType)
+        {
+            int i = 0;
+            // Every entry is cast to ComboboxItem in the foreach, so a combo holding another type
+            // throws InvalidCastException here.
+            foreach (ComboboxItem item in materialComboBox1.Items)
+            {
+                if (item.Id == messageType.Id)
+                {
+                    // The first item with a matching Id is selected and the loop stops. If nothing
+                    // matches, the current selection is left unchanged.
+                    materialComboBox1.SelectedItem = item;
+                    materialComboBox1.SelectedIndex = i;
+                    break;
+                }
+                i++;
+            }
+        }
+        /// <summary>
+        /// Returns the selection as a ComboboxItem. The hard cast throws when the selected object
+        /// is some other type.
+        /// </summary>
+        public static ComboboxItem getSelectedComboboxItem(MaterialComboBox materialComboBox7)
+        {
+            try
+            {
+                var selectedItem = (ComboboxItem)materialComboBox7.SelectedItem;
+                return selectedItem;
+            }
+            catch (Exception)
+            {
+                // That failed cast is caught, and a blank item built from an empty name and 0 is
+                // returned instead.
+                return new ComboboxItem("", 0);
+            }
+
+        }
+        /// <summary>
+        /// Decodes Base64 text and reads the bytes as UTF-8. Input that is not valid Base64 makes
+        /// Convert.FromBase64String throw FormatException.
+        /// </summary>
+        public static string Base64Decode(string base64EncodedData)
+        {
+            var base64EncodedBytes = Convert.FromBase64String(base64EncodedData);
+            return Encoding.UTF8.GetString(base64EncodedBytes);
+        }
+        /// <summary>
+        /// Stored as complete data URIs with a PNG media type, so they can be used as an img src in
+        /// generated HTML without any file on disk.
+        /// </summary>
+        public static string successImage = @"data:image/png;base64,iVBORw0KGgoAAAANSUhEUgAAAA8AAAALCAYAAACgR9dcAAAAGXRFWHRTb2Z0d2FyZQBBZG9iZSBJbWFnZVJlYWR5ccllPAAAAyZpVFh0WE1MOmNvbS5hZG9iZS54bXAAAAAAADw/eHBhY2tldCBiZWdpbj0i77u/IiBpZD0iVzVNME1wQ2VoaUh6cmVTek5UY3prYzlkIj8+IDx4OnhtcG1ldGEgeG1sbnM6eD0iYWRvYmU6bnM6bWV0YS8iIHg6eG1wdGs9IkFkb2JlIFhNUCBDb3JlIDUuNi1jMTM4IDc5LjE1OTgyNCwgMjAxNi8wOS8xNC0wMTowOTowMSAgICAgICAgIj4gPHJkZjpSREYgeG1sbnM6cmRmPSJodHRwOi8vd3d3LnczLm9yZy8xOTk5LzAyLzIyLXJkZi1zeW50YXgtbnMjIj4gPHJkZjpEZXNjcmlwdGlvbiByZGY6YWJvdXQ9IiIgeG1sbnM6eG1wPSJodHRwOi8vbnMuYWRvYmUuY29tL3hhcC8xLjAvIiB4bWxuczp4bXBNTT0iaHR0cDovL25zLmFkb2JlLmNvbS94YXAvMS4wL21tLyIgeG1sbnM6c3RSZWY9Imh0dHA6Ly9ucy5hZG9iZS5jb20veGFwLzEuMC9zVHlwZS9SZXNvdXJjZVJlZiMiIHhtcDpDcmVhdG9yVG9vbD0iQWRvYmUgUGhvdG9zaG9wIENDIDIwMTcgKFdpbmRvd3MpIiB4bXBNTTpJbnN0YW5jZUlEPSJ4bXAuaWlkOkY1ODVFMzhBMEI3QjExRUZCOUJBRURFRjQ4QjUxQzY4IiB4bXBNTTpEb2N1bWVudElEPSJ4bXAuZGlkOkY1ODVFMzhCMEI3QjExRUZCOUJBRURFRjQ4QjUxQzY4Ij4gPHhtcE1NOkRlcml2ZWRGcm9tIHN0UmVmOmluc3RhbmNlSUQ9InhtcC5paWQ6RjU4NUUzODgwQjdCMTFFRkI5QkFFREVGNDhCNTFDNjgiIHN0UmVmOmRvY3VtZW50SUQ9InhtcC5kaWQ6RjU4NUUzODkwQjdCMTFFRkI5QkFFREVGNDhCNTFDNjgiLz4gPC9yZGY6RGVzY3JpcHRpb24+IDwvcmRmOlJERj4gPC94OnhtcG1ldGE+IDw/eHBhY2tldCBlbmQ9InIiPz6hVX3cAAACE0lEQVR42oRSzWsTQRT/zcx+JFmaJlubkEZREVtpU6qlEaQ3EU9SlAga7cGDf4Fnbx49eJRePVSpSEDTEFQoFIoUC4IUSrVCTciHNa6tSfOx2dlxtkFFEHzw4PEev495b8i97YewucDq900kzZOweA0RZoIKFSXXgss5fFSHwjCxUM4+tjo/QjPR87fCurmm4D+hMR0QYuxJ4elitVOLg6hYsd4+OqQP5hUKAo0qoIQd1plWYy5r92ACjDAQQRLZ8ovn1bYE+uOy7aDU2YmW2pURajAD7+vr9/O1bPFZJfdSp2pMoypUmZIsvljNZbZbxePwxwDXBlplJIOJ5WtDMwvMnjUf5Hde3xFE4Mv+56Ml27pwcWB6LkANMleYXy40tkbhi0hFAjh7MLSBrXPm2UtHfLFXysb+5jCnDGBBQAUK9U9yMbl5SMPF+seJA0V4QAsxPfohGjiWanO73OBN0NtD6buDzCjA/tp7qi+OJevN9aVvK+keUIachZlRGQ2OX+bCWff2IelA+5jv3ZnwVEquvomu1VNRPBf93lgCLUTUUCtpTl9pu/YGF/z3JWiTtzyetRPGcCrMAh10d2VXk6kfAEPM3xkJnr4qSVcdtyupyR+wV3pslND8ZDiZDhDShdOAl4asJ8NTaUJITtoFIX//AfqrcORQEJYZ60vckKfaZZTuneofvymIluFS8V/xU4ABAAREzr5Wl0pAAAAAAElFTkSuQmCC";
+        public static string failImage = @"data:image/png;base64,iVBORw0KGgoAAAANSUhEUgAAAA8AAAAPCAYAAAA71pVKAAAAGXRFWHRTb2Z0d2FyZQBBZG9iZSBJbWFnZVJlYWR5ccllPAAAAyZpVFh0WE1MOmNvbS5hZG9iZS54bXAAAAAAADw/eHBhY2tldCBiZWdpbj0i77u/IiBpZD0iVzVNME1wQ2VoaUh6cmVTek5UY3prYzlkIj8+IDx4OnhtcG1ldGEgeG1sbnM6eD0iYWRvYmU6bnM6bWV0YS8iIHg6eG1wdGs9IkFkb2JlIFhNUCBDb3JlIDUuNi1jMTM4IDc5LjE1OTgyNCwgMjAxNi8wOS8xNC0wMTowOTowMSAgICAgICAgIj4gPHJkZjpSREYgeG1sbnM6cmRmPSJodHRwOi8vd3d3LnczLm9yZy8xOTk5LzAyLzIyLXJkZi1zeW50YXgtbnMjIj4gPHJkZjpEZXNjcmlwdGlvbiByZGY6YWJvdXQ9IiIgeG1sbnM6eG1wPSJodHRwOi8vbnMuYWRvYmUuY29tL3hhcC8xLjAvIiB4bWxuczp4bXBNTT0iaHR0cDovL25zLmFkb2JlLmNvbS94YXAvMS4wL21tLyIgeG1sbnM6c3RSZWY9Imh0dHA6Ly9ucy5hZG9iZS5jb20veGFwLzEuMC9zVHlwZS9SZXNvdXJjZVJlZiMiIHhtcDpDcmVhdG9yVG9vbD0iQWRvYmUgUGhvdG9zaG9wIENDIDIwMTcgKFdpbmRvd3MpIiB4bXBNTTpJbnN0YW5jZUlEPSJ4bXAuaWlkOjE1MjdEMUFGMEI3QzExRUZCMEUwRUY0OTlBN0U4MDZEIiB4bXBNTTpEb2N1bWVudElEPSJ4bXAuZGlkOjE1MjdEMUIwMEI3QzExRUZCMEUwRUY0OTlBN0U4MDZEIj4gPHhtcE1NOkRlcml2ZWRGcm9tIHN0UmVmOmluc3RhbmNlSUQ9InhtcC5paWQ6MTUyN0QxQUQwQjdDMTFFRkIwRTBFRjQ5OUE3RTgwNkQiIHN0UmVmOmRvY3VtZW50SUQ9InhtcC5kaWQ6MTUyN0QxQUUwQjdDMTFFRkIwRTBFRjQ5OUE3RTgwNkQiLz4gPC9yZGY6RGVzY3JpcHRpb24+IDwvcmRmOlJERj4gPC94OnhtcG1ldGE+IDw/eHBhY2tldCBlbmQ9InIiPz4UlVbkAAACpElEQVR42nRSW0tUURRea+9zRmccR7sg6UN0e8i30JBIoocyER284C0jZTTRyuhFKCoi8EIS3aCILGXywpQElUh2fYi0MOoPVJTKdFEsFZ3OzOx99m6fkSbL+h72y17fWt/6voUTY2/B1eWr1F+9KWUamcXsHZf0nKyXxDAAkILhsgPadaC37qfis+FGMTmVRNI3PdYqSy9rrjsD1bE9vg7QKFAhwRz350tnfAVs39oPRgjAGQc4PLKZerv7ycxMslUn747lMc6WI891v6ajH9LBZoMIOAdBKMNaTz2UFHSyoRc7tTMXe8ncfBLY9IUaKYEDTmtgj50DNTEKTQNimrrovHGNfxxL1Z4P7SPGj8Qo0YIQIB2OIMHsrLOCogRh/v6kFIgQxDb4oJGEQomgLyJKASIcBlJW2kQwJ2fAbKirlYyrhRc1QASIiQEgRBEgKlcGlQ8VZSdpvvuKhspVvruwQ1LK9HbvBWRsWYS4BEqckEFetbdFVFU0Y1iAFnDEArUaVJd3kc9Tq6jP14Z2+1Iu42Cu3eCdaDjYHHQmAIIAMu90KHmqQf/DXeTJ0/1oSf0XlJHUP16y0nfTk/ztC6T4/YBfmQErbvfl0tPn+tAUDtA1+C8sl7nypa6mFt3u65pj8FEmbTvfh+IvojIHlKuR/H95oMxDqna/2tEu4l3TJM7nOwrBkMOStXiCUGSWnnZPImF/pKBiVL1Q9vS2EDEztxrVyUWhCkVY3U9x4Qmt9VQBr6/xSEIN6/KiKSqFODmVQiAjrRus7NQ0YCwyUR6orcfK8hYMhYDvKeplRw4XS10PQCi8kHXAAHNLRhc91to0wnUaxtFPa1hiwntRVnSIFub1YDAYOQ5O1LNx/TuQdEh+n11nBgwTtmV6tTrP8Z8CDACIVCz0o1LergAAAABJRU5ErkJggg==";
+    }
+}
