@@ -4,11 +4,8 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
-using TradeWright.UI.Forms;
 using LanviTec;
 using LanviTec.Models;
-using LanviTec.Repository;
-using WPPHelper;
 using System.Security.Principal;
 using System.Diagnostics;
 using WASender.Models;
@@ -61,17 +58,17 @@ namespace LanviTec
 
         public static async Task<bool> isWPPReady(WebView2 webView21)
         {
-            var isReady = await WPPHelper.WPPHelper.isWaInited(webView21);
+            var isReady = await WPPHelper.isWaInited(webView21);
             if (isReady)
             {
-                var isInject = await WPPHelper.WPPHelper.isWPPinjected(webView21);
+                var isInject = await WPPHelper.isWPPinjected(webView21);
                 if (isInject)
                 {
                     
                 }
                 else
                 {
-                    var text = await WPPHelper.WPPHelper.InjectWapi(webView21, WAPIFolderFolder());
+                    var text = await WPPHelper.InjectWapi(webView21, WAPIFolderFolder());
 
                     if (text == "true")
                     {
@@ -167,7 +164,7 @@ namespace LanviTec
 
                     if (bbList.Where(x => x == securityModel.activationCode).Count() > 0)
                     {
-                        WPPHelper.WPPHelper.isProductActivated = false;
+                        WPPHelper.isProductActivated = false;
                         return false;
                     }
                     else
@@ -182,7 +179,7 @@ namespace LanviTec
                     {
                         return true;
                     }
-                    WPPHelper.WPPHelper.isProductActivated = false;
+                    WPPHelper.isProductActivated = false;
 
                     throw ex;
                 }
@@ -212,7 +209,7 @@ namespace LanviTec
 
                     if (bbList.Where(x => x == securityModel.activationCode).Count() > 0)
                     {
-                        WPPHelper.WPPHelper.isProductActivated = false;
+                        WPPHelper.isProductActivated = false;
                         return false;
                     }
                     else
@@ -227,7 +224,7 @@ namespace LanviTec
                     {
                         return true;
                     }
-                    WPPHelper.WPPHelper.isProductActivated = false;
+                    WPPHelper.isProductActivated = false;
 
                     return false;
                 }

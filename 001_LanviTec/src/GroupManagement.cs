@@ -23,7 +23,6 @@ using System.Windows.Forms.VisualStyles;
 using LanviTec.Alerts;
 using LanviTec.Core;
 using LanviTec.Models;
-using WASender;
 using WASender.Models;
 namespace LanviTec
 {
@@ -76,7 +75,7 @@ namespace LanviTec
 
 			try
 			{
-				bool result = await WPPHelper.isListReady(mainUC.wv);
+				string result = await WPPHelper.isListReady(mainUC.wv);
 			}
 			catch (Exception)
 			{
@@ -174,11 +173,9 @@ namespace LanviTec
 			File.Copy("ChatListTemplate.xlsx", NewFileName, true);
 			FileInfo newFile = new FileInfo(NewFileName);
 
-			// EPPlus requires a license context to be set before a package is created.
-			OfficeOpenXml.ExcelPackage.LicenseContext = OfficeOpenXml.LicenseContext.Commercial;
 			using (OfficeOpenXml.ExcelPackage xlPackage = new OfficeOpenXml.ExcelPackage(newFile))
 			{
-				var ws = xlPackage.Workbook.Worksheets[0];
+				var ws = xlPackage.Workbook.Worksheets[1];
 				ws.Cells[1, 1].Value = "Number";
 				ws.Cells[1, 2].Value = "GroupName";
 

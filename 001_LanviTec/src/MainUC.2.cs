@@ -33,110 +33,32 @@ namespace LanviTec
     public partial class MainUC : UserControl
     {
         /// <summary>
-        /// Holds the full profile folder path once Load has run (profiles folder + "\\" +
-        /// ProfileId), not the display name; it is the WebView2 user-data folder, so logins persist
-        /// per profile.
-        /// </summary>
-        public string profileName;
-        /// <summary>
-        /// Display name passed into the constructor's profileName parameter; only the export and
-        /// import windows use it.
-        /// </summary>
-        public string sessionName;
-        /// <summary>
-        /// Key for every per-profile repository lookup and update in this control.
-        /// </summary>
-        public string ProfileId;
-        /// <summary>
-        /// When true, ReceiveLoginData routes incoming non-group messages to waAutoReplyForm; only
-        /// startBot and stopBot change it.
-        /// </summary>
-        private bool isBotRunning = false;
-        /// <summary>
-        /// When true, ReceiveLoginData passes group messages to groupGuard; only startGBot and
-        /// stopGBot change it.
-        /// </summary>
-        private bool isGroupBorRunnig = false;
-        /// <summary>
-        /// One-second poll created by checkinitBroswe; it stops once the client reports ready or
-        /// the activation error appears.
-        /// </summary>
-        private Timer timerInitChecker;
-        /// <summary>
-        /// Stays null until the init tick assigns webView21 after LoadDocument; WPPHelper calls
+        /// Stays null until the init tick assigns webView21 before LoadDocument; WPPHelper calls
         /// made before that receive null.
         /// </summary>
         public WebView2 wv;
-        /// <summary>
-        /// This and the tool-window fields below are created on the first side-panel click and
-        /// reused by later clicks.
-        /// </summary>
-        private WaAutoReplyForm waAutoReplyForm;
-        private GroupGuard groupGuard;
-        private BlurSettings blurSettings;
-        private WhatsAppLinkGenerator whatsAppLinkGenerator;
-        private SendDirectMessage sendDirectMessage;
-        /// <summary>
-        /// Last list returned by Utils.checkSchedule; items are matched on their status string
-        /// against Strings.Pending, Running, Completed and Missed.
-        /// </summary>
-        private List<ScheduleModel> schedules;
-        /// <summary>
-        /// Last list returned by Utils.checkReminders, with the same status-string convention as
-        /// schedules.
-        /// </summary>
-        private List<ReminderModel> reminders;
         public string Bot_Mode = "";
         private Logger logger;
         /// <summary>
+        /// The single timer shared by schedules and reminders; whichever start method runs last
+        /// replaces it.
         /// Shared by schedules and reminders; each start method replaces it with a new Timer, so
         /// later Stop calls reach only the most recently created one.
         /// </summary>
         public Timer schedulerTimer;
-        private NewBroadcast newBroadcast;
-        private MySchedules mySchedules;
-        private MyReminders myReminders;
-        private GroupsJoiner groupsJoiner;
-        private QuickReplies quickReplies;
-        private DataExtractor dataExtractor;
-        private GroupDestroyer groupDestroyer;
-        private GroupManagement groupManagement;
-        private NumberFilter numberFilter;
-        private MessageTranslation messageTranslation;
-        private FilterLabel filterLabel;
-        private MessageSignature messageSignature;
         /// <summary>
         /// May be null; when set, only its primary color is used, to tint the side-panel icons.
         /// </summary>
         private MaterialSkinManager materialSkinManager;
         private ChatGPTSettings chatGPTSettings;
         private GroupLinkVerify groupLinkVerify;
-        /// <summary>
-        /// When non-null, WebView2 traffic goes through this proxy and its username and password
-        /// answer basic-auth challenges.
-        /// </summary>
-        private ProxyModel proxyModel;
-        private ToolTip toolTip1;
-
-        /// <summary>
-        /// Read-only view of the group bot flag for other windows.
-        /// </summary>
-        public bool _isGroupBorRunnig
-        {
-            get { return isGroupBorRunnig; }
-        }
-
-        /// <summary>
-        /// Read-only view of the auto-reply flag for other windows.
-        /// </summary>
-        public bool _isBotRunning
-        {
-            get { return isBotRunning; }
-        }
 
         /// <summary>
         /// The profileName argument is stored in sessionName; the profileName field is set later in
         /// Load, to the folder path.
+        /// The constructor's profileName is kept as sessionName, while the field profileName is
+        /// only filled in Load. CreateHandle makes the window handle exist at construction instead
+        /// of at first show.
         /// </summary>
         public MainUC(string _ProfileId, string profileName, ProxyModel _proxyModel = null, MaterialSkinManager _materialSkinManager = null)
         {
@@ -150,46 +72,30 @@ namespace LanviTec
         }
 
         /// <summary>
-        /// Load order matters: the folder must exist and profileName must hold its path before
-        /// InitBrowser hands it to WebView2 as the user-data folder.
-        /// </summary>
-        private void MainUC_Load(object sender, EventArgs e)
-        {
-            try
-            {
-                // For a ProfileId of 7 this gives "<profiles folder>\7".
-                string profiles_folder_path = Config.GetProfilesFolderPath();
-                profileName = profiles_folder_path + "\\" + ProfileId;
-                if (!Directory.Exists(profileName)) { Directory.CreateDirectory(profileName); }
-            }
-            catch (Exception ex) { MessageBox.Show(ex.Message, ex.Message); }
-
-            // InitBrowser is async void and is not awaited, so the poll below can tick before
-            // CoreWebView2 exists; the tick's catch absorbs those early failures and it retries a
-            // second later.
-            InitBrowser();
-            checkinitBroswe();
-            // Keeps script errors in the local side panel from raising dialogs.
-            webBrowser11.ScriptErrorsSuppressed = true;
-        }
-
-        /// <summary>
         /// Runs once, from the init tick, after the client reports ready. It reshapes the client
         /// layout, blocks refresh and the context menu, adds custom CSS and the translate-link
         /// script, applies the per-profile feature toggles, and then navigates the side panel. None
         /// of the ExecuteScriptAsync calls are awaited, so their results and page-side errors are
         /// not checked.
+        /// Runs once the client is ready. It restyles and scripts the web page, applies the
+        /// translation and signature settings, and then points the side panel at the dashboard
+        /// page; browser11_DocumentCompleted carries on from there. None of the page scripts are
+        /// awaited, so a failing selector only fails inside the page and does not stop this method.
         /// </summary>
         private void LoadDocument()
         {
             webBrowser11.Visible = true;
 
+            // The first element matching CSSStore.MainWaBoxCss is stretched to fill the whole
+            // view.
             // Makes the first element matching CSSStore.MainWaBoxCss fill the view with no padding
             // or margin; the [0] index expects at least one match in the client's DOM.
             string
             jsAppendElement = @"document.querySelectorAll('" + CSSStore.MainWaBoxCss + @"')[0].setAttribute('style','padding: 0; margin: 0 !important;    top: 0;width: 100%;height: 100%;')";
             webView21.ExecuteScriptAsync(jsAppendElement);
 
+            // This uses the second match of CSSStore.leftBar (index 1), but the first match of the
+            // archive bar; both are limited to 30% of the width.
             // Narrows the second match of CSSStore.leftBar ([1]) to 30% width, so the sidebar
             // leaves more room for the conversation.
             string
@@ -202,6 +108,8 @@ namespace LanviTec
             webView21.ExecuteScriptAsync(dimmedFriendlySideBar2);
 
             /////// Do not allow refresh
+            // Key code 116 is F5. The handler cancels it so the page can't be reloaded by
+            // keyboard, since a reload would drop everything injected here.
             string
             disableF5 = @" function my_onkeydown_handler( event ) {switch (event.keyCode) {case 116 : event.preventDefault();event.keyCode = 0;window.status = 'F5 disabled';break;}}; ";
             disableF5 = disableF5 + @" document.addEventListener('keydown', my_onkeydown_handler); ";
@@ -212,9 +120,12 @@ namespace LanviTec
             disablerightClick = @"document.addEventListener('contextmenu', event => event.preventDefault());";
             webView21.ExecuteScriptAsync(disablerightClick);
 
+            // Relative paths resolve against the current directory. A missing file throws at this
+            // point and ends LoadDocument before the panel is loaded. The CSS is placed inside a
+            // JavaScript template literal.
             // The relative path resolves against the current directory. If the file is missing,
             // the exception reaches the init tick's catch after that timer has already stopped, so
-            // the rest of the tick's setup is skipped.
+            // the side panel is never loaded.
             string content_css = System.IO.File.ReadAllText("helpdocs\\css\\content.css");
 
             string jsModifyCSSonBLurPorfile = @"document.head.insertAdjacentHTML('beforeend', `<style>" + content_css + "</style>`)";
@@ -229,6 +140,8 @@ namespace LanviTec
 
             // These four read per-profile settings and switch the matching injected features on or
             // off in the client page.
+            // Both settings are applied now, and can be applied again later by settings windows
+            // through these public methods.
             enableDisableMessageTranslation();
 
             enableDisableMessageSigneture();
@@ -241,35 +154,14 @@ namespace LanviTec
 
             Uri uri = new Uri(string.Format("file:///{0}/HelpDocs/Dashboard1.html", currentLocation));
 
+            // The handler is attached before Url is set, so the first completed navigation of the
+            // panel is caught.
             // The handler is attached before Url is set, so it catches the first completion of the
             // panel page.
             webBrowser11.DocumentCompleted += new
               WebBrowserDocumentCompletedEventHandler(browser11_DocumentCompleted);
 
             webBrowser11.Url = uri;
-        }
-
-        /// <summary>
-        /// Signature state comes from Utils: enabled with non-empty text calls
-        /// enableMessageSigneture with that text; enabled with empty text, or disabled, calls
-        /// disableMessageSigneture. It is async void, so callers do not wait for it.
-        /// </summary>
-        public async void enableDisableMessageSigneture()
-        {
-            if (Utils.isSignetureMessageEnabled(ProfileId))
-            {
-                string _MessageSigneture = Utils.getSignetureText(ProfileId);
-                if (_MessageSigneture == "")
-                {
-                    await WPPHelper.disableMessageSigneture(wv);
-                }
-                else
-                    await WPPHelper.enableMessageSigneture(wv, _MessageSigneture);
-            }
-            else
-            {
-                await WPPHelper.disableMessageSigneture(wv);
-            }
         }
 
         /// <summary>
@@ -353,26 +245,6 @@ namespace LanviTec
         }
 
         /// <summary>
-        /// Toggles translate links with a style element whose id is message_translation_disabled
-        /// and which hides .translateMsg. Disabling appends that element; enabling removes it. If
-        /// the element is absent, getElementById returns null and the removal fails inside the page
-        /// without affecting this method.
-        /// </summary>
-        public void enableDisableMessageTranslation()
-        {
-            if (Utils.isMessageTranslationEnabled(ProfileId))
-            {
-                string jsCommand = "document.getElementById('message_translation_disabled').remove()";
-                webView21.ExecuteScriptAsync(jsCommand);
-            }
-            else
-            {
-                string jsScript = @"document.head.insertAdjacentHTML('beforeend', `<style id=""message_translation_disabled"">.translateMsg{ display:none !important }</style>`)";
-                webView21.ExecuteScriptAsync(jsScript);
-            }
-        }
-
-        /// <summary>
         /// Same add-or-remove style technique for the _CRM_CHATGPT class. Missing settings count as
         /// disabled, and ReceiveLoginData calls this again on each chat open, so changed settings
         /// take effect there.
@@ -403,19 +275,28 @@ namespace LanviTec
         /// data-id of the element under the pointer: chat-filter ids call WPPHelper.filterchats
         /// with a filter keyword, and the other ids show a cached tool window. A click on an
         /// element without a matching data-id falls through every branch and does nothing.
+        /// Attached to the panel body's MouseUp in browser11_DocumentCompleted. It reads the
+        /// data-id of the element under the cursor, and the first matching id handles the click.
+        /// Filter buttons pass a filter key to WPPHelper.filterchats. Tool buttons show a cached
+        /// window or create one on first use. Clicks other than a plain left click, and clicks on
+        /// elements without a known data-id, do nothing.
         /// </summary>
         private void Body_MouseDown11(object sender, HtmlElementEventArgs e)
         {
             // Only left-button releases act, so right or middle clicks on the panel are ignored.
             if (e.MouseButtonsPressed != MouseButtons.Left) return;
 
+            // Retrieve the element being clicked.
             var element = webBrowser11.Document.GetElementFromPoint(e.ClientMousePosition);
 
             if (element == null)
                 return;
 
+            // Process the mouse click.
             var toolName = element.GetAttribute("data-id");
 
+            // The panel id and the filter key differ; for example btnINBOX maps to "all" and
+            // btnawaitingreply maps to "awaiting-reply".
             if (toolName == "btnINBOX")
             {
                 // Each filter id maps to one keyword, for example btnUNREAD to "unread"; the call
@@ -483,6 +364,8 @@ namespace LanviTec
                 chatGPTSettings.Show();
                 chatGPTSettings.Activate();
             }
+            // The window receives the list as it is at first creation, which is null if no session
+            // row was found.
             else if (toolName == "btnSchedule")
             {
                 if (mySchedules == null)
@@ -588,6 +471,9 @@ namespace LanviTec
                 filterLabel.Show();
                 filterLabel.Activate();
             }
+            // For the auto-reply and group guard windows, showing the window is tried first. If that
+            // throws, for instance on a window that was already disposed, a fresh instance
+            // replaces it. The other tools rely only on their close callbacks.
             else if (toolName == "btnAutoreplyBot")
             {
                 // The auto-reply window is modal, so ShowDialog blocks this click handler until it
@@ -711,10 +597,19 @@ namespace LanviTec
         /// icons, then reads the session row. Bots flagged 1 in that row are restarted and
         /// schedules and reminders are loaded. If the session has no row, none of that restore
         /// happens.
+        /// Called each time the panel finishes loading. It hooks the panel clicks, tells the panel
+        /// whether the account is a business one, and translates the labels; all of these need the
+        /// panel's own scripts to be loaded. It then restores the bots from the session row and
+        /// loads schedules and reminders. Without a session row, neither bots nor timers are
+        /// started.
         /// </summary>
-        private void browser11_DocumentCompleted(object sender, WebBrowserDocumentCompletedEventArgs e)
+        private async void browser11_DocumentCompleted(object sender, WebBrowserDocumentCompletedEventArgs e)
         {
             webBrowser11.Document.Body.MouseUp += new HtmlElementEventHandler(Body_MouseDown11);
+            bool isBusiness = await WPPHelper.isBusiness(wv);
+           
+            // The panel receives the account type and can disable the business-only buttons.
+            disableNonbusinessControls(isBusiness);
 
             // Session row for this profile, holding the persisted IsBotRunning and
             // isGroupBotRunning flags.
@@ -731,6 +626,8 @@ namespace LanviTec
             webBrowser11.Visible = true;
             if (dt.Rows.Count > 0)
             {
+                // If the column is missing or holds DBNull, Convert throws and the value stays 0,
+                // so the bot is not restored.
                 int AutoReply_Bot = 0;
                 try
                 {
@@ -751,6 +648,9 @@ namespace LanviTec
                 {
                 }
 
+                // On restore the auto-reply form is built and init() is run without showing it.
+                // startBot then sets the flag, updates the panel and writes 1 back to the session
+                // row.
                 // The hidden auto-reply form is built and init() runs before startBot, so incoming
                 // messages already have a target once routing begins.
                 if (AutoReply_Bot == 1)
@@ -783,6 +683,7 @@ namespace LanviTec
                     startBot();
                 }
 
+                // Same restore path for the group bot, which uses GroupGuard.
                 // Same restore for group guard: build and init the window, then start the bot.
                 if (GroupGuard_Bot == 1)
                 {
@@ -823,64 +724,14 @@ namespace LanviTec
         }
 
         /// <summary>
-        /// Calls changeButtonText(id, text) and changeJsonValue(key, text), which the panel page
-        /// defines, to put localized labels on each button; group buttons get a trailing "...".
-        /// </summary>
-        private void setDocLangeages()
-        {
-            HtmlDocument htmlDocument = webBrowser11.Document;
-
-            htmlDocument.InvokeScript("changeButtonText", new[] { "btnChatFilters", Strings.ChatFilters + "..." });
-            htmlDocument.InvokeScript("changeButtonText", new[] { "btnINBOX", Strings.All });
-            htmlDocument.InvokeScript("changeButtonText", new[] { "btnUNREAD", Strings.UNREAD });
-            htmlDocument.InvokeScript("changeButtonText", new[] { "btnGROUPS", Strings.GROUPS });
-            htmlDocument.InvokeScript("changeButtonText", new[] { "btnChats", Strings.CHATS });
-            htmlDocument.InvokeScript("changeButtonText", new[] { "btnBusiness", Strings.Business });
-            htmlDocument.InvokeScript("changeButtonText", new[] { "btnofficial", Strings.Official });
-            htmlDocument.InvokeScript("changeButtonText", new[] { "btnawaitingreply", Strings.AwaitingReply });
-            htmlDocument.InvokeScript("changeButtonText", new[] { "btnneedsreply", Strings.NeedsReply });
-            htmlDocument.InvokeScript("changeButtonText", new[] { "btnBroadcast", Strings.Broadcast });
-            htmlDocument.InvokeScript("changeButtonText", new[] { "btnAutoreplyBot", Strings.AutoreplyBOT });
-            htmlDocument.InvokeScript("changeButtonText", new[] { "btnGroupGuard", Strings.GroupGuard });
-            htmlDocument.InvokeScript("changeButtonText", new[] { "btnSchedule", Strings.Schedule });
-            htmlDocument.InvokeScript("changeButtonText", new[] { "btnReminder", Strings.Reminder });
-            htmlDocument.InvokeScript("changeButtonText", new[] { "btnQuickReplies", Strings.QuickReplies });
-            htmlDocument.InvokeScript("changeButtonText", new[] { "btndataExtractor", Strings.DataExtractor });
-            htmlDocument.InvokeScript("changeButtonText", new[] { "btnWhatsAppNumberFilter", Strings.WhatsAppNumberfilter });
-            htmlDocument.InvokeScript("changeButtonText", new[] { "btnGroupUtilities", Strings.GroupUtilities + "..." });
-            htmlDocument.InvokeScript("changeButtonText", new[] { "btnGroupJoiner", Strings.GroupsJoiner });
-            htmlDocument.InvokeScript("changeButtonText", new[] { "btnGroupDestroyer", Strings.GroupDestroyer });
-            htmlDocument.InvokeScript("changeButtonText", new[] { "btnGroupManagement", Strings.GroupsManagement });
-            htmlDocument.InvokeScript("changeButtonText", new[] { "btnTools", Strings.tools });
-            htmlDocument.InvokeScript("changeButtonText", new[] { "btnBlurSettings", Strings.BlurSettings });
-            htmlDocument.InvokeScript("changeButtonText", new[] { "btnWhatsAppLinkGenerator", Strings.WhatsAppLinkGenerator });
-            htmlDocument.InvokeScript("changeButtonText", new[] { "btnSendDirectMessage", Strings.SendDirectMessage });
-            htmlDocument.InvokeScript("changeButtonText", new[] { "btnSendMessageTranslation", Strings.MessageTranslation });
-            htmlDocument.InvokeScript("changeButtonText", new[] { "btnLabel", Strings.Label });
-            htmlDocument.InvokeScript("changeButtonText", new[] { "btnMessageSigneture", Strings.MessageSignature });
-
-            // The reminder status labels become, for example, Strings.Reminders + "-" +
-            // Strings.Stopped + "!".
-            htmlDocument.InvokeScript("changeJsonValue", new[] { "reminderStopped", Strings.Reminders + "-" + Strings.Stopped + "!" });
-            htmlDocument.InvokeScript("changeJsonValue", new[] { "reminderRunning", Strings.Reminders + "-" + Strings.Running + "..." });
-        }
-
-        /// <summary>
-        /// Polls once per second until the client page reports it is initialized.
-        /// </summary>
-        private void checkinitBroswe()
-        {
-            timerInitChecker = new Timer();
-            timerInitChecker.Interval = 1000;
-            timerInitChecker.Tick += new EventHandler(this.timerInitChecker_Tick);
-            timerInitChecker.Start();
-        }
-
-        /// <summary>
         /// The ordering inside this tick matters: the timer stops first so LoadDocument runs once,
         /// wv is assigned, the WPP helper is injected only if absent, and then the message handler
         /// is subscribed. It is async void, so a new tick can begin while an earlier one is still
         /// awaiting.
+        /// Readiness poll. Once WPPHelper.isWaInited reports true, polling stops and webView21 is
+        /// published as wv; anything that goes through wv before this point finds it null. The
+        /// helper is then injected only if it is missing, page messages are subscribed once, and
+        /// the panel is loaded. Exceptions other than the activation error are swallowed.
         /// </summary>
         public async void timerInitChecker_Tick(object sender, EventArgs e)
         {
@@ -893,11 +744,9 @@ namespace LanviTec
                 if (isInitiated)
                 {
                     timerInitChecker.Stop();
-                    LoadDocument();
-                    // A fixed one-second wait after LoadDocument, before wv is set and the WPP
-                    // injection check runs.
-                    await Task.Delay(1000);
                     wv = webView21;
+                    // The helper script is loaded from the system folder path returned by
+                    // Config.
                     if (!(await WPPHelper.isWPPinjectedAsync(wv)))
                     { await WPPHelper.InjectWapi(wv, Config.GetSysFolderPath()); }
 
@@ -909,18 +758,23 @@ namespace LanviTec
                     if (isReceiveLoginDataReqistered == false)
                     {
                         isReceiveLoginDataReqistered = true;
+                        // A single subscription handles every message the page posts: new
+                        // messages, chat opens, quick reply clicks and translate clicks.
                         // The handler is subscribed before the new-message and chat-open listeners
                         // are set up, so it is already listening when the page starts posting.
                         wv.CoreWebView2.WebMessageReceived += ReceiveLoginData;
                         WPPHelper.onNewMessage(wv);
                         WPPHelper.onChatOpen(wv);
                     }
+                    LoadDocument();
                 }
             }
             catch (Exception ex)
             {
                 // Only the activation error stops polling and is shown; any other failure is
                 // ignored and retried on the next tick.
+                // Only an error whose message contains "ProductIsNotActiated" ends polling for
+                // good; any other error is retried one second later.
                 if (ex.Message.Contains("ProductIsNotActiated"))
                 {
                     timerInitChecker.Stop();
@@ -932,6 +786,7 @@ namespace LanviTec
         /// <summary>
         /// Pass-through to WPPHelper.getAllLabels; it needs wv, so it only works after the init
         /// tick has run.
+        /// Requires wv, so it can only be used after the readiness tick has run.
         /// </summary>
         public async Task<List<LableModel>> getAllLabels()
         {
@@ -939,13 +794,11 @@ namespace LanviTec
             return allLabels;
         }
 
-        private void disableNonbusinessControls(bool visible)
-        {
-        }
-
         /// <summary>
         /// The environment must exist before navigating; if initizated failed and showed its error,
         /// CoreWebView2 is still null here.
+        /// Navigation happens only after the await, because CoreWebView2 is null until
+        /// EnsureCoreWebView2Async has completed.
         /// </summary>
         public async void InitBrowser()
         {
@@ -965,49 +818,9 @@ namespace LanviTec
         }
 
         /// <summary>
-        /// Both branches use profileName as the user-data folder, so each profile keeps its own
-        /// cookies and login. With a proxy, host "proxy.local" and port "3128" give the argument
-        /// "--proxy-server=proxy.local:3128". Any failure is shown in a message box and not
-        /// rethrown.
-        /// </summary>
-        private async Task initizated()
-        {
-            try
-            {
-                if (proxyModel != null)
-                {
-                    CoreWebView2EnvironmentOptions options = new CoreWebView2EnvironmentOptions();
-                    options.AdditionalBrowserArguments = "--proxy-server=" + proxyModel.Proxy_Server + ":" + proxyModel.Proxy_Port;
-                    CoreWebView2Environment envt = await CoreWebView2Environment.CreateAsync(null, profileName, options);
-                    await webView21.EnsureCoreWebView2Async(envt);
-                    // Subscribed only in the proxy branch, so the handler always has a non-null
-                    // proxyModel.
-                    webView21.CoreWebView2.BasicAuthenticationRequested += CoreWebView2_BasicAuthenticationRequested;
-                }
-                else
-                {
-                    webView21.CreationProperties = new CoreWebView2CreationProperties();
-                    webView21.CreationProperties.UserDataFolder = profileName;
-                    await webView21.EnsureCoreWebView2Async(null);
-                }
-            }
-            catch (Exception ex)
-            {
-                MessageBox.Show(ex.Message, "Error");
-            }
-        }
-
-        /// <summary>
-        /// Answers every basic-auth challenge in this WebView2 with the stored proxy credentials.
-        /// </summary>
-        private void CoreWebView2_BasicAuthenticationRequested(object sender, CoreWebView2BasicAuthenticationRequestedEventArgs e)
-        {
-            e.Response.UserName = proxyModel.Proxy_UserName;
-            e.Response.Password = proxyModel.Proxy_Password;
-        }
-
-        /// <summary>
         /// Returns whatever SendMessageFull reports; interval is passed through unchanged.
+        /// The send helpers are thin wrappers that other windows call; they all act through wv, the
+        /// ready client.
         /// </summary>
         public async Task<bool> sendMessage(string number, string message, int interval)
         {
@@ -1028,43 +841,13 @@ namespace LanviTec
         /// <summary>
         /// Sends any attachment type, not only video: drawQuickReplyArea uses it for every file. It
         /// returns true whatever the helper does, and interval is not used.
+        /// Used for every kind of attachment, not only video. It returns true whenever
+        /// SendVideoAsync completes without throwing.
         /// </summary>
         public async Task<bool> sendSendVideo(string number, string base64string, string message, int interval, string filename, ButtonHolderModel holder = null)
         {
             await WPPHelper.SendVideoAsync(wv, number, base64string, message, filename, holder);
             return true;
-        }
-
-        /// <summary>
-        /// Each start/stop method sets the in-memory flag, switches the panel indicator by script,
-        /// and persists the state, so browser11_DocumentCompleted restores it on the next load.
-        /// </summary>
-        public void startGBot()
-        {
-            isGroupBorRunnig = true;
-            webBrowser11.Document.InvokeScript("runGBot");
-            new SqLiteBaseRepository().setGBotRunning(ProfileId, 1);
-        }
-
-        public void stopGBot()
-        {
-            isGroupBorRunnig = false;
-            webBrowser11.Document.InvokeScript("stopGBot");
-            new SqLiteBaseRepository().setGBotRunning(ProfileId, 0);
-        }
-
-        public void startBot()
-        {
-            isBotRunning = true;
-            webBrowser11.Document.InvokeScript("runBot");
-            new SqLiteBaseRepository().setBotRunning(ProfileId, 1);
-        }
-
-        public void stopBot()
-        {
-            isBotRunning = false;
-            webBrowser11.Document.InvokeScript("stopBot");
-            new SqLiteBaseRepository().setBotRunning(ProfileId, 0);
         }
 
         /// <summary>
@@ -1131,9 +914,16 @@ namespace LanviTec
                     // footer and buttons only where they are missing; an empty active number means
                     // no chat is open and nothing is injected.
                     enableDisableChatGPT();
+                    // An empty result means there is no active chat, so no quick reply buttons are
+                    // added.
                     string number = await WPPHelper.getActiveChatNumber(wv);
+                    // open the chat only if it has not dropped and  reset quick reply interface 
                     if (number != "")
                     {
+                        // The footer area is found by the class LanviTec_weard_1. A count of 0 means
+                        // the page doesn't have it yet, so it is added only once.
+                        // ExecuteScriptAsync returns the count as JSON text such as "0", which
+                        // Convert reads; a failed read leaves 0.
                         int _intFooterexistCount = 0;
                         try
                         {
@@ -1151,12 +941,18 @@ namespace LanviTec
                         {
                             await webView21.CoreWebView2.ExecuteScriptAsync(StaticScriptStore.appenFoolterMainArea);
                             await webView21.CoreWebView2.ExecuteScriptAsync(StaticScriptStore.getd3);
+                            // Defines the page function that quick reply buttons call. It posts
+                            // back a qr_button_clicked message carrying the reply id, and this
+                            // same handler receives it.
                             // Defines the page function that the quick-reply buttons call; it
                             // posts a qr_button_clicked message back to this handler with the
                             // reply Id.
                             await webView21.CoreWebView2.ExecuteScriptAsync(@"function Global_ReplyButton(Id){chrome.webview.postMessage({data:Id,type:`qr_button_clicked`})}");
                         }
 
+                        // A button is added for each stored quick reply unless one with the id
+                        // reply_btn_<Id> already exists. For Id 5, the button reply_btn_5 posts
+                        // {data:'5', type:'qr_button_clicked'} when clicked.
                         DataTable quickReplies = new SqLiteBaseRepository().getAllQuickReplies(ProfileId);
                         foreach (DataRow qr in quickReplies.Rows)
                         {
@@ -1193,6 +989,9 @@ namespace LanviTec
                 }
                 else if (type.type == "qr_button_clicked")
                 {
+                    // The clicked reply's stored json_string becomes a broadcast model. Its
+                    // recipients are replaced by the one active chat number before it is sent. A
+                    // missing row makes Rows[0] throw, and the outer catch absorbs that.
                     // Loads the stored reply by Id, points it at the active chat as the only
                     // number, and sends it through drawQuickReplyArea. An unknown Id leaves no
                     // rows, and the exception from Rows[0] is absorbed by the outer catch.
@@ -1217,6 +1016,8 @@ namespace LanviTec
                         MessageTranslateReceiveModel foo = JsonConvert.DeserializeObject<MessageTranslateReceiveModel>(_data);
                         try
                         {
+                            // Source and target language codes come from the profile's translation
+                            // settings, and the window opens with the message text from the page.
                             Translation t;
                             t = new Translation(foo.message, Utils.isMessageTranslation_Source_Short_code(ProfileId), Utils.isMessageTranslation_Target_Short_code(ProfileId));
                             t.Show();
@@ -1318,6 +1119,12 @@ namespace LanviTec
         /// Files go one by one as base64 data URLs. The message text rides as a caption on each
         /// file flagged atachwithmainmessage; if no file is flagged, the text is sent afterwards as
         /// a plain message.
+        /// Sends one stored reply to numbers[0]. Every attachment is checked first; each missing
+        /// file is reported, and the whole send is dropped if any is missing. Each attachment is
+        /// then sent as a data URL, 500 ms apart. The text goes out on its own only if no
+        /// attachment carried it as a caption. For example, with two attachments where only the
+        /// second is flagged atachwithmainmessage, the first goes with an empty caption, the second
+        /// with the message, and no separate text follows.
         /// </summary>
         public async void drawQuickReplyArea(BroadcastTransactionModel broadcastTransactionModel)
         {
@@ -1327,6 +1134,7 @@ namespace LanviTec
             bool isAlreadySent = false;
             bool isError = false;
 
+            // make sure every attachment is still on disk
             // All files are validated before any is sent, so a missing later file stops the whole
             // send rather than sending part of it.
             foreach (BroadcastAtachmentModel file in broadcastTransactionModel.atachments)
@@ -1347,15 +1155,21 @@ namespace LanviTec
                 var bytes = File.ReadAllBytes(file.filePath);
                 var filebase64 = Convert.ToBase64String(bytes);
                 var ext = Path.GetExtension(file.filePath);
+                // The MIME type comes from System.Web's extension map, but .mp4 is always forced
+                // to video/mp4.
                 // The MIME type comes from the file extension; ".mp4" is forced to video/mp4, and
                 // the comparison is case-sensitive, so ".MP4" keeps the mapped type.
                 string contentType = MimeMapping.GetMimeMapping(file.filePath);
                 if (ext == ".mp4")
                 { contentType = "video/mp4"; }
+                // The result has the form "data:image/png;base64," followed by the encoded file
+                // bytes.
                 // For C:\r\clip.mp4 this gives "data:video/mp4;base64,..." with FileName
                 // "clip.mp4".
                 var fullBase64 = "data:" + contentType + ";base64," + filebase64;
 
+                // Takes the text after the last backslash, which matches fileName above for
+                // Windows paths.
                 string FileName = file.filePath.Split('\\')[file.filePath.Split('\\').Length - 1];
 
                 // Waits 500 ms before each file.
@@ -1374,6 +1188,8 @@ namespace LanviTec
                 }
                 else if (ext == ".ogg")
                 {
+                    // Only an application/octet-stream prefix is rewritten to audio/mp3; any other
+                    // mapped type stays as it is.
                     // For ".ogg", an application/octet-stream prefix is changed to audio/mp3
                     // before sending.
                     fullBase64 = fullBase64.Replace("data:application/octet-stream;", "data:audio/mp3;");
@@ -1401,6 +1217,8 @@ namespace LanviTec
                 }
             }
 
+            // The message goes out as plain text only when no attachment carried it, which
+            // includes the case with no attachments at all.
             // When two files are flagged, both carry the caption and no separate text is sent.
             if (isAlreadySent == false)
             {
@@ -1409,142 +1227,13 @@ namespace LanviTec
         }
 
         /// <summary>
-        /// Reloads schedules after one is added, so the timer and panel indicator start if it is
-        /// pending.
-        /// </summary>
-        public void scheduleAdded()
-        {
-            checkSchedule();
-        }
-
-        /// <summary>
-        /// Null lists are skipped. Each panel indicator stops once its own list has no pending
-        /// item, but the shared timer stops only when both lists are loaded and neither has a
-        /// pending item. If the timer was never created, Stop throws and the empty catch absorbs
-        /// it.
-        /// </summary>
-        public void stoptimerifnotrequired()
-        {
-            if (reminders != null && reminders.Where(x => x.status == Strings.Pending).Count() == 0)
-            {
-                webBrowser11.Document.InvokeScript("stopReminder");
-            }
-
-            if (schedules != null && schedules.Where(x => x.status == Strings.Pending).Count() == 0)
-            {
-                webBrowser11.Document.InvokeScript("stopSchedule");
-            }
-
-            if (reminders != null && reminders.Where(x => x.status == Strings.Pending).Count() == 0
-                && schedules != null && schedules.Where(x => x.status == Strings.Pending).Count() == 0)
-            {
-                try
-                {
-                    schedulerTimer.Stop();
-                }
-                catch (Exception ex)
-                { }
-            }
-        }
-
-        /// <summary>
-        /// Reloads reminders, starts the shared timer if any is pending, and offers to open the
-        /// list when some have status Missed with justUpdated set.
-        /// </summary>
-        public void checkedReminders()
-        {
-            reminders = Utils.checkReminders(ProfileId);
-            if (reminders.Where(x => x.status == Strings.Pending).Count() > 0)
-            {
-                startReminderTimer();
-            }
-
-            int missedremCount = reminders.Where(x => x.status == Strings.Missed && x.justUpdated == true).Count();
-            if (missedremCount > 0)
-            {
-                DialogResult dialogResult = MessageBox.Show(Strings.YouHave + " '" + missedremCount.ToString() + "'  " + missedremCount.ToString() + ", " + Strings.Doyouwanttosee, Strings.Alert, MessageBoxButtons.OKCancel, MessageBoxIcon.Warning);
-                if (dialogResult == DialogResult.OK)
-                {
-                    // This local variable hides the myReminders field, so the window opened here
-                    // is not cached or reused.
-                    MyReminders myReminders = new MyReminders(this, reminders);
-                    myReminders.Show();
-                }
-            }
-            stoptimerifnotrequired();
-        }
-
-        /// <summary>
-        /// Same pattern for schedules: reload, start the timer if anything is pending, offer to
-        /// show newly missed items, then stop what is idle.
-        /// </summary>
-        private void checkSchedule()
-        {
-            schedules = Utils.checkSchedule(ProfileId);
-            if (schedules.Where(x => x.status == Strings.Pending).Count() > 0)
-            {
-                startScheduleTimer();
-            }
-            int missedSchCount = schedules.Where(x => x.status == Strings.Missed && x.justUpdated == true).Count();
-            if (missedSchCount > 0)
-            {
-                DialogResult dialogResult = MessageBox.Show(Strings.YouHave + " '" + missedSchCount.ToString() + "'  " + Strings.missedSchedules + ", " + Strings.Doyouwanttosee, Strings.Alert, MessageBoxButtons.OKCancel, MessageBoxIcon.Warning);
-                if (dialogResult == DialogResult.OK)
-                {
-                    // Local variable hiding the mySchedules field; this window is not cached
-                    // either.
-                    MySchedules mySchedules = new MySchedules(this, schedules);
-                    mySchedules.Show();
-                }
-            }
-            stoptimerifnotrequired();
-        }
-
-        /// <summary>
-        /// Creates a new 60-second timer in the shared field, turns on the panel's reminder
-        /// indicator, then starts ticking.
-        /// </summary>
-        private void startReminderTimer()
-        {
-            schedulerTimer = new Timer();
-            schedulerTimer.Interval = 60000;
-            schedulerTimer.Tick += new EventHandler(schedulerTimer_Tick);
-            webBrowser11.Document.InvokeScript("runReminder");
-            schedulerTimer.Start();
-        }
-
-        /// <summary>
-        /// Same as startReminderTimer, but switches on the schedule indicator.
-        /// </summary>
-        private void startScheduleTimer()
-        {
-            schedulerTimer = new Timer();
-            schedulerTimer.Interval = 60000;
-            schedulerTimer.Tick += new EventHandler(schedulerTimer_Tick);
-            webBrowser11.Document.InvokeScript("runSchedule");
-            schedulerTimer.Start();
-        }
-
-        /// <summary>
-        /// Marks a schedule as done: it saves the Completed status and the final transaction JSON,
-        /// updates the in-memory item, stops the timer and indicator, then reloads both lists,
-        /// which restarts the timer if anything is still pending. An Id missing from schedules
-        /// makes FirstOrDefault return null and the status assignment throws.
-        /// </summary>
-        public void ScheduleCompleted(string scheduleId, BroadcastTransactionModel broadcastTransactionModel)
-        {
-            string jsonString = JsonConvert.SerializeObject(broadcastTransactionModel);
-            new SqLiteBaseRepository().updatescheduleStatus(scheduleId, Strings.Completed, jsonString);
-            schedules.Where(x => x.Id == scheduleId).FirstOrDefault().status = Strings.Completed;
-            schedulerTimer.Stop();
-            webBrowser11.Document.InvokeScript("stopSchedule");
-            checkSchedule();
-            checkedReminders();
-        }
-
-        /// <summary>
         /// Each minute it handles at most one due schedule and one due reminder; "due" means time
         /// &lt;= DateTime.Now and status Pending.
+        /// Runs once a minute. The first pending schedule that is due opens a RunBroadcast window.
+        /// The first pending reminder that is due opens its chat, is marked Completed in memory and
+        /// in storage, and is announced with an alert; then the timer stops and checkedReminders
+        /// restarts it if more are pending. Only one reminder is handled per tick, so two reminders
+        /// due at the same time fire a minute apart.
         /// </summary>
         private async void schedulerTimer_Tick(object sender, EventArgs e)
         {
@@ -1592,6 +1281,8 @@ namespace LanviTec
         /// <summary>
         /// This and the methods below reset a cached window field, so the next side-panel click
         /// builds a new window instead of reusing the closed one.
+        /// Tool windows call these when they close, so the next panel click creates a fresh window
+        /// instead of reusing the closed one.
         /// </summary>
         public void newBroadcastClosed()
         {
@@ -1711,11 +1402,6 @@ namespace LanviTec
         {
             togglePanel();
         }
-
-        /// <summary>
-        /// Set once in the init tick, so WebMessageReceived gets ReceiveLoginData only once.
-        /// </summary>
-        private bool isReceiveLoginDataReqistered = false;
 
         /// <summary>
         /// False while the side panel is showing; togglePanel flips it.

@@ -4,9 +4,7 @@
 namespace LanviTec
 {
 
-    public class Sessions
+    public partial class Sessions
     {
-        public int Id { get; set; }
-        public string Symbol { get; set; }
     } // end class
 } // end namespace

@@ -6,7 +6,7 @@ namespace LanviTec
     /// <summary>
     /// Data structure representing a WhatsApp session.
     /// </summary>
-    public class Sessions
+    public partial class Sessions
     {
 
         // Unique identifier for the session

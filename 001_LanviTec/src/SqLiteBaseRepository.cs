@@ -17,7 +17,6 @@ using System.Data;
 using System.Data.SQLite;
 using System.Linq;
 using System.Windows.Forms;
-using static LanviTec.Models;
 
 namespace LanviTec
 {

@@ -23,7 +23,6 @@ using System.Windows.Forms;
 using System.Linq;
 using System.Text;
 using LanviTec.Alerts;
-using LanviTec.Constants;
 using LanviTec.Model;
 using LanviTec.Models;
 using WASender.enums;
@@ -36,20 +35,27 @@ namespace LanviTec
     /// (acceptOnlyNumbers, RemoveSpecialCharacters). Apart from the two image strings at the end it
     /// holds no fields, and each database helper creates its own repository instance per call.
     /// </summary>
-    public static class Utils
+    public static partial class Utils
     {
         /// <summary>
         /// Builds one HTML string with three parts: the campaign message in a panel, a success/fail
         /// summary panel, and a bordered table with one row per number followed by one row per
         /// group. The Bootstrap stylesheet is inlined, so the result does not depend on any file
         /// when it is opened later.
+        /// Builds the whole report as one string: a message panel, a success/fail summary, then one
+        /// table row per number followed by one per group.
         /// </summary>
         public static string GenerateReport(BroadcastTransactionModel broadcastTransactionModel)
         {
             // The path is relative, so it resolves against the process working directory. A
             // missing file throws before any HTML is built.
+            // The relative path resolves against the process working directory, and
+            // File.ReadAllText throws if the file is missing, so report generation fails without
+            // the helpdocs folder.
             var bootstrapCss = File.ReadAllText("helpdocs//css//bootstrap.min.css");
             var result = "<head> <meta charset=\"UTF-8\"></head><style>";
+            // The stylesheet is copied into a style block rather than linked, so the report
+            // renders the same wherever the HTML is opened.
             result += bootstrapCss + "</style>";
             result += "<body><div class=\"container\">";
             result += " ";
@@ -57,9 +63,9 @@ namespace LanviTec
                 result += "  <div class='panel-heading'>";
                 result += "  </div>";
             result += "  <div class='panel-body'>";
-            // The message is appended as raw markup with no encoding, so any HTML it contains is
-            // rendered as HTML.
-            result += broadcastTransactionModel.message;
+            // The message is encoded, so any markup it contains appears as literal text instead of
+            // changing the report layout.
+            result += htmlText(broadcastTransactionModel.message);
             result += "  </div>";
             result += "</div>";
             result += "<br/>";
@@ -67,12 +73,17 @@ namespace LanviTec
 
             // A row counts as a success only when isSent is true and as a failure only when it is
             // false. numbers is read without a null check, while groups is guarded.
+            // Success and failure are counted from isSent, not from the status text. For example,
+            // numbers with 3 sent and 1 not sent, and groups null, give total = 3 and failed = 1.
+            // numbers must be non-null, because Where throws on a null source; groups may be null
+            // and then counts as zero.
             var totalNumberSuccess = broadcastTransactionModel.numbers.Where(x => x.isSent == true).Count();
             var totalNumberFail = broadcastTransactionModel.numbers.Where(x => x.isSent == false).Count();
             // Groups add to the same two totals. Example: 3 numbers (2 sent, 1 not) plus 2 groups
             // (1 sent, 1 not) gives TotalSuccess = 3 and TotalFail = 2.
             totalNumberSuccess += broadcastTransactionModel.groups != null ? broadcastTransactionModel.groups.Where(x => x.isSent == true).Count() : 0;
             totalNumberFail += broadcastTransactionModel.groups != null ? broadcastTransactionModel.groups.Where(x => x.isSent == false).Count() : 0;
+            // Summary panel with localised labels, for example "TotalSuccess = 3 / TotalFail = 1".
             result += " <div class='panel panel-default'>";
             result += "  <div class='panel-heading'>";
             result += "      " + Strings.Summery + " ";
@@ -85,6 +96,8 @@ namespace LanviTec
             result += "<br/>";
 
 
+            // The Result header is a fixed English string, while the other two headers come from
+            // the localised Strings resource.
             result += "<table class=\"table table-bordered\">" +
                 "<thead>" +
                 "<tr>" +
@@ -96,15 +109,17 @@ namespace LanviTec
                 "<tbody>";
             // Each number row shows the number, its status text and its sentDate. The date is
             // printed even when it is DateTime.MinValue, unlike the group rows below.
+            // The number rows show the free-text status rather than isSent, and format sentDate
+            // with the current culture's default DateTime format.
             foreach (var row in broadcastTransactionModel.numbers)
             {
 
                 result += "<tr>";
                 result += "<td>";
-                result += row.number;
+                result += htmlText(row.number);
                 result += "</td>";
                 result += "<td>";
-                result += row.status;
+                result += htmlText(row.status);
                 // When messages were selected, the same selectedMessages list is rendered as a
                 // nested table under every number row. The per-number status sits above that
                 // table.
@@ -134,7 +149,7 @@ namespace LanviTec
                         result += "<td>";
                         // The reason text is concatenated directly after the status with no
                         // separator. A null or empty reason adds nothing.
-                        result += msg.status + (msg.resson != "" && msg.resson != null ? msg.resson : "");
+                        result += htmlText(msg.status + (msg.resson != "" && msg.resson != null ? msg.resson : ""));
                         result += "</td>";
                         result += "</tr>";
                         i++;
@@ -152,20 +167,24 @@ namespace LanviTec
             }
             // Group rows have no nested message table. They use GroupName in the first column
             // instead of a number.
+            // Groups are optional in the model, so their rows are written only when the list
+            // exists.
             if (broadcastTransactionModel.groups != null)
             {
                 foreach (var row in broadcastTransactionModel.groups)
                 {
                     result += "<tr>";
                     result += "<td>";
-                    result += row.GroupName;
+                    result += htmlText(row.GroupName);
                     result += "</td>";
                     result += "<td>";
-                    result += row.status;
+                    result += htmlText(row.status);
                     result += "</td>";
                     result += "<td>";
                     // A group that has not been sent keeps DateTime.MinValue, which is shown as an
                     // empty cell rather than that year-one date.
+                    // DateTime.MinValue is treated as "not sent" and rendered as an empty cell;
+                    // number rows have no such check and print whatever sentDate holds.
                     result += row.sentDate == DateTime.MinValue ? "" : row.sentDate.ToString();
                     result += "</td>";
                     result += "</tr>";
@@ -177,6 +196,8 @@ namespace LanviTec
         /// <summary>
         /// Modal error box. Only the exact empty string triggers the localized default caption; a
         /// null title is passed through as is.
+        /// Shows a blocking modal error box. An empty title is replaced with the localised
+        /// Strings.Error so the box is never untitled.
         /// </summary>
         public static void showError(string messgae, string title = "")
         {
@@ -199,6 +220,8 @@ namespace LanviTec
         /// Extension that limits typing in the box to digits, control keys and a single decimal
         /// point. All boxes share one static handler, and each extra call on the same box
         /// subscribes that handler again.
+        /// Extension method that adds a filtering KeyPress handler. Each call adds another
+        /// subscription, so calling it twice on one box runs the same checks twice per key.
         /// </summary>
         public static void acceptOnlyNumbers(this MaterialTextBox2 materialTextBox21)
         {
@@ -209,6 +232,10 @@ namespace LanviTec
         /// Runs on every key press of a box wired up by acceptOnlyNumbers. Setting e.Handled to
         /// true stops the character from being inserted. Control characters such as Backspace and
         /// Ctrl+V pass through, so pasted text is not filtered here.
+        /// Setting e.Handled to true stops the key from reaching the text. Control characters such
+        /// as Backspace and digits pass, and '.' passes the first check. The decimal-point check
+        /// casts sender to TextBox, so it depends on the control being one. Example: with text
+        /// "12.5", typing '7' is accepted, while 'a' and a second '.' are rejected.
         /// </summary>
         private static void MaterialTextBox21_KeyPress(object sender, KeyPressEventArgs e)
         {
@@ -234,6 +261,9 @@ namespace LanviTec
         /// <summary>
         /// Strips phone-number formatting. Example: "+1 555-0100" becomes "15550100". A null input
         /// throws.
+        /// Removes spaces, the Environment.NewLine sequence, '+' and '-'. For example, "+1 234-567"
+        /// becomes "1234567". Trim still matters for tabs or a lone '\n', because Replace removes
+        /// only the full newline sequence. A null input throws.
         /// </summary>
         public static string sanitizeNumber(string number)
         {
@@ -305,6 +335,8 @@ namespace LanviTec
         /// <summary>
         /// Removes only forward and back slashes. Every other character, including ':' and '.', is
         /// kept.
+        /// Removes backslashes and forward slashes, so the result contains no path separators;
+        /// "a/b\c" becomes "abc".
         /// </summary>
         public static string sanitizeStringName(string selectedtext)
         {
@@ -326,6 +358,7 @@ namespace LanviTec
             System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
 
             OpenAIAPI api = new OpenAIAPI(chatGPTSettingsModel.APIKey);
+            api.ApiUrlFormat = Config.GetSettings().OpenAIBaseUrl;
             Conversation chat = api.Chat.CreateConversation();
             // An unrecognized Model key leaves chat.Model null (see getGPTModelBySelectedId).
             chat.Model = getGPTModelBySelectedId(chatGPTSettingsModel.Model);
@@ -402,9 +435,13 @@ namespace LanviTec
         /// <summary>
         /// Returns the stored source-language code for the session, or an empty string when no such
         /// setting row exists. Only the first row is read if several match.
+        /// sourceLang
         /// </summary>
+        /// <returns></returns>
         public static string isMessageTranslation_Source_Short_code(string sessionId)
         {
+            // Returns the settingValue of the first row found for this session, or an empty string
+            // when the setting has never been stored.
             var dt2 = (new SqLiteBaseRepository()).getGeneralSettingBYName(statics.settingName_source_language_id,sessionId);
             if (dt2.Rows.Count > 0)
             {
@@ -416,6 +453,8 @@ namespace LanviTec
         /// <summary>
         /// True only when the first matching row holds exactly "YES" (case-sensitive). A missing
         /// row or any other value gives false.
+        /// True only when the stored value is exactly "YES", with case-sensitive matching. A
+        /// missing row or any other value, such as "yes" or "NO", gives false.
         /// </summary>
         public static bool isSignetureMessageEnabled(string sessionId)
         {
@@ -433,6 +472,8 @@ namespace LanviTec
         /// <summary>
         /// Returns the stored signature text for the session, or an empty string when no row
         /// exists.
+        /// The signature text for this session, or an empty string when none is stored. The value
+        /// is returned as stored, without trimming.
         /// </summary>
         public static string getSignetureText(string sessionId)
         {
@@ -446,9 +487,12 @@ namespace LanviTec
         /// <summary>
         /// Returns the stored target-language code for the session, or an empty string when none is
         /// saved. It mirrors isMessageTranslation_Source_Short_code.
+        /// targetLang
         /// </summary>
+        /// <returns></returns>
         public static string isMessageTranslation_Target_Short_code(string sessionId)
         {
+            // Same lookup as the source code reader, using the target-language setting name.
             var dt2 = (new SqLiteBaseRepository()).getGeneralSettingBYName(statics.settingName_target_language_id, sessionId);
             if (dt2.Rows.Count > 0)
             {
@@ -459,9 +503,13 @@ namespace LanviTec
         /// <summary>
         /// True only for an exact "YES" in the first row, the same rule as
         /// isSignetureMessageEnabled.
+        /// EnableTranslation
         /// </summary>
+        /// <returns></returns>
         public static bool isMessageTranslationEnabled(string sessionId)
         {
+            // Uses the same exact "YES" rule as isSignetureMessageEnabled, applied to the
+            // translation switch for the session.
             var dt2 = (new SqLiteBaseRepository()).getGeneralSettingBYName(statics.settingName_EnableTrans, sessionId);
             if (dt2.Rows.Count > 0)
             {
@@ -508,6 +556,9 @@ namespace LanviTec
         /// <summary>
         /// Maps language codes to the English names that requestResponseGPT inserts into its system
         /// instructions. Adding an entry here is enough for it to be accepted there.
+        /// Builds a new map on every call, with the code as key and the display name as value. The
+        /// "0" entry with an empty name acts as a blank choice. Dictionary.Add throws on a
+        /// duplicate key, so any code added here must be unique in the list.
         /// </summary>
         public static Dictionary<string, string> bindLanguaheCodes()
         {
@@ -572,42 +623,17 @@ namespace LanviTec
             return dict;
         }
         /// <summary>
-        /// Builds dial-code to country-name pairs from a JSON list, after a leading "0"
-        /// placeholder. Example: a dial_code of "+44" is stored under the key "44".
-        /// </summary>
-        public static Dictionary<string, string> bindCountryCodes()
-        {
-            Dictionary<string, string> dict = new Dictionary<string, string>();
-            dict.Add("0", "");
-            // Read from the working directory on every call. A missing file throws, and so does
-            // malformed JSON during deserialization.
-            string json = File.ReadAllText("country.json");
-            var locations = Newtonsoft.Json.JsonConvert.DeserializeObject<List<CountryCodeModel>>(json);
-            foreach (var _location in locations)
-            {
-                // The '+' is stripped before the key is added, and the loaded model object itself
-                // is changed in place.
-                _location.dial_code = _location.dial_code.Replace("+", "");
-                // Dictionary.Add throws on a duplicate key. The empty catch keeps the first
-                // country seen for a shared dial code and skips the later ones.
-                try
-                {
-                    dict.Add(_location.dial_code, _location.name);
-                }
-                catch (Exception)
-                {
-                }
-            }
-
-            return dict;
-        }
-        /// <summary>
         /// Loads every reminder for the session, then marks overdue ones as Missed both in the
         /// database and in the returned list. justUpdated tells callers which reminders changed on
         /// this call.
+        /// Reminders
+        /// 
         /// </summary>
+        /// <returns></returns>
         public static List<ReminderModel> checkReminders(string ProfileID)
         {
+            // Works in two passes: it first turns every stored reminder for the profile into a
+            // model, then marks overdue ones as Missed in the database and in the returned list.
             SqLiteBaseRepository sqLiteBaseRepository = new SqLiteBaseRepository();
             List<ReminderModel> reminderCheckedList = new List<ReminderModel>();
             // Column text comes from DataRow.ToString, so a DBNull status becomes an empty string,
@@ -625,6 +651,10 @@ namespace LanviTec
                 // The time has minute precision and seconds set to 0. Out-of-range parts throw
                 // ArgumentOutOfRangeException. Because all rows are parsed before the update loop,
                 // such a failure stops the method before any status is written.
+                // The moment is rebuilt from separate stored parts with seconds set to 0, in local
+                // time. A non-numeric part makes Convert.ToInt32 throw, and an impossible date
+                // such as month 13 makes the DateTime constructor throw, so one bad row fails the
+                // whole call.
                 var __datetime = new DateTime(Convert.ToInt32(reminderRow["year"].ToString()), Convert.ToInt32(reminderRow["month"].ToString()), Convert.ToInt32(reminderRow["day"].ToString()), Convert.ToInt32(reminderRow["hour"].ToString()), Convert.ToInt32(reminderRow["minute"].ToString()), 0);
                 reminderModel.reminderDatetime = __datetime;
                 reminderCheckedList.Add(reminderModel);
@@ -636,14 +666,26 @@ namespace LanviTec
                 // Compares against local DateTime.Now. Example: a Pending reminder due at 10:30
                 // and checked at 10:31 becomes Missed. Reminders already Missed or in any other
                 // status are left alone, so a second call reports justUpdated false for them.
+                // The reminder is overdue when its time is strictly earlier than now and it has
+                // not been handled yet. DataRow values of DBNull give "" from ToString, so the
+                // empty check covers unset database statuses. Example: a Pending reminder set for
+                // 09:30, checked at 10:00, becomes Missed; a reminder already in another status is
+                // left alone.
                 if (reminderModel.reminderDatetime < DateTime.Now && (reminderModel.status == null || reminderModel.status == "" || reminderModel.status == Strings.Pending))
                 {
+                    // Both the comparison above and the stored value use Strings members, so
+                    // database status text must equal those exact strings to be recognised on the
+                    // next call. The database is updated before the in-memory model.
                     sqLiteBaseRepository.updateReminderStatus(reminderModel.Id, Strings.Missed);
                     reminderModel.status = Strings.Missed;
+                    // justUpdated lets the caller pick out the items that turned Missed during
+                    // this call, as opposed to ones that were missed earlier.
                     reminderModel.justUpdated = true;
                 }
                 else
                 {
+                    // Set explicitly on every other item, so each returned model carries a
+                    // definite flag.
                     reminderModel.justUpdated = false;
                 }
             }
@@ -652,9 +694,15 @@ namespace LanviTec
         /// <summary>
         /// Same two-pass pattern as checkReminders, applied to scheduled campaigns. Each schedule
         /// also carries its campaign payload deserialized from JSON.
+        /// Scheduling Broadcast campaigns 
         /// </summary>
+        /// <param name="ProfileID"></param>
+        /// <returns></returns>
         public static List<ScheduleModel> checkSchedule(string ProfileID)
         {
+            // Uses the same two-pass pattern as checkReminders, for scheduled campaigns. The
+            // column names here are hours and minutes, unlike hour and minute in the reminder
+            // table.
             SqLiteBaseRepository sqLiteBaseRepository = new SqLiteBaseRepository();
             List<ScheduleModel> scheduleCheckedList = new List<ScheduleModel>();
             var scheduleList = sqLiteBaseRepository.getSchedulesBySessionId(ProfileID);
@@ -674,9 +722,14 @@ namespace LanviTec
 
                 // The stored JSON holds the full BroadcastTransactionModel, so a malformed string
                 // makes JsonConvert throw, and the whole check stops for every schedule.
+                // Each schedule carries its full campaign as JSON and is deserialised during
+                // loading. Malformed JSON throws, so one bad row fails the whole list, just as a
+                // bad date part does.
                 scheduleModel.broadcastTransactionModel = JsonConvert.DeserializeObject<BroadcastTransactionModel>(scheduleModel.camp_json_string);
                 // Built from the hours and minutes columns, which are named differently from the
                 // reminder table's hour and minute. Seconds are 0.
+                // Local date with seconds set to 0, built from the integer parts parsed just
+                // above.
                 var __datetime = new DateTime(scheduleModel.year, scheduleModel.month, scheduleModel.day, scheduleModel.hours, scheduleModel.minutes, 0);
                 scheduleModel.scheduleDatetime = __datetime;
                 scheduleCheckedList.Add(scheduleModel);
@@ -685,6 +738,9 @@ namespace LanviTec
             {
                 // Only schedules in the past whose status is empty or Pending are changed to
                 // Missed. Other statuses keep their value and get justUpdated false.
+                // Uses the same overdue rule as checkReminders: strictly before now and status
+                // null, empty or Pending. Matching rows are stored as Missed and flagged through
+                // justUpdated.
                 if (scheduleModel.scheduleDatetime < DateTime.Now && (scheduleModel.status == null || scheduleModel.status == "" || scheduleModel.status == Strings.Pending))
                 {
                     sqLiteBaseRepository.updatescheduleStatus(scheduleModel.Id, Strings.Missed);
@@ -702,15 +758,26 @@ namespace LanviTec
         /// <summary>
         /// Each call creates a new Alert window. autoClose is passed to its constructor, and the
         /// short and long texts go to its showAlert.
+        /// Alert
         /// </summary>
+        /// <param name="message"></param>
+        /// <param name="alertType"></param>
+        /// <param name="autoClose"></param>
+        /// <param name="longMessage"></param>
+        /// <returns></returns>
         public static void showAlert(string message, Alert.enmType alertType, bool autoClose = true, string longMessage = "")
         {
+            // A new Alert is created for every call. autoClose goes to its constructor, and
+            // longMessage is optional extra text passed through to showAlert.
             Alert alert1 = new Alert(autoClose);
             alert1.showAlert(message, alertType, longMessage);
         }
         /// <summary>
         /// Sets the label's text and colour for a campaign state. Enum values not listed here leave
         /// the label unchanged.
+        /// Sets the label's colour and localised text from the campaign state. A value not listed
+        /// below leaves the label unchanged. PausedDelaysettings shares the Running green, so only
+        /// its text tells the two apart.
         /// </summary>
         public static void ChangeCampStatus(CampaignStatusEnum _campaignStatus, Label lblRunStatus)
         {
@@ -755,6 +822,8 @@ namespace LanviTec
         /// <summary>
         /// Same mapping idea as ChangeCampStatus, for initialisation states. Running and
         /// Initialised share green and differ only in their text.
+        /// Same pattern for the initialisation state. Running and Initialised both use green, and
+        /// unlisted values leave the label as it was.
         /// </summary>
         public static void ChangeInitStatus(InitStatusEnum _initStatus, Label lblInitStatus)
         {
@@ -793,6 +862,11 @@ namespace LanviTec
         /// Returns the text between the first StartString and the next EndString after it,
         /// optionally keeping either marker. Example: "Hi {{ KEY :a|b}} there" with "{{ KEY :" and
         /// "}}" gives iPos1 = 3 + 8 = 11 and iPos2 = 14, so Substring(11, 3) is "a|b".
+        /// Takes the text after the first StartString, up to the first EndString found after it.
+        /// Example: "a {{ KEY :x|y}} b" with "{{ KEY :" and "}}" gives "x|y". If StartString is
+        /// absent, IndexOf gives -1, so the search starts at StartString.Length - 1. If EndString
+        /// is absent, End is -1, Substring throws, and the method returns the exception text
+        /// instead of throwing.
         /// </summary>
         public static string ExtractBetweenTwoStrings(string FullText, string StartString, string EndString, bool IncludeStartString, bool IncludeEndString)
         {
@@ -817,6 +891,9 @@ namespace LanviTec
         /// <summary>
         /// Returns a value from min up to max − 1, since the upper bound of Random.Next is
         /// exclusive. Example: getRandom(0, 3) gives 0, 1 or 2.
+        /// Random.Next excludes max, so getRandom(0, 3) returns 0, 1 or 2, and getRandom(5, 5)
+        /// returns 5. When min is greater than max, Next throws and min is returned instead. A new
+        /// Random is created per call.
         /// </summary>
         public static int getRandom(int min, int max)
         {
@@ -840,6 +917,8 @@ namespace LanviTec
         /// <summary>
         /// Formats local time as year-month-day hour:minute:second with a 24-hour clock and no zero
         /// padding. For example, five minutes and four seconds past nine appears as "9:5:4".
+        /// Builds local date and time parts without zero padding, using a 24-hour clock. For
+        /// example, 9:05:02 in the afternoon is written as 21:5:2, and month 3, day 7 as "-3-7".
         /// </summary>
         public static string exactDatetime()
         {
@@ -852,6 +931,9 @@ namespace LanviTec
         /// <summary>
         /// Attaches a black tooltip with wheat-coloured text. Each call creates another ToolTip
         /// component, so calling it twice on one control leaves two providers attached.
+        /// Creates a new ToolTip with black background and wheat text on each call and attaches the
+        /// caption to the control. Calling it again for the same control adds another ToolTip
+        /// instance.
         /// </summary>
         public static void setTooltiop(Control control, string caption)
         {
@@ -862,54 +944,16 @@ namespace LanviTec
         }
 
         /// <summary>
-        /// Lets the user pick one file and appends it as a new row with the path and a "[No
-        /// Caption]" placeholder. Cancelling adds nothing.
-        /// </summary>
-        public static void selectFileForMessage(MaterialListView lstView)
-        {
-            OpenFileDialog dialog = new OpenFileDialog();
-            dialog.Title = "Select";
-            dialog.DefaultExt = "";
-            dialog.Multiselect = false;
-            if (dialog.ShowDialog() == DialogResult.OK)
-            {
-                string file = dialog.FileName;
-                long fileSize = (new FileInfo(file)).Length;
-                // Converts bytes to megabytes using 1024 × 1024. Example: 13,000,000 bytes is
-                // about 12.4, which is above the limit.
-                double sizeMB = ((fileSize / 1024.0f) / 1024.0f);
-                // The warning only informs. The file is still added to the list after the box is
-                // closed.
-                if (sizeMB > 12)
-                {
-                    MessageBox.Show(Strings.YouraretryingtosendLargefile, Strings.Warning, MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                }
-                string[] msgAr = new string[] { file, "[No Caption]" };
-                ListViewItem msg = new ListViewItem(msgAr);
-                lstView.Items.Add(msg);
-            }
-        }
-        /// <summary>
-        /// DataGridView variant. It adds the path with an empty caption cell and performs no size
-        /// check.
-        /// </summary>
-        public static void selectFileForMessage(DataGridView lstView)
-        {
-            OpenFileDialog dialog = new OpenFileDialog();
-            dialog.Title = "Select";
-            dialog.DefaultExt = "";
-            dialog.Multiselect = false;
-            if (dialog.ShowDialog() == DialogResult.OK)
-            {
-                string file = dialog.FileName;
-                lstView.Rows.Add(file, "");
-            }
-        }
-        /// <summary>
         /// On the Delete key, removes every selected grid row. Other keys do nothing.
+        /// Remove item from Listview
         /// </summary>
+        /// <param name="e"></param>
+        /// <param name="lstView"></param>
         public static void removeListViewItem(KeyEventArgs e, DataGridView lstView)
         {
+            // Acts only on the Delete key. The selected rows are copied into a list first, because
+            // removing rows while enumerating SelectedRows would change that collection during the
+            // loop.
             if (e.KeyCode == Keys.Delete)
             {
                 // The selection is copied into a separate list first, because removing rows while
@@ -927,6 +971,7 @@ namespace LanviTec
         }
         /// <summary>
         /// ListView variant with the same copy-then-remove order, applied to SelectedItems.
+        /// Same copy-then-remove pattern for a MaterialListView, using SelectedItems.
         /// </summary>
         public static void removeListViewItem(KeyEventArgs e, MaterialListView lstView)
         {
@@ -944,38 +989,34 @@ namespace LanviTec
             }
         }
         /// <summary>
-        /// Extension that keeps only ASCII letters, digits, '.' and '_'. Example: "Jo-hn 1.txt"
-        /// becomes "John1.txt". Accented and other non-ASCII letters are dropped as well.
-        /// </summary>
-        public static string RemoveSpecialCharacters(this string str)
-        {
-            StringBuilder sb = new StringBuilder();
-            foreach (char c in str)
-            {
-                if ((c >= '0' && c <= '9') || (c >= 'A' && c <= 'Z') || (c >= 'a' && c <= 'z') || c == '.' || c == '_')
-                {
-                    sb.Append(c);
-                }
-            }
-            return sb.ToString();
-        }
-        /// <summary>
         /// The materialSkinManager argument is overwritten with the library singleton and never
         /// read. The returned object is always MaterialSkinManager.Instance. The theme is forced to
         /// LIGHT, and since the singleton is shared, the chosen scheme applies to every form it
         /// manages.
+        /// Set color Scheme Material
         /// </summary>
+        /// <param name="materialSkinManager"></param>
+        /// <param name="materialForm"></param>
+        /// <param name="colorSchemeenum"></param>
+        /// <returns></returns>
         public static MaterialSkinManager SetColorScheme(MaterialSkinManager materialSkinManager, MaterialForm materialForm, ColorSchemeenum? colorSchemeenum = null)
         {
             // Material skin
+            // Initialize Material skin manager
             materialSkinManager = MaterialSkinManager.Instance;
+            // The argument passed in has already been replaced by the shared
+            // MaterialSkinManager.Instance, so every form uses one manager. Registering the form
+            // makes the manager apply its theme and colours to it.
             // The form must be registered before the theme and scheme are set so that it is
             // restyled with them.
             materialSkinManager.AddFormToManage(materialForm);
+            // The theme is always LIGHT, whatever scheme is chosen; only the colour scheme varies
+            // below.
             materialSkinManager.Theme = MaterialSkinManager.Themes.LIGHT;
             // Without an argument the green scheme is used, the same as passing
             // ColorSchemeenum.Green. An enum value with no branch below leaves whatever scheme the
             // singleton already had.
+            // No choice and the Dafault value give the same green scheme.
             if (colorSchemeenum == null)
             {
                 materialSkinManager.ColorScheme = new ColorScheme(Primary.Green700, Primary.Green400,
@@ -983,6 +1024,8 @@ namespace LanviTec
             }
             else
             {
+                // A value not matched by any branch below leaves ColorScheme as the shared manager
+                // last had it.
                 if (colorSchemeenum == ColorSchemeenum.Green)
                 {
                     materialSkinManager.ColorScheme = new ColorScheme(Primary.Green700, Primary.Green400,
@@ -1020,6 +1063,8 @@ namespace LanviTec
                 {
                     // BlueGrey, Brown and Grey pair their primary shades with the Blue700 accent
                     // instead of an accent of the same name.
+                    // BlueGrey, Brown and Grey use Accent.Blue700 as their accent; every other
+                    // choice uses the accent of its own colour.
                     materialSkinManager.ColorScheme = new ColorScheme(
                     Primary.BlueGrey700,
                     Primary.BlueGrey400,
@@ -1148,93 +1193,16 @@ TextShade.WHITE);
                 }
             }
             // Callers can keep the returned singleton, but every form shares this same instance.
+            // The shared singleton is returned, so the caller holds the same instance that every
+            // other form uses.
             return materialSkinManager;
-
-        }
-        /// <summary>
-        /// Expands template markers line by line. A "{{ KEY :a|b}}" marker picks one option at
-        /// random, "{{ RANDOM }}" becomes a 5-digit number, and "{{sys.date}}" becomes the local
-        /// time. Named "{{param}}" markers are filled from the list, and backticks are removed at
-        /// the end.
-        /// </summary>
-        public static string ReplaceKeyMarker(string text, List<ParameterModel> parameterModelList = null)
-        {
-            // Splitting on '\n' only means CRLF text keeps a trailing '\r' on each line, so a CRLF
-            // blank line is "\r" and is not treated as empty.
-            string[] lines = text.Split('\n');
-            string replaceContent = "";
-            int i = 1;
-            foreach (var line in lines)
-            {
-                // Lines that are exactly empty are skipped and do not appear in the output at all.
-                if (line != "")
-                {
-                    string _line = line;
-                    // Only the first KEY marker on a line is chosen, through
-                    // ExtractBetweenTwoStrings. Replace then substitutes every identical copy of
-                    // that marker on the line with the same choice.
-                    if (line.Contains("{{ KEY :"))
-                    {
-                        string _KeyArray = ExtractBetweenTwoStrings(line, "{{ KEY :", "}}", false, false);
-                        string[] values = _KeyArray.Split('|');
-                        // The options are split on '|' and not trimmed, so "{{ KEY :Hi | Hello}}"
-                        // yields "Hi " or " Hello". Since getRandom's upper bound is exclusive,
-                        // the index always stays within the array.
-                        string randomSelectedValue = values[Utils.getRandom(0, values.Length)];
-                        _line = line.Replace("{{ KEY :" + _KeyArray + "}}", (randomSelectedValue));
-                    }
-                    // One number between 10000 and 49999 is drawn per line, so every RANDOM marker
-                    // on that line gets the same value.
-                    if (_line.Contains("{{ RANDOM }}"))
-                    {
-                        string randomValue = Utils.getRandom(10000, 50000).ToString();
-                        _line = _line.Replace("{{ RANDOM }}", randomValue);
-                    }
-                    if (_line.Contains("{{sys.date}}"))
-                    {
-                        _line = _line.Replace("{{sys.date}}", Utils.exactDatetime());
-                    }
-
-                    // The parameter check runs after the built-in markers, so a parameter value
-                    // that itself contains those markers is not expanded.
-                    if (parameterModelList != null)
-                    {
-                        foreach (var param in parameterModelList)
-                        {
-                            // The presence check ignores case, but Replace matches the exact
-                            // spelling of ParameterName.
-                            if (_line.ToLower().Contains("{{" + param.ParameterName.ToLower() + "}}"))
-                            {
-                                _line = _line.Replace("{{" + param.ParameterName + "}}", (param.ParameterValue));
-                            }
-                        }
-                    }
-
-                    // A '\n' is added after every kept line except the final element of the split,
-                    // so single newlines between lines are restored. Example: "a\nb" gives "a\n"
-                    // followed by "b".
-                    if ((i) < lines.Count())
-                    {
-                        _line = _line + "\n";
-                        replaceContent += _line;
-                    }
-                    else
-                    {
-                        replaceContent += _line;
-                    }
-                    i++;
-                }
-            }
-            // Backticks are removed from the whole result, including any that came from parameter
-            // values or KEY options.
-            replaceContent = replaceContent.Replace("`", "");
-            return replaceContent;
-
 
         }
         /// <summary>
         /// Binds by the Name and Id properties of ComboboxItem. Items are appended without
         /// clearing, so calling it twice lists each item twice.
+        /// Binds the display text and value to the Name and Id properties of ComboboxItem. Items
+        /// are appended without clearing, so calling this twice lists every entry twice.
         /// </summary>
         public static void fillCombobox(MaterialComboBox materialComboBox7, List<ComboboxItem> items)
         {
@@ -1245,6 +1213,11 @@ TextShade.WHITE);
                 materialComboBox7.Items.Add(item);
             }
         }
+        /// <summary>
+        /// Matches items by Id rather than by reference, so a separately built ComboboxItem with
+        /// the same Id still selects the listed item. The index is counted alongside the loop. With
+        /// no match, the current selection stays as it is.
+        /// </summary>
         public static void setCboSelectedItem(MaterialComboBox materialComboBox1, ComboboxItem messageType)
         {
             int i = 0;
@@ -1266,6 +1239,8 @@ TextShade.WHITE);
         /// <summary>
         /// Returns the selection as a ComboboxItem. The hard cast throws when the selected object
         /// is some other type.
+        /// If the selected object is not a ComboboxItem, the cast throws and a ComboboxItem built
+        /// with "" and 0 is returned instead.
         /// </summary>
         public static ComboboxItem getSelectedComboboxItem(MaterialComboBox materialComboBox7)
         {
@@ -1285,6 +1260,8 @@ TextShade.WHITE);
         /// <summary>
         /// Decodes Base64 text and reads the bytes as UTF-8. Input that is not valid Base64 makes
         /// Convert.FromBase64String throw FormatException.
+        /// FromBase64String throws on input that is not valid Base64, and the decoded bytes are
+        /// read as UTF-8 text.
         /// </summary>
         public static string Base64Decode(string base64EncodedData)
         {
@@ -1294,6 +1271,8 @@ TextShade.WHITE);
         /// <summary>
         /// Stored as complete data URIs with a PNG media type, so they can be used as an img src in
         /// generated HTML without any file on disk.
+        /// Inline PNG images as data URIs, so HTML can use them directly as an img src without a
+        /// separate image file.
         /// </summary>
         public static string successImage = @"data:image/png;base64,iVBORw0KGgoAAAANSUhEUgAAAA8AAAALCAYAAACgR9dcAAAAGXRFWHRTb2Z0d2FyZQBBZG9iZSBJbWFnZVJlYWR5ccllPAAAAyZpVFh0WE1MOmNvbS5hZG9iZS54bXAAAAAAADw/eHBhY2tldCBiZWdpbj0i77u/IiBpZD0iVzVNME1wQ2VoaUh6cmVTek5UY3prYzlkIj8+IDx4OnhtcG1ldGEgeG1sbnM6eD0iYWRvYmU6bnM6bWV0YS8iIHg6eG1wdGs9IkFkb2JlIFhNUCBDb3JlIDUuNi1jMTM4IDc5LjE1OTgyNCwgMjAxNi8wOS8xNC0wMTowOTowMSAgICAgICAgIj4gPHJkZjpSREYgeG1sbnM6cmRmPSJodHRwOi8vd3d3LnczLm9yZy8xOTk5LzAyLzIyLXJkZi1zeW50YXgtbnMjIj4gPHJkZjpEZXNjcmlwdGlvbiByZGY6YWJvdXQ9IiIgeG1sbnM6eG1wPSJodHRwOi8vbnMuYWRvYmUuY29tL3hhcC8xLjAvIiB4bWxuczp4bXBNTT0iaHR0cDovL25zLmFkb2JlLmNvbS94YXAvMS4wL21tLyIgeG1sbnM6c3RSZWY9Imh0dHA6Ly9ucy5hZG9iZS5jb20veGFwLzEuMC9zVHlwZS9SZXNvdXJjZVJlZiMiIHhtcDpDcmVhdG9yVG9vbD0iQWRvYmUgUGhvdG9zaG9wIENDIDIwMTcgKFdpbmRvd3MpIiB4bXBNTTpJbnN0YW5jZUlEPSJ4bXAuaWlkOkY1ODVFMzhBMEI3QjExRUZCOUJBRURFRjQ4QjUxQzY4IiB4bXBNTTpEb2N1bWVudElEPSJ4bXAuZGlkOkY1ODVFMzhCMEI3QjExRUZCOUJBRURFRjQ4QjUxQzY4Ij4gPHhtcE1NOkRlcml2ZWRGcm9tIHN0UmVmOmluc3RhbmNlSUQ9InhtcC5paWQ6RjU4NUUzODgwQjdCMTFFRkI5QkFFREVGNDhCNTFDNjgiIHN0UmVmOmRvY3VtZW50SUQ9InhtcC5kaWQ6RjU4NUUzODkwQjdCMTFFRkI5QkFFREVGNDhCNTFDNjgiLz4gPC9yZGY6RGVzY3JpcHRpb24+IDwvcmRmOlJERj4gPC94OnhtcG1ldGE+IDw/eHBhY2tldCBlbmQ9InIiPz6hVX3cAAACE0lEQVR42oRSzWsTQRT/zcx+JFmaJlubkEZREVtpU6qlEaQ3EU9SlAga7cGDf4Fnbx49eJRePVSpSEDTEFQoFIoUC4IUSrVCTciHNa6tSfOx2dlxtkFFEHzw4PEev495b8i97YewucDq900kzZOweA0RZoIKFSXXgss5fFSHwjCxUM4+tjo/QjPR87fCurmm4D+hMR0QYuxJ4elitVOLg6hYsd4+OqQP5hUKAo0qoIQd1plWYy5r92ACjDAQQRLZ8ovn1bYE+uOy7aDU2YmW2pURajAD7+vr9/O1bPFZJfdSp2pMoypUmZIsvljNZbZbxePwxwDXBlplJIOJ5WtDMwvMnjUf5Hde3xFE4Mv+56Ml27pwcWB6LkANMleYXy40tkbhi0hFAjh7MLSBrXPm2UtHfLFXysb+5jCnDGBBQAUK9U9yMbl5SMPF+seJA0V4QAsxPfohGjiWanO73OBN0NtD6buDzCjA/tp7qi+OJevN9aVvK+keUIachZlRGQ2OX+bCWff2IelA+5jv3ZnwVEquvomu1VNRPBf93lgCLUTUUCtpTl9pu/YGF/z3JWiTtzyetRPGcCrMAh10d2VXk6kfAEPM3xkJnr4qSVcdtyupyR+wV3pslND8ZDiZDhDShdOAl4asJ8NTaUJITtoFIX//AfqrcORQEJYZ60vckKfaZZTuneofvymIluFS8V/xU4ABAAREzr5Wl0pAAAAAAElFTkSuQmCC";
         public static string failImage = @"data:image/png;base64,iVBORw0KGgoAAAANSUhEUgAAAA8AAAAPCAYAAAA71pVKAAAAGXRFWHRTb2Z0d2FyZQBBZG9iZSBJbWFnZVJlYWR5ccllPAAAAyZpVFh0WE1MOmNvbS5hZG9iZS54bXAAAAAAADw/eHBhY2tldCBiZWdpbj0i77u/IiBpZD0iVzVNME1wQ2VoaUh6cmVTek5UY3prYzlkIj8+IDx4OnhtcG1ldGEgeG1sbnM6eD0iYWRvYmU6bnM6bWV0YS8iIHg6eG1wdGs9IkFkb2JlIFhNUCBDb3JlIDUuNi1jMTM4IDc5LjE1OTgyNCwgMjAxNi8wOS8xNC0wMTowOTowMSAgICAgICAgIj4gPHJkZjpSREYgeG1sbnM6cmRmPSJodHRwOi8vd3d3LnczLm9yZy8xOTk5LzAyLzIyLXJkZi1zeW50YXgtbnMjIj4gPHJkZjpEZXNjcmlwdGlvbiByZGY6YWJvdXQ9IiIgeG1sbnM6eG1wPSJodHRwOi8vbnMuYWRvYmUuY29tL3hhcC8xLjAvIiB4bWxuczp4bXBNTT0iaHR0cDovL25zLmFkb2JlLmNvbS94YXAvMS4wL21tLyIgeG1sbnM6c3RSZWY9Imh0dHA6Ly9ucy5hZG9iZS5jb20veGFwLzEuMC9zVHlwZS9SZXNvdXJjZVJlZiMiIHhtcDpDcmVhdG9yVG9vbD0iQWRvYmUgUGhvdG9zaG9wIENDIDIwMTcgKFdpbmRvd3MpIiB4bXBNTTpJbnN0YW5jZUlEPSJ4bXAuaWlkOjE1MjdEMUFGMEI3QzExRUZCMEUwRUY0OTlBN0U4MDZEIiB4bXBNTTpEb2N1bWVudElEPSJ4bXAuZGlkOjE1MjdEMUIwMEI3QzExRUZCMEUwRUY0OTlBN0U4MDZEIj4gPHhtcE1NOkRlcml2ZWRGcm9tIHN0UmVmOmluc3RhbmNlSUQ9InhtcC5paWQ6MTUyN0QxQUQwQjdDMTFFRkIwRTBFRjQ5OUE3RTgwNkQiIHN0UmVmOmRvY3VtZW50SUQ9InhtcC5kaWQ6MTUyN0QxQUUwQjdDMTFFRkIwRTBFRjQ5OUE3RTgwNkQiLz4gPC9yZGY6RGVzY3JpcHRpb24+IDwvcmRmOlJERj4gPC94OnhtcG1ldGE+IDw/eHBhY2tldCBlbmQ9InIiPz4UlVbkAAACpElEQVR42nRSW0tUURRea+9zRmccR7sg6UN0e8i30JBIoocyER284C0jZTTRyuhFKCoi8EIS3aCILGXywpQElUh2fYi0MOoPVJTKdFEsFZ3OzOx99m6fkSbL+h72y17fWt/6voUTY2/B1eWr1F+9KWUamcXsHZf0nKyXxDAAkILhsgPadaC37qfis+FGMTmVRNI3PdYqSy9rrjsD1bE9vg7QKFAhwRz350tnfAVs39oPRgjAGQc4PLKZerv7ycxMslUn747lMc6WI891v6ajH9LBZoMIOAdBKMNaTz2UFHSyoRc7tTMXe8ncfBLY9IUaKYEDTmtgj50DNTEKTQNimrrovHGNfxxL1Z4P7SPGj8Qo0YIQIB2OIMHsrLOCogRh/v6kFIgQxDb4oJGEQomgLyJKASIcBlJW2kQwJ2fAbKirlYyrhRc1QASIiQEgRBEgKlcGlQ8VZSdpvvuKhspVvruwQ1LK9HbvBWRsWYS4BEqckEFetbdFVFU0Y1iAFnDEArUaVJd3kc9Tq6jP14Z2+1Iu42Cu3eCdaDjYHHQmAIIAMu90KHmqQf/DXeTJ0/1oSf0XlJHUP16y0nfTk/ztC6T4/YBfmQErbvfl0tPn+tAUDtA1+C8sl7nypa6mFt3u65pj8FEmbTvfh+IvojIHlKuR/H95oMxDqna/2tEu4l3TJM7nOwrBkMOStXiCUGSWnnZPImF/pKBiVL1Q9vS2EDEztxrVyUWhCkVY3U9x4Qmt9VQBr6/xSEIN6/KiKSqFODmVQiAjrRus7NQ0YCwyUR6orcfK8hYMhYDvKeplRw4XS10PQCi8kHXAAHNLRhc91to0wnUaxtFPa1hiwntRVnSIFub1YDAYOQ5O1LNx/TuQdEh+n11nBgwTtmV6tTrP8Z8CDACIVCz0o1LergAAAABJRU5ErkJggg==";

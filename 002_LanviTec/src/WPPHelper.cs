@@ -998,6 +998,37 @@ namespace LanviTec
             await webView21.ExecuteScriptAsync("WAPI.sendMessageToID(" + JsString(to.EndsWith("@lid") ? to : to + "@c.us") + "," + JsString(message) + ")");
         }
 
+        public static async Task<List<Models.SelectedMessageModel>> forwardMessages(WebView2 webView21, string number, List<string> messageIds)
+        {
+            CheckExecutingAssembly();
+            List<Models.SelectedMessageModel> modelList = new List<Models.SelectedMessageModel>();
+            if (messageIds == null || messageIds.Count == 0)
+            {
+                return modelList;
+            }
+            string target = number.Contains("@") ? number : number + "@c.us";
+            await webView21.ExecuteScriptAsync("window._forwardResults = [];");
+            await webView21.ExecuteScriptAsync("WAPI.forwardMessages(" + JsString(target) + "," + JsonConvert.SerializeObject(messageIds) + ",window._forwardResults);");
+
+            string totalDone = "0";
+            int attempts = 0;
+            while (totalDone == "0" && attempts <= 10 + messageIds.Count * 2)
+            {
+                await Task.Delay(500);
+                totalDone = await webView21.ExecuteScriptAsync("window._forwardResults.length");
+                attempts = attempts + 1;
+            }
+
+            try
+            {
+                modelList = JsonConvert.DeserializeObject<List<Models.SelectedMessageModel>>(await webView21.ExecuteScriptAsync("window._forwardResults"));
+            }
+            catch (Exception)
+            {
+            }
+            return modelList;
+        }
+
         public  static async Task<bool> SendsendVCardContactMessage(WebView2 webView21, string to,string number,string name)
         {
             CheckExecutingAssembly();
@@ -1113,6 +1144,13 @@ namespace LanviTec
             CheckExecutingAssembly();
             string stm = "window.WAPI.filterchats(" + JsString(type) + ")";
              webView21.ExecuteScriptAsync(stm);
+        }
+
+        public static void setInputTextTOActiveChat(WebView2 webView21, string text, string number)
+        {
+            CheckExecutingAssembly();
+            string target = number.Contains("@") ? number : number + "@c.us";
+            webView21.ExecuteScriptAsync("WAPI.setInputTextTOActiveChat(" + JsString(text) + "," + JsString(target) + ")");
         }
 
         public static async Task<bool> isWPPinjectedAsync(WebView2 webView21)
@@ -1291,6 +1329,32 @@ namespace LanviTec
 
         }
 
+        public static async Task<Models.GroupInviteInfoModel> getGroupInfoFromInviteCode(WebView2 webView21, string GroupLink)
+        {
+            CheckExecutingAssembly();
+            await webView21.ExecuteScriptAsync("window._groupInviteInfo=[]");
+            await webView21.ExecuteScriptAsync("WAPI.getGroupInfoFromInviteCode(" + JsString(GroupLink) + ",window._groupInviteInfo)");
+
+            string totalDone = "0";
+            int _counter = 0;
+            while (totalDone == "0" && _counter <= 15)
+            {
+                await Task.Delay(500);
+                totalDone = await webView21.ExecuteScriptAsync("window._groupInviteInfo.length");
+                _counter = _counter + 1;
+            }
+
+            try
+            {
+                string result = await webView21.ExecuteScriptAsync("window._groupInviteInfo[0]");
+                return JsonConvert.DeserializeObject<Models.GroupInviteInfoModel>(result);
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
         public static async Task<List<WAPI_ContactModel>> getAllChats(WebView2 webView21)
         {
             CheckExecutingAssembly();
@@ -1321,6 +1385,32 @@ namespace LanviTec
             {
             }
             return WAPI_ContactModelList;
+        }
+
+        public static async Task<List<ActiveChatMessagesModel>> getActiveMessages(WebView2 webView21)
+        {
+            CheckExecutingAssembly();
+            List<ActiveChatMessagesModel> modelList = new List<ActiveChatMessagesModel>();
+            await webView21.ExecuteScriptAsync("window.activeMessages = [];");
+            await webView21.ExecuteScriptAsync("WAPI.getActiveMessages(window.activeMessages);");
+
+            string totalDone = "0";
+            int attempts = 0;
+            while (totalDone == "0" && attempts <= 20)
+            {
+                await Task.Delay(500);
+                totalDone = await webView21.ExecuteScriptAsync("window.activeMessages.length");
+                attempts = attempts + 1;
+            }
+
+            try
+            {
+                modelList = JsonConvert.DeserializeObject<List<ActiveChatMessagesModel>>(await webView21.ExecuteScriptAsync("window.activeMessages"));
+            }
+            catch (Exception)
+            {
+            }
+            return modelList;
         }
 
         public async static Task<string> InjectWapi(WebView2 webView21,string folderPath)

@@ -1,0 +1,13 @@
+// SHELL: written by its own issue.
+using System.Collections.Generic;
+using LanviTec.Models;
+using MaterialSkin.Controls;
+using Models;
+
+namespace LanviTec
+{
+    public class GroupsJoiner : MyMaterialPopOp
+    {
+        public GroupsJoiner(MainUC mainUC) { }
+    }
+}
