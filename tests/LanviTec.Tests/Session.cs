@@ -17,7 +17,7 @@ namespace LanviTec.Tests
     /// </summary>
     public class Session
     {
-        public static readonly string OutboxPath = Path.Combine(Path.GetTempPath(), "lanvitec-outbox.jsonl");
+        public static readonly string OutboxPath = Path.Combine(Path.GetTempPath(), "lanvitec-outbox-" + System.Diagnostics.Process.GetCurrentProcess().Id + ".jsonl");
         public MainUC UC;
         public Form Window;
         public string Id;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -66,6 +67,27 @@ namespace LanviTec.Tests
         }
 
         public static void OnUi(Action body) => OnUi(() => { body(); return Task.FromResult(true); });
+
+        /// <summary>
+        /// On the UI thread: runs act and closes every message box it shows; returns their texts.
+        /// </summary>
+        public static List<string> Messages(Action act)
+        {
+            var texts = new List<string>();
+            var timer = new System.Windows.Forms.Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                {
+                    texts.Add((string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
+                    f.Close();
+                }
+            };
+            timer.Start();
+            try { act(); }
+            finally { timer.Stop(); }
+            return texts;
+        }
 
         /// <summary>
         /// Polls condition on the UI thread, letting the message loop run between polls.
