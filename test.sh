@@ -4,4 +4,4 @@ set -euo pipefail
 cd "$(dirname "$0")"
 dotnet build LanviTec.csproj -c Release
 export MONO_IOMAP=all MONO_BROWSER_ENGINE=webkit
-xvfb-run -a dotnet test tests/LanviTec.Tests/LanviTec.Tests.csproj -c Release
+xvfb-run -a dotnet test tests/LanviTec.Tests/LanviTec.Tests.csproj -c Release "$@"
