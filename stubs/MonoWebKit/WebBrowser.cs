@@ -83,8 +83,10 @@ namespace Mono.WebKit
         public bool Back() => throw NS;
         public bool Forward() => throw NS;
         public void Home() => throw NS;
-        public void Reload() => throw NS;
-        public void Reload(ReloadOption option) => throw NS;
+        // WinForms calls Refresh (a reload) whenever the control's Enabled state changes, e.g. while
+        // a modal dialog is open; nothing is drawn, so the loaded page simply stays.
+        public void Reload() { }
+        public void Reload(ReloadOption option) { }
         public void Stop() => throw NS;
         public void Go(int index) => throw NS;
         public void Go(int index, bool relative) => throw NS;
