@@ -148,6 +148,24 @@ namespace LanviTec
 		private async void exportGroupMembersToolStripMenuItem_Click(object sender, EventArgs e)
 		{
 			var selecteds = getSelectedGroups();
+			// One selected group names the file after that group; zero or several selected groups
+			// give "Multiple".
+			var titletext = "Multiple";
+			if (selecteds.Count() == 1)
+				titletext = selecteds[0].GroupName;
+
+			savesampleExceldialog.FileName = "Group_Extract_" + titletext + "_" + mainUC.sessionName + ".xlsx";
+			savesampleExceldialog.Filter = "Excel Files (*.xlsx)|*.xlsx";
+			if (savesampleExceldialog.ShowDialog() == DialogResult.OK)
+			{
+				await exportGroupMembers(savesampleExceldialog.FileName);
+				Utils.showAlert(Strings.Filedownloadedsuccessfully, Alert.enmType.Success, true, "");
+			}
+		}
+
+		public async System.Threading.Tasks.Task exportGroupMembers(string path)
+		{
+			var selecteds = getSelectedGroups();
 			List<GroupMemberModel> memberLst = new List<GroupMemberModel>();
 
 			foreach (var _group in selecteds)
@@ -189,21 +207,9 @@ namespace LanviTec
 				xlPackage.Save();
 			}
 
-			// One selected group names the file after that group; zero or several selected groups
-			// give "Multiple".
-			var titletext = "Multiple";
-			if (selecteds.Count() == 1)
-				titletext = selecteds[0].GroupName;
-
-			savesampleExceldialog.FileName = "Group_Extract_" + titletext + "_" + mainUC.sessionName + ".xlsx";
-			savesampleExceldialog.Filter = "Excel Files (*.xlsx)|*.xlsx";
-			if (savesampleExceldialog.ShowDialog() == DialogResult.OK)
-			{
-				// The spreadsheet already exists in the temp folder, so the dialog only chooses
-				// where it is copied. The .xlsx extension is appended when missing.
-				System.IO.File.Copy(NewFileName, savesampleExceldialog.FileName.EndsWith(".xlsx") ? savesampleExceldialog.FileName : savesampleExceldialog.FileName + ".xlsx", true);
-				Utils.showAlert(Strings.Filedownloadedsuccessfully, Alert.enmType.Success, true, "");
-			}
+			// The spreadsheet already exists in the temp folder, so the path only chooses
+			// where it is copied. The .xlsx extension is appended when missing.
+			System.IO.File.Copy(NewFileName, path.EndsWith(".xlsx") ? path : path + ".xlsx", true);
 		}
 
 		private async void exitGroupsToolStripMenuItem_Click(object sender, EventArgs e)

@@ -288,6 +288,7 @@ namespace WASender.Models
     {
         public string GroupId { get; set; }
         public string GroupName { get; set; }
+        public bool iAmAdmin { get; set; }
         public bool isSent { get; set; }
         public string status { get; set; }
         public DateTime sentDate { get; set; }

@@ -129,5 +129,34 @@ namespace LanviTec
         public static string YouraretryingtosendLargefile => "You are trying to send a large file (over 12 MB)";
         public static string YouHave => "You have";
         public static string YouhavebeenremovedfromSelectedGroups => "You have been removed from the selected groups";
+        // GroupsJoiner
+        public static string GroupLinks => "Group invite links, one a line";
+        public static string DelayBetweenJoins => "Delay between joins (seconds)";
+        public static string Start => "Start";
+        public static string Link => "Link";
+        public static string Status => "Status";
+        public static string Joined => "Joined";
+        public static string PleaseEnterGroupLinks => "Please enter at least one group link";
+        // GroupLinkVerify
+        public static string GroupLinkVerify => "Group Link Verify";
+        public static string Verify => "Verify";
+        public static string Valid => "Valid";
+        public static string Invalid => "Invalid";
+        // GroupDestroyer
+        public static string RemoveMembersAndLeave => "Remove all members and leave";
+        public static string PleaseSelectGroups => "Please select at least one group";
+        public static string Done => "Done";
+        // DataExtractor
+        public static string AllChats => "All chats";
+        public static string Extract => "Extract";
+        public static string Number => "Number";
+        public static string Name => "Name";
+        public static string GroupId => "Group Id";
+        // NumberFilter
+        public static string NumbersOneALine => "Numbers, one a line";
+        public static string Check => "Check";
+        public static string OnTheNetwork => "On the network";
+        public static string NotOnTheNetwork => "Not on the network";
+        public static string PleaseEnterNumbers => "Please enter at least one number";
     }
 }
