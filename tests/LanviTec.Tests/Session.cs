@@ -24,14 +24,15 @@ namespace LanviTec.Tests
 
         /// <summary>
         /// On the UI thread: stores a new account and waits until its client is ready, WAPI is
-        /// injected and the side panel has loaded.
+        /// injected and the side panel has loaded. prepare gets the new account's id before the MainUC is made.
         /// </summary>
-        public static async Task<Session> Start(string name = "Test", ProxyModel proxy = null)
+        public static async Task<Session> Start(string name = "Test", ProxyModel proxy = null, Action<string> prepare = null, MaterialSkin.MaterialSkinManager skin = null)
         {
             Environment.SetEnvironmentVariable("WEBCLIENT_OUTBOX", OutboxPath);
             File.Delete(OutboxPath);
             var s = new Session { Id = new SqLiteBaseRepository().AddSession(name) };
-            s.UC = new MainUC(s.Id, name, proxy) { Dock = DockStyle.Fill };
+            prepare?.Invoke(s.Id);
+            s.UC = new MainUC(s.Id, name, proxy, skin) { Dock = DockStyle.Fill };
             s.Window = new Form { Width = 1200, Height = 800 };
             s.Window.Controls.Add(s.UC);
             s.Window.Show();

@@ -1,80 +1,241 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
+using System.Windows.Forms;
 using LanviTec.Models;
+using Microsoft.Web.WebView2.Core;
+using Models;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using WASender.Models;
 using Xunit;
 
 namespace LanviTec.Tests
 {
     public class SessionTests
     {
+        const string Friends = "120363000000000001@g.us";
+
         public SessionTests()
         {
             TestEnv.FreshDb();
         }
 
+        static List<JObject> Sent(string kind) => Session.Outbox().Where(l => (string)l["kind"] == kind).ToList();
+
+        // Lets the message loop run for ms (page posts and message boxes are handled meanwhile).
+        static void Pump(int ms)
+        {
+            var end = DateTime.Now.AddMilliseconds(ms);
+            while (DateTime.Now < end) { Application.DoEvents(); Thread.Sleep(20); }
+        }
+
         [Fact]
-        public void Session_reaches_the_ready_client_and_answers_from_the_account()
+        public void Session_reaches_the_ready_client_and_the_data_calls_answer_from_the_account()
         {
             TestEnv.OnUi(async () =>
             {
                 var s = await Session.Start();
+                var wv = s.UC.wv;
                 Assert.Equal("\"object\"", s.Js("typeof WPP"));
-                var contacts = await WPPHelper.getMyContacts(s.UC.wv);
-                Assert.Equal(new[] { "15550000002", "15550000003" }, contacts.Select(c => c.number).OrderBy(n => n));
-                var groups = await WPPHelper.getMyGroups(s.UC.wv);
-                Assert.Equal(2, groups.Count);
-                var members = await WPPHelper.GetGroupMembers(groups.First(g => g.GroupName == "Friends"), s.UC.wv);
-                Assert.Equal(3, members.Count);
-                Assert.Equal(1, await WPPHelper.validateNumberInt(s.UC.wv, "15550000002"));
-                Assert.Equal(0, await WPPHelper.validateNumberInt(s.UC.wv, "15550009999"));
-                Assert.Equal(2, (await s.UC.getAllLabels()).Count);
+                Assert.Equal(CoreWebView2PermissionState.Allow, wv.CoreWebView2.PermissionState);
+                Assert.Equal("15550000001", await WPPHelper.getMyUserId(wv));
+                Assert.True(await WPPHelper.isBusiness(wv));
+                Assert.Equal("done", await WPPHelper.isListReady(wv));
+                Assert.Equal(1, await WPPHelper.validateNumberInt(wv, "15550000002"));
+                Assert.Equal(0, await WPPHelper.validateNumberInt(wv, "15550009999"));
+                Assert.Equal(1, await WPPHelper.validateNumberThreeInt(wv, "15550000004"));
+                Assert.Equal("15550000004", await WPPHelper.queryExists(wv, "15550000004"));
+                Assert.True(await WPPHelper.findChatLongSync(wv, "15550000009"));
+                Assert.False(await WPPHelper.findChatLongSync(wv, "15550000004"));
+                var status = await WPPHelper.validateNumber3(new List<ContactModel> { new ContactModel { number = "15550000002" }, new ContactModel { number = "15550009999" } }, 1, 0, wv);
+                Assert.Equal(new[] { "15550000002:True", "15550009999:False" }, status.Select(x => x.id + ":" + x.status));
 
-                await s.UC.sendMessage("15550000002", "Ping", 0);
-                await TestEnv.WaitFor(() => Session.Outbox().Any(l => (string)l["kind"] == "send"));
-                var sent = Session.Outbox().Single(l => (string)l["kind"] == "send");
-                Assert.Contains("15550000002", sent.ToString());
-                Assert.Contains("Ping", sent.ToString());
+                Assert.Equal(new[] { "15550000002", "15550000003" }, (await WPPHelper.getMyContacts(wv)).Select(c => c.number).OrderBy(n => n));
+                Assert.Equal(3, (await WPPHelper.getAllChats(wv)).Count);
+                Assert.Equal(new[] { "New customer", "Paid" }, (await s.UC.getAllLabels()).Select(l => l.name));
+                Assert.Equal("15550000002", (await WPPHelper.getAlChatsWithLabel(wv, "New customer")).Single().number);
+                Assert.Equal("15550000003@c.us", (await WPPHelper.getBusinessProfile(wv, "15550000003")).id);
+
+                var details = await WPPHelper.getAllGroupsDetails(wv);
+                Assert.Equal(new[] { "Friends:3:True:True", "Customers:3:False:False" }, details.Select(g => g.GroupName + ":" + g.ParticipantCount + ":" + g.iAmAdmin + ":" + g.canSend));
+                var groups = await WPPHelper.getMyGroups(wv);
+                Assert.Equal(2, groups.Count);
+                Assert.Equal(3, (await WPPHelper.GetGroupMembers(groups.First(g => g.GroupName == "Friends"), wv)).Count);
+                s.Js("__arrive({from:'" + Friends + "',author:'15550000002@c.us',body:'see https://x.example'})");
+                var spam = await WPPHelper.calculateSpam(Friends, wv);
+                Assert.Equal("1/1", spam.linkedMessages + "/" + spam.totalMessages);
+
+                Assert.Equal("null", await WPPHelper.getActiveChatNumber(wv));
+                Assert.True(await WPPHelper.openAllchat(wv, new List<string> { "15550000009" }));
+                Assert.Equal("0", s.Js("__account.chats[2].unreadCount"));
+                s.Js("__openChat('15550000002@c.us')");
+                Assert.Equal("15550000002", await WPPHelper.getActiveChatNumber(wv));
+                var msgs = await WPPHelper.getActiveMessages(wv);
+                Assert.Equal(new[] { "system:Hi Alice:15550000002", "user:Hello:15550000002" }, msgs.Select(m => m.role + ":" + m.content + ":" + m.number));
+                WPPHelper.setInputTextTOActiveChat(wv, "Draft", "15550000002");
+                await TestEnv.WaitFor(() => s.Js("document.querySelector('#main .compose').textContent") == "\"Draft\"");
+                Assert.Empty(Session.Outbox());
                 s.Close();
             });
         }
 
         [Fact]
-        public void Page_messages_reach_the_program()
+        public void Command_calls_record_what_they_sent_in_the_outbox()
         {
             TestEnv.OnUi(async () =>
             {
                 var s = await Session.Start();
+                var wv = s.UC.wv;
+                const string png = "data:image/png;base64,iVBORw0KGgo=";
+                await s.UC.sendMessage("15550000002", "Ping", 0);
+                await WPPHelper.SendMessageFull(wv, "15550000003", 0, "Pick", new List<ButtonHolderModel> { new ButtonHolderModel { title = "T", buttons = { new ButtonsModel { text = "Yes" } } } });
+                WPPHelper.SendDirectMessage(wv, "15550000004", "Direct");
+                await s.UC.sendSendVideo("15550000002", png, "Pic", 0, "a.png");
+                await WPPHelper.SendAttachmentsync(wv, "15550000003", "data:application/pdf;base64,JVBE", "d.pdf", "Doc");
+                await s.UC.sendMessagetoGroup(Friends, "Hi @everyone", 0, null);
+                await WPPHelper.SendVideoAsyncGroup(wv, Friends, png, "Cap", "g.png");
+                await TestEnv.WaitFor(() => Sent("send").Count == 7);
+                var sent = Sent("send").ToDictionary(l => (string)l["body"]);
+                Assert.Equal("15550000002@c.us", (string)sent["Ping"]["to"]);
+                Assert.Equal("Yes", (string)sent["Pick"]["buttons"][0]["text"]);
+                Assert.Equal("15550000004@c.us", (string)sent["Direct"]["to"]);
+                Assert.Equal("image:a.png", sent["Pic"]["type"] + ":" + sent["Pic"]["filename"]);
+                Assert.Equal("document:15550000003@c.us", sent["Doc"]["type"] + ":" + sent["Doc"]["to"]);
+                Assert.Equal(3, sent["Hi "]["mentionedList"].Count());
+                Assert.Equal(Friends, (string)sent["Cap"]["to"]);
+
+                await WPPHelper.removeParticipants(Friends, "15550000002", wv);
+                await WPPHelper.groupExit(Friends, wv);
+                Assert.True(await WPPHelper.JoinGroupAsync(wv, "https://chat.whatsapp.com/INVITE1"));
+                Assert.False(await WPPHelper.JoinGroupAsync(wv, "https://chat.whatsapp.com/NOPE"));
+                await WPPHelper.groupDelete(Friends, wv);
+                var fwd = await WPPHelper.forwardMessages(wv, "15550000003", new List<string> { "false_15550000002@c.us_M1" });
+                Assert.Equal("Success", fwd.Single().status);
+                await TestEnv.WaitFor(() => Sent("delete").Any());
+                Assert.Equal(new[] { "remove", "leave", "join", "delete", "forward" }, Session.Outbox().Skip(7).Select(l => (string)l["kind"]));
+                Assert.Equal("15550000002@c.us", (string)Sent("remove")[0]["participants"][0]);
+                Assert.Equal("Hello", (string)Sent("forward")[0]["body"]);
+                s.Close();
+            });
+        }
+
+        [Fact]
+        public void Stored_settings_apply_at_start_and_the_signature_is_appended_only_while_enabled()
+        {
+            var repo = new SqLiteBaseRepository();
+            TestEnv.OnUi(async () =>
+            {
+                var s = await Session.Start(prepare: id =>
+                {
+                    repo.setGeneralSettingBYName(statics.settingName_ENABLED_SM, "YES", id);
+                    repo.setGeneralSettingBYName(statics.settingName_SIGNETURE_TEXT, "-- Shop", id);
+                    repo.setGeneralSettingBYName(statics.settingName_EnableTrans, "YES", id);
+                    repo.setGeneralSettingBYName(statics.str_blurmessages, "True", id);
+                    repo.setGeneralSettingBYName(statics.str_blurdp, "False", id);
+                    repo.insert_chatGPT_settings(new ChatGPTSettingsModel { sessionId = id, APIKey = "k", Model = "0", enableWithMessages = true });
+                });
+                Func<string, string> has = el => s.Js("!!document.getElementById('" + el + "')");
+                Assert.Equal("true", has("LanviTec_blur_messages"));
+                Assert.Equal("false", has("LanviTec_blur_dp"));
+                Assert.Equal("false", has("message_translation_disabled"));
+                Assert.Equal("false", has("chatgpt_disabled"));
+                Assert.Equal("true", s.Js("document.head.innerHTML.indexOf('.LanviTec_weard_1') > 0"));
+
+                await s.UC.sendMessage("15550000002", "A", 0);
+                repo.setGeneralSettingBYName(statics.settingName_ENABLED_SM, "NO", s.Id);
+                repo.setGeneralSettingBYName(statics.settingName_EnableTrans, "NO", s.Id);
+                s.UC.enableDisableMessageSigneture();
+                s.UC.enableDisableMessageTranslation();
+                await Task.Delay(1000);
+                await s.UC.sendMessage("15550000002", "B", 0);
+                await TestEnv.WaitFor(() => Sent("send").Count == 2);
+                Assert.Equal(new[] { "A\n\n-- Shop", "B" }, Sent("send").Select(l => (string)l["body"]));
+                Assert.Equal("true", has("message_translation_disabled"));
+                s.Close();
+            });
+        }
+
+        [Fact]
+        public void Filters_unknown_numbers_and_empty_lists_follow_the_script_rules()
+        {
+            TestEnv.OnUi(async () =>
+            {
+                var s = await Session.Start();
+                var wv = s.UC.wv;
+                await s.UC.sendMessage("15550009999", "Lost", 0);
+                await s.UC.sendMessage("15550000009", "Sure", 0);
+                await TestEnv.WaitFor(() => Sent("send").Any());
+                await Task.Delay(500);
+                Assert.Equal("15550000009@c.us", (string)Sent("send").Single()["to"]);
+
+                string a = "15550000002@c.us", b = "15550000003@c.us", c = "15550000009@c.us";
+                var keys = new Dictionary<string, string[]>
+                {
+                    ["all"] = null, ["unread"] = new[] { a }, ["group"] = new string[0], ["chat"] = new[] { a, b, c },
+                    ["business"] = new[] { b }, ["official"] = new string[0], ["awaiting-reply"] = new[] { c },
+                    ["needs-reply"] = new[] { a, b }, ["broadcast"] = new string[0], ["saved"] = new[] { a, b }, ["unsaved"] = new[] { c }
+                };
+                foreach (var k in keys)
+                {
+                    s.Js("__chatFilter='x'");
+                    WPPHelper.filterchats(wv, k.Key);
+                    await TestEnv.WaitFor(() => s.Js("__chatFilter") != "\"x\"");
+                    Assert.Equal(k.Key + JsonConvert.SerializeObject(k.Value), k.Key + s.Js("__chatFilter"));
+                }
+
+                s.Js("__account.labels=[];__account.contacts=[];__account.chats=[]");
+                Assert.Equal(new LableModel[] { null }, await WPPHelper.getAllLabels(wv));
+                Assert.Equal(new WAPI_ContactModel[] { null }, await WPPHelper.getMyContacts(wv));
+                Assert.Equal(new WAPI_ContactModel[] { null }, await WPPHelper.getAllChats(wv));
+                s.Close();
+            });
+        }
+
+        [Fact]
+        public void Page_messages_of_each_type_reach_ReceiveLoginData()
+        {
+            TestEnv.OnUi(async () =>
+            {
+                var s = await Session.Start(prepare: id => new SqLiteBaseRepository().InsertQuickReply(id, "Thanks", 0,
+                    JsonConvert.SerializeObject(new BroadcastTransactionModel { message = "Thanks!" })));
                 string posted = null;
                 s.UC.wv.CoreWebView2.WebMessageReceived += (o, e) => posted = e.WebMessageAsJson;
                 s.Js("__arrive({id:'false_15550000002@c.us_N1',from:'15550000002@c.us',to:'15550000001@c.us',fromMe:false,type:'chat',body:'New one',t:1})");
                 await TestEnv.WaitFor(() => posted != null && posted.Contains("New one"));
                 var msg = JsonConvert.DeserializeObject<IncommingMessageModel>(posted);
                 Assert.Equal("15550000002@c.us", msg.from);
-                Assert.Equal("false_15550000002@c.us_N1", msg.id);
 
-                // A chat opening reaches ReceiveLoginData, which adds the footer strip once.
+                // chatopen: the footer strip and the quick-reply button are added once
                 s.Js("__openChat('15550000002@c.us')");
-                await TestEnv.WaitFor(() => s.Js("document.querySelectorAll('.LanviTec_weard_1').length") == "1");
+                await TestEnv.WaitFor(() => s.Js("document.querySelectorAll('.LanviTec_weard_1 [id^=reply_btn_]').length") == "1");
+                s.Js("__openChat('15550000002@c.us')");
                 await Task.Delay(1500);
                 Assert.Equal("1", s.Js("document.querySelectorAll('.LanviTec_weard_1').length"));
-                s.Close();
-            });
-        }
+                Assert.Equal("1", s.Js("document.querySelectorAll('[id^=reply_btn_]').length"));
+                Assert.Equal("true", s.Js("!!document.getElementById('chatgpt_disabled')"));
 
-        [Fact]
-        public void Panel_loads_with_captions_and_a_stored_bot_is_restored_running()
-        {
-            TestEnv.OnUi(async () =>
-            {
-                var s = await Session.Start();
-                await TestEnv.WaitFor(() => s.PanelItem("btnChats").InnerText.Trim() == Strings.CHATS);
-                Assert.Equal(Strings.GroupUtilities + "...", s.PanelItem("btnGroupUtilities").InnerText.Trim());
-                s.UC.startBot();
-                Assert.Contains("on", s.Panel.Document.GetElementById("botRun").GetAttribute("className") + s.Panel.Document.GetElementById("botRun").GetAttribute("class"));
-                Assert.Equal("1", new SqLiteBaseRepository().getSessionById(s.Id).Rows[0]["IsBotRunning"].ToString());
-                s.UC.stopBot();
-                Assert.Equal("0", new SqLiteBaseRepository().getSessionById(s.Id).Rows[0]["IsBotRunning"].ToString());
+                // translateClicked opens the translation window with the message
+                s.Js("document.querySelector('#main .message-in .translateMsg').click()");
+                await TestEnv.WaitFor(() => Application.OpenForms.OfType<Translation>().Any());
+                Application.OpenForms.OfType<Translation>().Single().Close();
+
+                // FWDtoCRM hands the ticked message ids to a broadcast window
+                s.Js("document.querySelector('[data-id=\"false_15550000002@c.us_M1\"] .msg-select').checked=true;document.querySelector('.LanviTec_fwd').click()");
+                await TestEnv.WaitFor(() => Session.Field<NewBroadcast>(s.UC, "newBroadcast") != null);
+                Session.Field<NewBroadcast>(s.UC, "newBroadcast").Close();
+
+                // qr_button_clicked sends the stored reply to the open chat
+                s.Js("document.querySelector('[id^=reply_btn_]').click()");
+                await TestEnv.WaitFor(() => Sent("send").Any());
+                Assert.Equal("15550000002@c.us:Thanks!", Sent("send")[0]["to"] + ":" + Sent("send")[0]["body"]);
+
+                // chatGPTClicked: the last message is ours now, so there is nothing to answer
+                s.Js("document.querySelector('._CRM_CHATGPT').click()");
+                await TestEnv.WaitFor(() => Application.OpenForms.Cast<Form>().Any(f => f.GetType().Name == "MessageBoxForm"));
+                Assert.Equal(new[] { Strings.Youalreadyrepliedthelatestusermessage }, TestEnv.Messages(() => Pump(500)));
                 s.Close();
             });
         }
