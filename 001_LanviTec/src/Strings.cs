@@ -129,5 +129,31 @@ namespace LanviTec
         public static string YouraretryingtosendLargefile => "You are trying to send a large file (over 12 MB)";
         public static string YouHave => "You have";
         public static string YouhavebeenremovedfromSelectedGroups => "You have been removed from the selected groups";
+        // NewBroadcast
+        public static string Add => "Add";
+        public static string Number => "Number";
+        public static string Name => "Name";
+        public static string AttachFile => "Attach file";
+        public static string SendMessageAsCaption => "Send the message as the first file's caption";
+        public static string SelectedMessagesToForward => "Selected messages to forward: ";
+        public static string DelaySeconds => "Delay between messages (seconds)";
+        public static string CampaignName => "Campaign name";
+        public static string RunNow => "Run now";
+        public static string PleaseAddRecipients => "Please add at least one recipient";
+        public static string PleaseEnterMessageOrAttachment => "Please enter a message or attach a file";
+        public static string PleaseEnterCampaignName => "Please enter a campaign name";
+        public static string ScheduleTimeMustBeInFuture => "The schedule time must be in the future";
+        // RunBroadcast
+        public static string Start => "Start";
+        public static string Pause => "Pause";
+        public static string Stop => "Stop";
+        public static string Sent => "Sent";
+        public static string NumberNotFound => "Number not found";
+        // MySchedules
+        public static string DateAndTime => "Date and time";
+        public static string Status => "Status";
+        public static string Edit => "Edit";
+        public static string Report => "Report";
+        public static string ReportOnlyForCompleted => "The report is available once the schedule has completed";
     }
 }
