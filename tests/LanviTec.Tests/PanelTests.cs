@@ -58,16 +58,13 @@ namespace LanviTec.Tests
                 Assert.Equal("run", Shown(s, "gbotRun"));
                 Assert.Equal("0", repo.getSessionById(s.Id).Rows[0]["isGroupBotRunning"].ToString());
 
-                // the shared timer's tick: a due schedule opens its run window; a due reminder opens its chat and is done
-                Session.Field<List<ScheduleModel>>(s.UC, "schedules")[0].scheduleDatetime = DateTime.Now;
+                // the shared timer's tick: a due reminder opens its chat and is done (a due schedule: BroadcastTests)
                 Session.Field<List<ReminderModel>>(s.UC, "reminders")[0].reminderDatetime = DateTime.Now;
                 typeof(MainUC).GetMethod("schedulerTimer_Tick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(s.UC, new object[] { null, EventArgs.Empty });
                 await TestEnv.WaitFor(() => repo.getReminderBySessionId(s.Id).Rows[0]["status"].ToString() == Strings.Completed);
                 Assert.Equal("\"15550000002@c.us\"", s.Js("__account.activeChat"));
                 Assert.Equal(Strings.Reminders + "-" + Strings.Stopped + "!", s.Panel.Document.GetElementById("reminderRun").InnerText);
-                Assert.Equal("run", Shown(s, "scheduleRun"));
                 Assert.False(s.UC.schedulerTimer.Enabled);
-                Application.OpenForms.OfType<RunBroadcast>().Single().Close();
                 Application.OpenForms.OfType<Alerts.Alert>().Single().Close();
 
                 // Mono's element events carry no button and nothing lies under a point: the click handler leaves quietly.
