@@ -1168,9 +1168,8 @@ namespace LanviTec
                 // "clip.mp4".
                 var fullBase64 = "data:" + contentType + ";base64," + filebase64;
 
-                // Takes the text after the last backslash, which matches fileName above for
-                // Windows paths.
-                string FileName = file.filePath.Split('\\')[file.filePath.Split('\\').Length - 1];
+                // The name without its folder, set above (splitting on a backslash kept Linux folders).
+                string FileName = file.fileName;
 
                 // Waits 500 ms before each file.
                 await Task.Delay(500);

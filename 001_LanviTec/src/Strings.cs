@@ -129,5 +129,22 @@ namespace LanviTec
         public static string YouraretryingtosendLargefile => "You are trying to send a large file (over 12 MB)";
         public static string YouHave => "You have";
         public static string YouhavebeenremovedfromSelectedGroups => "You have been removed from the selected groups";
+        // MyReminders
+        public static string Name => "Name";
+        public static string Status => "Status";
+        public static string ChatNumber => "Chat number";
+        public static string ReminderText => "Reminder text";
+        public static string DateAndTime => "Date and time";
+        public static string New => "New";
+        public static string PleaseEnterReminderChat => "Please enter the chat number of the reminder";
+        public static string ReminderTimeIsPast => "The reminder time must be in the future";
+        // QuickReplies
+        public static string Title => "Title";
+        public static string AllAccounts => "For all accounts";
+        public static string TickedFilesCarryTheMessage => "Ticked files carry the message";
+        public static string AddFile => "Add file";
+        public static string RemoveFile => "Remove file";
+        public static string PleaseEnterTitle => "Please enter a title";
+        public static string PleaseEnterMessageOrFile => "Please enter a message or add a file";
     }
 }

@@ -84,9 +84,10 @@ namespace Mono.WebKit
         public bool Forward() => throw NS;
         public void Home() => throw NS;
         // WinForms calls Refresh (a reload) whenever the control's Enabled state changes, e.g. while
-        // a modal dialog is open; nothing is drawn, so the loaded page simply stays.
-        public void Reload() { }
-        public void Reload(ReloadOption option) { }
+        // a modal dialog is open; nothing is drawn, so the loaded page stays and is reported loaded
+        // again (WinForms hides the document until a load finishes).
+        public void Reload() { if (doc != null) LoadFinished?.Invoke(this, new LoadFinishedEventArgs(doc.Url)); }
+        public void Reload(ReloadOption option) => Reload();
         public void Stop() => throw NS;
         public void Go(int index) => throw NS;
         public void Go(int index, bool relative) => throw NS;
