@@ -180,5 +180,19 @@ namespace LanviTec
         public static string Edit => "Edit";
         public static string Report => "Report";
         public static string ReportOnlyForCompleted => "The report is available once the schedule has completed";
+        // MyReminders
+        public static string ChatNumber => "Chat number";
+        public static string ReminderText => "Reminder text";
+        public static string New => "New";
+        public static string PleaseEnterReminderChat => "Please enter the chat number of the reminder";
+        public static string ReminderTimeIsPast => "The reminder time must be in the future";
+        // QuickReplies
+        public static string Title => "Title";
+        public static string AllAccounts => "For all accounts";
+        public static string TickedFilesCarryTheMessage => "Ticked files carry the message";
+        public static string AddFile => "Add file";
+        public static string RemoveFile => "Remove file";
+        public static string PleaseEnterTitle => "Please enter a title";
+        public static string PleaseEnterMessageOrFile => "Please enter a message or add a file";
     }
 }
