@@ -129,5 +129,33 @@ namespace LanviTec
         public static string YouraretryingtosendLargefile => "You are trying to send a large file (over 12 MB)";
         public static string YouHave => "You have";
         public static string YouhavebeenremovedfromSelectedGroups => "You have been removed from the selected groups";
+        // WaAutoReplyForm
+        public static string Keyword => "Keyword";
+        public static string ReplyText => "Reply";
+        public static string AIMode => "Answer with ChatGPT (AI mode)";
+        public static string StartBot => "Start bot";
+        public static string StopBot => "Stop bot";
+        public static string EveryRuleNeedsAKeywordAndAReply => "Every rule needs a keyword and a reply";
+        public static string AddAtLeastOneRuleOrTurnOnAIMode => "Add at least one rule or turn on AI mode";
+        public static string SaveTheChatGPTSettingsFirst => "Save the ChatGPT settings first";
+        // GroupGuard
+        public static string WarningText => "Warning text";
+        public static string WarningsBeforeRemoval => "Warnings before removal";
+        public static string LinksAreNotAllowedInThisGroup => "Links are not allowed in this group";
+        public static string SelectAtLeastOneGroup => "Select at least one group";
+        public static string PleaseEnterAWarningText => "Please enter a warning text";
+        public static string WarningsBeforeRemovalMustBeAWholeNumber => "Warnings before removal must be a whole number of 1 or more";
+        // ChatGPTSettings
+        public static string ChatGPTSettings => "ChatGPT Settings";
+        public static string APIKey => "API key";
+        public static string MaxTokens => "Max tokens";
+        public static string Temperature => "Temperature";
+        public static string HistoryLength => "History length";
+        public static string ShowTheReplySuggestionButtonInChats => "Show the reply suggestion button in chats";
+        public static string SystemPromptsOnePerLine => "System prompts, one per line";
+        public static string PleaseEnterTheAPIKey => "Please enter the API key";
+        public static string MaxTokensMustBeAWholeNumber => "Max tokens must be a whole number";
+        public static string TemperatureMustBeANumber => "Temperature must be a number";
+        public static string HistoryLengthMustBeAWholeNumber => "History length must be a whole number";
     }
 }

@@ -707,6 +707,24 @@ namespace LanviTec
             return true;
         }
         
+        private static int isGroupAdminCalls = 0;
+
+        public static async Task<bool> isGroupAdmin(WebView2 webView21, string groupId, string number)
+        {
+            CheckExecutingAssembly();
+            // one array per call, as messages may be checked at the same time
+            string array = "window._isGroupAdmin" + (++isGroupAdminCalls);
+            await webView21.ExecuteScriptAsync(array + "=[];WAPI.isGroupAdmin(" + JsString(groupId) + "," + JsString(number) + "," + array + ")");
+            string result = "[]";
+            for (int i = 0; i < 20 && result == "[]"; i++)
+            {
+                await Task.Delay(250);
+                result = await webView21.ExecuteScriptAsync(array);
+            }
+            // no answer counts as admin, so nothing is done to the member
+            return result != "[false]";
+        }
+
         public static async  Task<bool> openChatBottom(WebView2 webView21, string number)
         {
             CheckExecutingAssembly();

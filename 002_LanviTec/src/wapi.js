@@ -56,6 +56,7 @@
       });
     },
     getAllGroupsCustom: function (a) { P.group.getAllGroups().then(function (gs) { put(a, gs.map(function (c) { return { GroupId: c.id._serialized, GroupName: c.name }; })); }); },
+    isGroupAdmin: function (g, n, a) { P.group.getParticipants(g).then(function (l) { put(a, [l.some(function (p) { return num(p.id) == num(n) && !!p.isAdmin; })]); }, one(a, false)); },
     getGroupMembes: function (g, a) { P.group.getParticipants(g).then(function (l) { put(a, l.map(function (p) { return num(p.id); })); }); },
     GetSpamPersentage: function (g, a) {
       P.chat.getMessages(g, { count: -1 }).then(null, function () { return []; }).then(function (l) {
