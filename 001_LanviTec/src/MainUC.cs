@@ -226,7 +226,7 @@ namespace LanviTec
             }
             else
             {
-                string remoteCssScript = "document.head.insertAdjacentHTML('beforeend', `<style id=\"message_translation_disabled\">.translateMsg{ display:none !important }</style>`)";
+                string remoteCssScript = "if(!document.getElementById('message_translation_disabled'))document.head.insertAdjacentHTML('beforeend', `<style id=\"message_translation_disabled\">.translateMsg{ display:none !important }</style>`)";
                 webView21.ExecuteScriptAsync(remoteCssScript);
             }
         }

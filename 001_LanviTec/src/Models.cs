@@ -105,7 +105,7 @@ namespace LanviTec.Models
     public class GeneralSettingsModel
     {
         public string OpenAIBaseUrl { get; set; } = "https://api.openai.com/{0}/{1}";
-        public string TranslationBaseUrl { get; set; } = "https://translate.googleapis.com/";
+        public string TranslationBaseUrl { get; set; } = "https://libretranslate.com/";
     }
 
     public class LableModel

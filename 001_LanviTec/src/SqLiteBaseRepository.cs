@@ -1438,6 +1438,20 @@ namespace LanviTec
             }
         }
         /// <summary>
+        /// Every general setting (settingName, settingValue) of one session.
+        /// </summary>
+        public DataTable getGeneralSettings(string sessionId)
+        {
+            CreateGeneralSettingsTable();
+            conn = new SQLiteConnection(connectString);
+            cmd = new SQLiteCommand("select settingName,settingValue from GeneralSettings where sessionId=@sessionId", conn);
+            cmd.Parameters.Add(new SQLiteParameter("@sessionId", sessionId));
+            DataTable settings = new DataTable();
+            new SQLiteDataAdapter(cmd).Fill(settings);
+            conn.Dispose();
+            return settings;
+        }
+        /// <summary>
         /// Creates the general settings table if it is absent. IF NOT EXISTS makes repeated calls
         /// do nothing, which lets the read methods call it every time.
         /// </summary>

@@ -129,5 +129,38 @@ namespace LanviTec
         public static string YouraretryingtosendLargefile => "You are trying to send a large file (over 12 MB)";
         public static string YouHave => "You have";
         public static string YouhavebeenremovedfromSelectedGroups => "You have been removed from the selected groups";
+        // MessageTranslation
+        public static string EnableMessageTranslation => "Enable message translation";
+        public static string SourceLanguage => "Source language";
+        public static string TargetLanguage => "Target language";
+        public static string PleaseSelectTargetLanguage => "Please select a target language";
+        // Translation
+        public static string Translation => "Translation";
+        // BlurSettings
+        public static string BlurMessages => "Blur messages";
+        public static string BlurProfileNames => "Blur profile names";
+        public static string BlurDisplayPictures => "Blur display pictures";
+        public static string BlurConversationList => "Blur conversation list";
+        public static string BlurGroupMembers => "Blur group members";
+        // WhatsAppLinkGenerator
+        public static string CountryCode => "Country code";
+        public static string Number => "Number";
+        public static string GenerateLink => "Generate and copy link";
+        public static string LinkCopied => "Link copied";
+        public static string PleaseEnterNumber => "Please enter a number";
+        // SendDirectMessage
+        public static string Send => "Send";
+        public static string PleaseEnterMessage => "Please enter a message";
+        public static string MessageSent => "Message sent";
+        // FilterLabel
+        public static string FilterByLabel => "Filter by label";
+        // ExportSettings
+        public static string ExportSettings => "Export Settings";
+        public static string SettingsExported => "Settings exported";
+        // ImportSettings
+        public static string ImportSettings => "Import Settings";
+        public static string Import => "Import";
+        public static string SettingsImported => "Settings imported";
+        public static string NotASettingsFile => "This file is not a settings file";
     }
 }

@@ -1,13 +1,61 @@
-// SHELL: written by its own issue.
+/*
+ * Builds a click-to-chat link from a country code, a number and a message, shows it and copies it
+ * to the clipboard.
+ */
+using System;
 using System.Collections.Generic;
-using LanviTec.Models;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
 using MaterialSkin.Controls;
-using Models;
 
 namespace LanviTec
 {
     public class WhatsAppLinkGenerator : MyMaterialPopOp
     {
-        public WhatsAppLinkGenerator(MainUC mainUC) { }
+        private readonly MainUC mainUC;
+        private readonly List<string> countryCodes;
+        public MaterialComboBox cboCountry;
+        public MaterialTextBox2 txtNumber, txtLink;
+        public MaterialMultiLineTextBox2 txtMessage;
+        public MaterialButton btnGenerate;
+
+        public WhatsAppLinkGenerator(MainUC _mainUC)
+        {
+            mainUC = _mainUC;
+            Text = Strings.WhatsAppLinkGenerator + " - " + mainUC.sessionName;
+            ClientSize = new Size(420, 330);
+            MaximizeBox = false;
+            var countries = Utils.bindCountryCodes();
+            countryCodes = countries.Keys.ToList();
+            cboCountry = new MaterialComboBox { Location = new Point(12, 12), Width = 396, DropDownStyle = ComboBoxStyle.DropDownList };
+            cboCountry.Items.AddRange(countries.Select(c => c.Key == "0" ? Strings.CountryCode : c.Value + " (+" + c.Key + ")").ToArray());
+            cboCountry.SelectedIndex = 0;
+            txtNumber = new MaterialTextBox2 { Hint = Strings.Number, Location = new Point(12, 52), Width = 396 };
+            txtMessage = new MaterialMultiLineTextBox2 { Hint = Strings.Message, Location = new Point(12, 92), Size = new Size(396, 120) };
+            btnGenerate = new MaterialButton { Text = Strings.GenerateLink, Location = new Point(12, 222), AutoSize = true };
+            btnGenerate.Click += btnGenerate_Click;
+            txtLink = new MaterialTextBox2 { ReadOnly = true, Location = new Point(12, 276), Width = 396 };
+            Controls.AddRange(new Control[] { cboCountry, txtNumber, txtMessage, btnGenerate, txtLink });
+            FormClosed += (s, e) => mainUC.whatsAppLinkGeneratorClosed();
+        }
+
+        public void btnGenerate_Click(object sender, EventArgs e)
+        {
+            string number = Utils.sanitizeNumber(txtNumber.Text);
+            if (number == "")
+            {
+                Utils.showError(Strings.PleaseEnterNumber);
+                return;
+            }
+            string link = "https://wa.me/" + (cboCountry.SelectedIndex > 0 ? countryCodes[cboCountry.SelectedIndex] : "") + number;
+            if (txtMessage.Text != "")
+            {
+                link += "?text=" + Uri.EscapeDataString(txtMessage.Text);
+            }
+            txtLink.Text = link;
+            Clipboard.SetText(link);
+            new MaterialSnackBar(Strings.LinkCopied, Strings.OK, true).Show(this);
+        }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the chat-completion (OpenAI) and translation web services: a local HTTP server on
 // http://127.0.0.1:<port>/ (port = first argument).
 // POST .../v1/chat/completions answers "Reply to: <last user message>" in the chat-completions shape.
-// GET or POST /translate with text, source, target (query string, form body or JSON body) answers
+// GET or POST /translate with q (or text), source, target (query string, form body or JSON body) answers
 // {"translatedText":"[<target>] <text>"}.
 using System;
 using System.Collections.Specialized;
@@ -74,7 +74,7 @@ namespace ChatServer
                     foreach (var p in JObject.Parse(body).Properties()) query[p.Name] = (string)p.Value;
                 else if (body != "")
                     query.Add(HttpUtility.ParseQueryString(body, Encoding.UTF8));
-                Write(context, 200, new JObject { ["translatedText"] = "[" + query["target"] + "] " + query["text"] });
+                Write(context, 200, new JObject { ["translatedText"] = "[" + query["target"] + "] " + (query["q"] ?? query["text"]) });
             }
             else
                 Write(context, 404, new JObject { ["error"] = new JObject { ["message"] = "not found" } });
