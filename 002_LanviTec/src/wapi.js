@@ -55,17 +55,13 @@
         }));
       });
     },
-<<<<<<< HEAD
     getAllGroupsCustom: function (a) {
       var me = P.conn.getMyUserId()._serialized;
       P.group.getAllGroups().then(function (gs) { put(a, gs.map(function (c) {
         return { GroupId: c.id._serialized, GroupName: c.name, iAmAdmin: c.groupMetadata.participants.some(function (p) { return p.id._serialized == me && p.isAdmin; }) };
       })); });
     },
-=======
-    getAllGroupsCustom: function (a) { P.group.getAllGroups().then(function (gs) { put(a, gs.map(function (c) { return { GroupId: c.id._serialized, GroupName: c.name }; })); }); },
     isGroupAdmin: function (g, n, a) { P.group.getParticipants(g).then(function (l) { put(a, [l.some(function (p) { return num(p.id) == num(n) && !!p.isAdmin; })]); }, one(a, false)); },
->>>>>>> issue8
     getGroupMembes: function (g, a) { P.group.getParticipants(g).then(function (l) { put(a, l.map(function (p) { return num(p.id); })); }); },
     GetSpamPersentage: function (g, a) {
       P.chat.getMessages(g, { count: -1 }).then(null, function () { return []; }).then(function (l) {
