@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
@@ -217,9 +218,12 @@ namespace LanviTec.Tests
                 Assert.Equal("1", s.Js("document.querySelectorAll('[id^=reply_btn_]').length"));
                 Assert.Equal("true", s.Js("!!document.getElementById('chatgpt_disabled')"));
 
-                // translateClicked opens the translation window with the message
+                // translateClicked opens the translation window with the message (no service here: its error is closed)
+                File.WriteAllText(Config.GetGeneralSettingsFilePath(), "{\"TranslationBaseUrl\":\"http://127.0.0.1:1/\"}");
                 s.Js("document.querySelector('#main .message-in .translateMsg').click()");
-                await TestEnv.WaitFor(() => Application.OpenForms.OfType<Translation>().Any());
+                await TestEnv.WaitFor(() => Application.OpenForms.Cast<Form>().Any(f => f.GetType().Name == "MessageBoxForm"));
+                TestEnv.Messages(() => Pump(300));
+                File.Delete(Config.GetGeneralSettingsFilePath());
                 Application.OpenForms.OfType<Translation>().Single().Close();
 
                 // FWDtoCRM hands the ticked message ids to a broadcast window

@@ -42,12 +42,27 @@ namespace LanviTec.Tests
         }
 
         /// <summary>
-        /// Replaces the program's working database with a fresh copy of the shipped db.db.
+        /// Closes the windows earlier tests left open and replaces the program's working database
+        /// with a fresh copy of the shipped db.db (by a rename, so nothing sees a half-written file).
         /// </summary>
         public static void FreshDb()
         {
-            File.Delete(Path.Combine(DataDir, "SysFiles", "db.db"));
-            Config.GetSysFolderPath();
+            OnUi(() =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != host).ToList())
+                {
+                    f.Close();
+                    f.Dispose();
+                }
+            });
+            string db = Path.Combine(DataDir, "SysFiles", "db.db");
+            if (!File.Exists(db))
+            {
+                Config.GetSysFolderPath();
+                return;
+            }
+            File.Copy("db.db", db + ".new", true);
+            File.Replace(db + ".new", db, null);
         }
 
         /// <summary>
