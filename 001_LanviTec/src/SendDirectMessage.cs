@@ -7,6 +7,7 @@ using System.Drawing;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
+using LanviTec.CustomInputs;
 using MaterialSkin.Controls;
 
 namespace LanviTec
@@ -14,8 +15,7 @@ namespace LanviTec
     public class SendDirectMessage : MyMaterialPopOp
     {
         private readonly MainUC mainUC;
-        private readonly List<string> countryCodes;
-        public MaterialComboBox cboCountry;
+        public CountryCodeComboBox cboCountry;
         public MaterialTextBox2 txtNumber;
         public MaterialMultiLineTextBox2 txtMessage;
         public MaterialButton btnSend;
@@ -26,11 +26,7 @@ namespace LanviTec
             Text = Strings.SendDirectMessage + " - " + mainUC.sessionName;
             ClientSize = new Size(420, 280);
             MaximizeBox = false;
-            var countries = Utils.bindCountryCodes();
-            countryCodes = countries.Keys.ToList();
-            cboCountry = new MaterialComboBox { Location = new Point(12, 12), Width = 396, DropDownStyle = ComboBoxStyle.DropDownList };
-            cboCountry.Items.AddRange(countries.Select(c => c.Key == "0" ? Strings.CountryCode : c.Value + " (+" + c.Key + ")").ToArray());
-            cboCountry.SelectedIndex = 0;
+            cboCountry = new CountryCodeComboBox { Location = new Point(12, 12), Width = 396 };
             txtNumber = new MaterialTextBox2 { Hint = Strings.Number, Location = new Point(12, 52), Width = 396 };
             txtMessage = new MaterialMultiLineTextBox2 { Hint = Strings.Message, Location = new Point(12, 92), Size = new Size(396, 130) };
             btnSend = new MaterialButton { Text = Strings.Send, Location = new Point(12, 232) };
@@ -52,7 +48,7 @@ namespace LanviTec
                 Utils.showError(Strings.PleaseEnterMessage);
                 return;
             }
-            await mainUC.sendMessage((cboCountry.SelectedIndex > 0 ? countryCodes[cboCountry.SelectedIndex] : "") + number, txtMessage.Text, 0);
+            await mainUC.sendMessage(cboCountry.SelectedCode + number, txtMessage.Text, 0);
             new MaterialSnackBar(Strings.MessageSent, Strings.OK, true).Show(this);
         }
     }

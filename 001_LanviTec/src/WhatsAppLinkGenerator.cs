@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
+using LanviTec.CustomInputs;
 using MaterialSkin.Controls;
 
 namespace LanviTec
@@ -14,8 +15,7 @@ namespace LanviTec
     public class WhatsAppLinkGenerator : MyMaterialPopOp
     {
         private readonly MainUC mainUC;
-        private readonly List<string> countryCodes;
-        public MaterialComboBox cboCountry;
+        public CountryCodeComboBox cboCountry;
         public MaterialTextBox2 txtNumber, txtLink;
         public MaterialMultiLineTextBox2 txtMessage;
         public MaterialButton btnGenerate;
@@ -26,11 +26,7 @@ namespace LanviTec
             Text = Strings.WhatsAppLinkGenerator + " - " + mainUC.sessionName;
             ClientSize = new Size(420, 330);
             MaximizeBox = false;
-            var countries = Utils.bindCountryCodes();
-            countryCodes = countries.Keys.ToList();
-            cboCountry = new MaterialComboBox { Location = new Point(12, 12), Width = 396, DropDownStyle = ComboBoxStyle.DropDownList };
-            cboCountry.Items.AddRange(countries.Select(c => c.Key == "0" ? Strings.CountryCode : c.Value + " (+" + c.Key + ")").ToArray());
-            cboCountry.SelectedIndex = 0;
+            cboCountry = new CountryCodeComboBox { Location = new Point(12, 12), Width = 396 };
             txtNumber = new MaterialTextBox2 { Hint = Strings.Number, Location = new Point(12, 52), Width = 396 };
             txtMessage = new MaterialMultiLineTextBox2 { Hint = Strings.Message, Location = new Point(12, 92), Size = new Size(396, 120) };
             btnGenerate = new MaterialButton { Text = Strings.GenerateLink, Location = new Point(12, 222), AutoSize = true };
@@ -48,7 +44,7 @@ namespace LanviTec
                 Utils.showError(Strings.PleaseEnterNumber);
                 return;
             }
-            string link = "https://wa.me/" + (cboCountry.SelectedIndex > 0 ? countryCodes[cboCountry.SelectedIndex] : "") + number;
+            string link = "https://wa.me/" + cboCountry.SelectedCode + number;
             if (txtMessage.Text != "")
             {
                 link += "?text=" + Uri.EscapeDataString(txtMessage.Text);
