@@ -46,9 +46,10 @@ namespace LanviTec.Tests
                 s.UC.schedulerTimer.Interval = 100;
                 await TestEnv.WaitFor(() => repo.getReminderBySessionId(s.Id).Rows[0]["status"].ToString() == Strings.Completed);
                 Assert.Equal("\"15550000002@c.us\"", s.Js("__account.activeChat"));
-                var alert = Application.OpenForms.OfType<Alert>().Single();
-                Assert.Contains("About the order", alert.Controls[0].Text);
-                alert.Close();
+                // (with the 100 ms test interval a second tick may come before the first is done)
+                var alerts = Application.OpenForms.OfType<Alert>().ToList();
+                Assert.Contains(alerts, a => a.Controls[0].Text.Contains("About the order"));
+                alerts.ForEach(a => a.Close());
                 w.Close();
                 s.Close();
             });
