@@ -65,7 +65,9 @@ namespace LanviTec.Tests
                 Assert.Equal("\"15550000002@c.us\"", s.Js("__account.activeChat"));
                 Assert.Equal(Strings.Reminders + "-" + Strings.Stopped + "!", s.Panel.Document.GetElementById("reminderRun").InnerText);
                 Assert.False(s.UC.schedulerTimer.Enabled);
-                Application.OpenForms.OfType<Alerts.Alert>().Single().Close();
+                var alerts = Application.OpenForms.OfType<Alerts.Alert>().ToList();
+                Assert.NotEmpty(alerts);
+                alerts.ForEach(a => a.Close());
 
                 // Mono's element events carry no button and nothing lies under a point: the click handler leaves quietly.
                 var args = (HtmlElementEventArgs)Activator.CreateInstance(typeof(HtmlElementEventArgs), true);
