@@ -5,6 +5,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Text;
 using System.Windows.Forms;
 using MaterialSkin;
 using MaterialSkin.Controls;
@@ -25,11 +26,13 @@ namespace LanviTec
     }
 
     /// <summary>
-    /// Appends timestamped lines to one file per process name in the process-logger folder.
+    /// Collects timestamped lines for one process name; Complete appends them to that process's
+    /// file in the process-logger folder.
     /// </summary>
     public class Logger
     {
         private readonly string filePath;
+        private readonly StringBuilder lines = new StringBuilder();
 
         public Logger(string processName)
         {
@@ -38,12 +41,12 @@ namespace LanviTec
 
         public void WriteLog(string text)
         {
-            File.AppendAllText(filePath, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " " + text + Environment.NewLine);
+            lines.AppendLine(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " " + text);
         }
 
         public void Complete()
         {
-            WriteLog("Completed");
+            File.AppendAllText(filePath, lines.ToString());
         }
     }
 }

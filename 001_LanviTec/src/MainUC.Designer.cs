@@ -6,6 +6,12 @@ namespace LanviTec
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                // The account's tab is gone (unload, delete, rebuild): nothing of it ticks on.
+                timerInitChecker?.Stop();
+                schedulerTimer?.Stop();
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();

@@ -649,7 +649,7 @@ namespace LanviTec
             int missedReminders = reminders.Where(x => x.status == Strings.Missed && x.justUpdated == true).Count();
             if (missedReminders > 0)
             {
-                DialogResult DialogResult = MessageBox.Show(Strings.YouHave + " '"+ missedReminders +"'  "+ missedReminders + ", " + Strings.Doyouwanttosee, Strings.Alert, MessageBoxButtons.OKCancel, MessageBoxIcon.Warning);
+                DialogResult DialogResult = MessageBox.Show(Strings.YouHave + " '"+ missedReminders +"'  "+ Strings.missedReminders + ", " + Strings.Doyouwanttosee, Strings.Alert, MessageBoxButtons.OKCancel, MessageBoxIcon.Warning);
 
                 if (DialogResult == DialogResult.OK)
                 {

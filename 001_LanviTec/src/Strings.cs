@@ -76,6 +76,7 @@ namespace LanviTec
         public static string MessageSignetureEnabled => "Message signature enabled";
         public static string MessageTranslation => "Message Translation";
         public static string Missed => "Missed";
+        public static string missedReminders => "missed reminders";
         public static string missedSchedules => "missed schedules";
         public static string NeedsReply => "Needs reply";
         public static string No => "No";

@@ -88,7 +88,7 @@ namespace LanviTec.Tests
                 var past = DateTime.Now.AddHours(-1);
                 repo.InsertReminder(new ReminderModel { name = "Late", SessionId = s.Id, ReminderforID = "15550000002", day = past.Day, month = past.Month, year = past.Year, hour = past.Hour, minute = past.Minute });
                 var texts = TestEnv.Messages(() => s.UC.checkedReminders());
-                Assert.StartsWith(Strings.YouHave, texts.Single());
+                Assert.Contains(Strings.missedReminders, texts.Single());
                 Assert.Equal(Strings.Missed, repo.getReminderBySessionId(s.Id).Rows[0]["status"].ToString());
                 foreach (var f in Application.OpenForms.OfType<MyReminders>().ToList()) f.Close();
                 await Task.Delay(1000); // the panel's reload after a message box settles
