@@ -1,8 +1,12 @@
+using System;
+using System.Data;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using LanviTec.Models;
+using MaterialSkin.Controls;
 using Xunit;
 
 namespace LanviTec.Tests
@@ -17,34 +21,61 @@ namespace LanviTec.Tests
             repo = new SqLiteBaseRepository();
         }
 
+        static string[] Tabs(WaMultiInstance main) => main.tabControl1.TabPages.Cast<TabPage>().Select(t => t.Text).ToArray();
+
         [Fact]
-        public void Accounts_are_added_unloaded_and_deleted_as_tabs()
+        public void Accounts_are_added_then_unloaded_loaded_and_deleted_through_the_account_grid()
         {
             TestEnv.OnUi(async () =>
             {
                 repo.AddSession("One");
                 var main = new WaMultiInstance();
                 main.Show();
-                Assert.Equal(new[] { "One" }, main.tabControl1.TabPages.Cast<TabPage>().Select(t => t.Text));
+                Assert.Equal(new[] { "One" }, Tabs(main));
 
                 var manage = new ManageAccounts(main);
                 var add = new AddAccount(main, manage);
                 add.txtAccountName.Text = "Two";
                 add.btnSave_Click(null, null);
-                Assert.Equal(new[] { "One", "Two" }, main.tabControl1.TabPages.Cast<TabPage>().Select(t => t.Text));
+                Assert.Equal(new[] { "One", "Two" }, Tabs(main));
                 string twoId = repo.ReadDataExists("Two").Rows[0]["sesionID"].ToString();
-                Assert.IsType<MainUC>(main.tabControl1.TabPages[twoId].Controls[0]);
+                main.tabControl1.SelectedTab = main.tabControl1.TabPages[twoId];
+                var uc = (MainUC)main.tabControl1.TabPages[twoId].Controls[0];
+                await TestEnv.WaitFor(() => Session.Field<WebBrowser>(uc, "webBrowser11").Document?.GetElementById("scheduleRun") != null, 90);
+                repo.InsertSchedule(twoId, "Later", DateTime.Now.AddHours(1), "{}");
+                uc.scheduleAdded();
+                Assert.True(uc.schedulerTimer.Enabled);
 
-                repo.loadUnloadAccount(twoId, "0");
-                main.removeTab(twoId);
-                Assert.Single(main.tabControl1.TabPages);
+                manage.Show();
+                var grid = Session.Field<DataGridView>(manage, "dataGridView1");
+                int row = grid.Rows.Cast<DataGridViewRow>().Single(r => ((DataRow)r.Tag)["sessionName"].ToString() == "Two").Index;
+                Action<int> click = column =>
+                {
+                    grid.CurrentCell = grid.Rows[row].Cells[column];
+                    typeof(ManageAccounts).GetMethod("dataGridView1_CellClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Invoke(manage, new object[] { grid, new DataGridViewCellEventArgs(column, row) });
+                };
+                Assert.Equal(new[] { Strings.Unloadtheaccounttomanagesettings }, TestEnv.Messages(() => click(2)));
 
-                await TestEnv.WaitFor(() => Directory.Exists(Path.Combine(Config.GetProfilesFolderPath(), twoId)));
-                repo.DeleteSession(twoId);
-                Directory.Delete(Path.Combine(Config.GetProfilesFolderPath(), twoId), true);
-                main.ReCreateTabs();
-                Assert.Equal(new[] { "One" }, main.tabControl1.TabPages.Cast<TabPage>().Select(t => t.Text));
+                // unload: the tab goes, and nothing of that account runs on
+                click(1);
+                Assert.Equal(new[] { "One" }, Tabs(main));
+                Assert.Equal("0", repo.getSessionById(twoId).Rows[0]["isLoaded"].ToString());
+                Assert.False(uc.schedulerTimer.Enabled);
+                click(1);
+                Assert.Equal(new[] { "One", "Two" }, Tabs(main));
+
+                // delete, answered Yes in the confirmation
+                string profile = Path.Combine(Config.GetProfilesFolderPath(), twoId);
+                await TestEnv.WaitFor(() => Directory.Exists(profile));
+                var answer = new Timer { Interval = 200 };
+                answer.Tick += (o, e) => Application.OpenForms.OfType<MaterialDialog>().ToList().ForEach(d => d.DialogResult = DialogResult.OK);
+                answer.Start();
+                click(3);
+                answer.Stop();
+                Assert.Equal(new[] { "One" }, Tabs(main));
                 Assert.Equal(0, repo.ReadDataExists("Two").Rows.Count);
+                Assert.False(Directory.Exists(profile));
                 main.Close();
             });
         }

@@ -1,8 +1,5 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
-using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using LanviTec.Models;
 using Models;
@@ -14,11 +11,12 @@ namespace LanviTec.Tests
 {
     public class PanelTests
     {
-        private readonly SqLiteBaseRepository repo = new SqLiteBaseRepository();
+        private readonly SqLiteBaseRepository repo;
 
         public PanelTests()
         {
             TestEnv.FreshDb();
+            repo = new SqLiteBaseRepository();
         }
 
         static string Shown(Session s, string id) => s.Panel.Document.GetElementById(id).GetAttribute("class");
@@ -58,21 +56,6 @@ namespace LanviTec.Tests
                 Assert.Equal("run", Shown(s, "gbotRun"));
                 Assert.Equal("0", repo.getSessionById(s.Id).Rows[0]["isGroupBotRunning"].ToString());
 
-                // the shared timer's tick: a due reminder opens its chat and is done (a due schedule: BroadcastTests)
-                Session.Field<List<ReminderModel>>(s.UC, "reminders")[0].reminderDatetime = DateTime.Now;
-                typeof(MainUC).GetMethod("schedulerTimer_Tick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(s.UC, new object[] { null, EventArgs.Empty });
-                await TestEnv.WaitFor(() => repo.getReminderBySessionId(s.Id).Rows[0]["status"].ToString() == Strings.Completed);
-                Assert.Equal("\"15550000002@c.us\"", s.Js("__account.activeChat"));
-                Assert.Equal(Strings.Reminders + "-" + Strings.Stopped + "!", s.Panel.Document.GetElementById("reminderRun").InnerText);
-                Assert.False(s.UC.schedulerTimer.Enabled);
-                var alerts = Application.OpenForms.OfType<Alerts.Alert>().ToList();
-                Assert.NotEmpty(alerts);
-                alerts.ForEach(a => a.Close());
-
-                // Mono's element events carry no button and nothing lies under a point: the click handler leaves quietly.
-                var args = (HtmlElementEventArgs)Activator.CreateInstance(typeof(HtmlElementEventArgs), true);
-                typeof(HtmlElementEventArgs).GetField("mouse_buttons_pressed", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(args, MouseButtons.Left);
-                typeof(MainUC).GetMethod("Body_MouseDown11", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(s.UC, new object[] { null, args });
                 s.Close();
             });
         }

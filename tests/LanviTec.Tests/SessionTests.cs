@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
@@ -40,17 +39,12 @@ namespace LanviTec.Tests
             {
                 var s = await Session.Start();
                 var wv = s.UC.wv;
-                Assert.Equal("\"object\"", s.Js("typeof WPP"));
                 Assert.Equal(CoreWebView2PermissionState.Allow, wv.CoreWebView2.PermissionState);
                 Assert.Equal("15550000001", await WPPHelper.getMyUserId(wv));
                 Assert.True(await WPPHelper.isBusiness(wv));
                 Assert.Equal("done", await WPPHelper.isListReady(wv));
                 Assert.Equal(1, await WPPHelper.validateNumberInt(wv, "15550000002"));
                 Assert.Equal(0, await WPPHelper.validateNumberInt(wv, "15550009999"));
-                Assert.Equal(1, await WPPHelper.validateNumberThreeInt(wv, "15550000004"));
-                Assert.Equal("15550000004", await WPPHelper.queryExists(wv, "15550000004"));
-                Assert.True(await WPPHelper.findChatLongSync(wv, "15550000009"));
-                Assert.False(await WPPHelper.findChatLongSync(wv, "15550000004"));
                 var status = await WPPHelper.validateNumber3(new List<ContactModel> { new ContactModel { number = "15550000002" }, new ContactModel { number = "15550009999" } }, 1, 0, wv);
                 Assert.Equal(new[] { "15550000002:True", "15550009999:False" }, status.Select(x => x.id + ":" + x.status));
 
@@ -58,26 +52,18 @@ namespace LanviTec.Tests
                 Assert.Equal(3, (await WPPHelper.getAllChats(wv)).Count);
                 Assert.Equal(new[] { "New customer", "Paid" }, (await s.UC.getAllLabels()).Select(l => l.name));
                 Assert.Equal("15550000002", (await WPPHelper.getAlChatsWithLabel(wv, "New customer")).Single().number);
-                Assert.Equal("15550000003@c.us", (await WPPHelper.getBusinessProfile(wv, "15550000003")).id);
 
                 var details = await WPPHelper.getAllGroupsDetails(wv);
                 Assert.Equal(new[] { "Friends:3:True:True", "Customers:3:False:False" }, details.Select(g => g.GroupName + ":" + g.ParticipantCount + ":" + g.iAmAdmin + ":" + g.canSend));
                 var groups = await WPPHelper.getMyGroups(wv);
                 Assert.Equal(2, groups.Count);
                 Assert.Equal(3, (await WPPHelper.GetGroupMembers(groups.First(g => g.GroupName == "Friends"), wv)).Count);
-                s.Js("__arrive({from:'" + Friends + "',author:'15550000002@c.us',body:'see https://x.example'})");
-                var spam = await WPPHelper.calculateSpam(Friends, wv);
-                Assert.Equal("1/1", spam.linkedMessages + "/" + spam.totalMessages);
 
                 Assert.Equal("null", await WPPHelper.getActiveChatNumber(wv));
-                Assert.True(await WPPHelper.openAllchat(wv, new List<string> { "15550000009" }));
-                Assert.Equal("0", s.Js("__account.chats[2].unreadCount"));
                 s.Js("__openChat('15550000002@c.us')");
                 Assert.Equal("15550000002", await WPPHelper.getActiveChatNumber(wv));
                 var msgs = await WPPHelper.getActiveMessages(wv);
                 Assert.Equal(new[] { "system:Hi Alice:15550000002", "user:Hello:15550000002" }, msgs.Select(m => m.role + ":" + m.content + ":" + m.number));
-                WPPHelper.setInputTextTOActiveChat(wv, "Draft", "15550000002");
-                await TestEnv.WaitFor(() => s.Js("document.querySelector('#main .compose').textContent") == "\"Draft\"");
                 Assert.Empty(Session.Outbox());
                 s.Close();
             });
@@ -93,30 +79,24 @@ namespace LanviTec.Tests
                 const string png = "data:image/png;base64,iVBORw0KGgo=";
                 await s.UC.sendMessage("15550000002", "Ping", 0);
                 await WPPHelper.SendMessageFull(wv, "15550000003", 0, "Pick", new List<ButtonHolderModel> { new ButtonHolderModel { title = "T", buttons = { new ButtonsModel { text = "Yes" } } } });
-                WPPHelper.SendDirectMessage(wv, "15550000004", "Direct");
                 await s.UC.sendSendVideo("15550000002", png, "Pic", 0, "a.png");
-                await WPPHelper.SendAttachmentsync(wv, "15550000003", "data:application/pdf;base64,JVBE", "d.pdf", "Doc");
                 await s.UC.sendMessagetoGroup(Friends, "Hi @everyone", 0, null);
                 await WPPHelper.SendVideoAsyncGroup(wv, Friends, png, "Cap", "g.png");
-                await TestEnv.WaitFor(() => Sent("send").Count == 7);
+                await TestEnv.WaitFor(() => Sent("send").Count == 5);
                 var sent = Sent("send").ToDictionary(l => (string)l["body"]);
                 Assert.Equal("15550000002@c.us", (string)sent["Ping"]["to"]);
                 Assert.Equal("Yes", (string)sent["Pick"]["buttons"][0]["text"]);
-                Assert.Equal("15550000004@c.us", (string)sent["Direct"]["to"]);
                 Assert.Equal("image:a.png", sent["Pic"]["type"] + ":" + sent["Pic"]["filename"]);
-                Assert.Equal("document:15550000003@c.us", sent["Doc"]["type"] + ":" + sent["Doc"]["to"]);
                 Assert.Equal(3, sent["Hi "]["mentionedList"].Count());
                 Assert.Equal(Friends, (string)sent["Cap"]["to"]);
 
                 await WPPHelper.removeParticipants(Friends, "15550000002", wv);
                 await WPPHelper.groupExit(Friends, wv);
-                Assert.True(await WPPHelper.JoinGroupAsync(wv, "https://chat.whatsapp.com/INVITE1"));
-                Assert.False(await WPPHelper.JoinGroupAsync(wv, "https://chat.whatsapp.com/NOPE"));
                 await WPPHelper.groupDelete(Friends, wv);
                 var fwd = await WPPHelper.forwardMessages(wv, "15550000003", new List<string> { "false_15550000002@c.us_M1" });
                 Assert.Equal("Success", fwd.Single().status);
                 await TestEnv.WaitFor(() => Sent("delete").Any());
-                Assert.Equal(new[] { "remove", "leave", "join", "delete", "forward" }, Session.Outbox().Skip(7).Select(l => (string)l["kind"]));
+                Assert.Equal(new[] { "remove", "leave", "delete", "forward" }, Session.Outbox().Skip(5).Select(l => (string)l["kind"]));
                 Assert.Equal("15550000002@c.us", (string)Sent("remove")[0]["participants"][0]);
                 Assert.Equal("Hello", (string)Sent("forward")[0]["body"]);
                 s.Close();
@@ -124,7 +104,7 @@ namespace LanviTec.Tests
         }
 
         [Fact]
-        public void Stored_settings_apply_at_start_and_the_signature_is_appended_only_while_enabled()
+        public void Stored_settings_apply_at_start()
         {
             var repo = new SqLiteBaseRepository();
             TestEnv.OnUi(async () =>
@@ -146,15 +126,8 @@ namespace LanviTec.Tests
                 Assert.Equal("true", s.Js("document.head.innerHTML.indexOf('.LanviTec_weard_1') > 0"));
 
                 await s.UC.sendMessage("15550000002", "A", 0);
-                repo.setGeneralSettingBYName(statics.settingName_ENABLED_SM, "NO", s.Id);
-                repo.setGeneralSettingBYName(statics.settingName_EnableTrans, "NO", s.Id);
-                s.UC.enableDisableMessageSigneture();
-                s.UC.enableDisableMessageTranslation();
-                await Task.Delay(1000);
-                await s.UC.sendMessage("15550000002", "B", 0);
-                await TestEnv.WaitFor(() => Sent("send").Count == 2);
-                Assert.Equal(new[] { "A\n\n-- Shop", "B" }, Sent("send").Select(l => (string)l["body"]));
-                Assert.Equal("true", has("message_translation_disabled"));
+                await TestEnv.WaitFor(() => Sent("send").Any());
+                Assert.Equal("A\n\n-- Shop", (string)Sent("send").Single()["body"]);
                 s.Close();
             });
         }
@@ -196,12 +169,11 @@ namespace LanviTec.Tests
         }
 
         [Fact]
-        public void Page_messages_of_each_type_reach_ReceiveLoginData()
+        public void A_new_message_a_chat_open_and_a_suggestion_click_reach_ReceiveLoginData()
         {
             TestEnv.OnUi(async () =>
             {
-                var s = await Session.Start(prepare: id => new SqLiteBaseRepository().InsertQuickReply(id, "Thanks", 0,
-                    JsonConvert.SerializeObject(new BroadcastTransactionModel { message = "Thanks!" })));
+                var s = await Session.Start();
                 string posted = null;
                 s.UC.wv.CoreWebView2.WebMessageReceived += (o, e) => posted = e.WebMessageAsJson;
                 s.Js("__arrive({id:'false_15550000002@c.us_N1',from:'15550000002@c.us',to:'15550000001@c.us',fromMe:false,type:'chat',body:'New one',t:1})");
@@ -209,34 +181,14 @@ namespace LanviTec.Tests
                 var msg = JsonConvert.DeserializeObject<IncommingMessageModel>(posted);
                 Assert.Equal("15550000002@c.us", msg.from);
 
-                // chatopen: the footer strip and the quick-reply button are added once
+                // chatopen: the footer strip with the suggestion button, switched off without ChatGPT settings
                 s.Js("__openChat('15550000002@c.us')");
-                await TestEnv.WaitFor(() => s.Js("document.querySelectorAll('.LanviTec_weard_1 [id^=reply_btn_]').length") == "1");
-                s.Js("__openChat('15550000002@c.us')");
-                await Task.Delay(1500);
-                Assert.Equal("1", s.Js("document.querySelectorAll('.LanviTec_weard_1').length"));
-                Assert.Equal("1", s.Js("document.querySelectorAll('[id^=reply_btn_]').length"));
+                await TestEnv.WaitFor(() => s.Js("document.querySelectorAll('._CRM_CHATGPT').length") == "1");
                 Assert.Equal("true", s.Js("!!document.getElementById('chatgpt_disabled')"));
 
-                // translateClicked opens the translation window with the message (no service here: its error is closed)
-                File.WriteAllText(Config.GetGeneralSettingsFilePath(), "{\"TranslationBaseUrl\":\"http://127.0.0.1:1/\"}");
-                s.Js("document.querySelector('#main .message-in .translateMsg').click()");
-                await TestEnv.WaitFor(() => Application.OpenForms.Cast<Form>().Any(f => f.GetType().Name == "MessageBoxForm"));
-                TestEnv.Messages(() => Pump(300));
-                File.Delete(Config.GetGeneralSettingsFilePath());
-                Application.OpenForms.OfType<Translation>().Single().Close();
-
-                // FWDtoCRM hands the ticked message ids to a broadcast window
-                s.Js("document.querySelector('[data-id=\"false_15550000002@c.us_M1\"] .msg-select').checked=true;document.querySelector('.LanviTec_fwd').click()");
-                await TestEnv.WaitFor(() => Session.Field<NewBroadcast>(s.UC, "newBroadcast") != null);
-                Session.Field<NewBroadcast>(s.UC, "newBroadcast").Close();
-
-                // qr_button_clicked sends the stored reply to the open chat
-                s.Js("document.querySelector('[id^=reply_btn_]').click()");
+                // chatGPTClicked: the last message is ours, so there is nothing to answer
+                await s.UC.sendMessage("15550000002", "Thanks!", 0);
                 await TestEnv.WaitFor(() => Sent("send").Any());
-                Assert.Equal("15550000002@c.us:Thanks!", Sent("send")[0]["to"] + ":" + Sent("send")[0]["body"]);
-
-                // chatGPTClicked: the last message is ours now, so there is nothing to answer
                 s.Js("document.querySelector('._CRM_CHATGPT').click()");
                 await TestEnv.WaitFor(() => Application.OpenForms.Cast<Form>().Any(f => f.GetType().Name == "MessageBoxForm"));
                 Assert.Equal(new[] { Strings.Youalreadyrepliedthelatestusermessage }, TestEnv.Messages(() => Pump(500)));

@@ -12,11 +12,12 @@ namespace LanviTec.Tests
 {
     public class SettingsToolsTests
     {
-        private readonly SqLiteBaseRepository repo = new SqLiteBaseRepository();
+        private readonly SqLiteBaseRepository repo;
 
         public SettingsToolsTests()
         {
             TestEnv.FreshDb();
+            repo = new SqLiteBaseRepository();
         }
 
         private static MessageTranslation SaveTranslation(Session s, bool enable, string source, string target)
