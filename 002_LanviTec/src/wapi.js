@@ -1,141 +1,296 @@
 /* WAPI: the program's own functions over WPP (joined after the WPP script into chatTemplate.csv).
    A data function fills the array WPPHelper passes with one push of the whole result (WPPHelper polls its length). */
 (function () {
-  var W = window, P = W.WPP, sig = '', sigOn = false, st = P.chat.sendTextMessage, sf = P.chat.sendFileMessage;
-  function id(n) { n = String(n); return n.indexOf('@') < 0 ? n.replace(/\D/g, '') + '@c.us' : n; }
-  function num(s) { return String(s && s._serialized || s).replace('@c.us', ''); }
-  function code(l) { return String(l).split('?')[0].replace(/\/+$/, '').split('/').pop(); }
-  function put(a, l) { if (!a.length) a.push.apply(a, l); }
-  function one(a, v) { return function () { put(a, [v]); }; }
-  function exists(n) { return P.contact.queryExists(id(n)).then(function (r) { return !!r; }, function () { return false; }); }
-  function cm(c) { return { number: num(c.id), name: c.name }; }
+  var wpp = window.WPP;
+  var signature = '';
+  var signatureEnabled = false;
+  var originalSendTextMessage = wpp.chat.sendTextMessage;
+  var originalSendFileMessage = wpp.chat.sendFileMessage;
+  function toChatId(number) {
+    number = String(number);
+    return number.indexOf('@') < 0 ? number.replace(/\D/g, '') + '@c.us' : number;
+  }
+  function toNumber(wid) {
+    return String(wid && wid._serialized || wid).replace('@c.us', '');
+  }
+  function inviteCode(link) {
+    return String(link).split('?')[0].replace(/\/+$/, '').split('/').pop();
+  }
+  function fillOnce(resultArray, values) {
+    if (!resultArray.length) resultArray.push.apply(resultArray, values);
+  }
+  function fillWith(resultArray, value) {
+    return function () { fillOnce(resultArray, [value]); };
+  }
+  function exists(number) {
+    return wpp.contact.queryExists(toChatId(number)).then(function (result) { return !!result; }, function () { return false; });
+  }
+  function toContactModel(contact) {
+    return { number: toNumber(contact.id), name: contact.name };
+  }
   // a list that may be empty: a single null then, as WPPHelper waits for at least one element
-  function list(a, p) { p.then(function (l) { put(a, l.length ? l.map(cm) : [null]); }, one(a, null)); }
-  function signed(t) { return sigOn && sig && t ? t + '\n\n' + sig : t; }
+  function fillList(resultArray, promise) {
+    promise.then(function (items) {
+      fillOnce(resultArray, items.length ? items.map(toContactModel) : [null]);
+    }, fillWith(resultArray, null));
+  }
+  function withSignature(text) {
+    return signatureEnabled && signature && text ? text + '\n\n' + signature : text;
+  }
   // tagAll arrives as the text "True"/"False": mention every member of the group
-  function men(to, t) {
-    return String(t) != 'True' ? Promise.resolve({}) : P.group.getParticipants(to).then(function (l) {
-      return { mentionedList: l.map(function (p) { return p.id._serialized; }) };
+  function mentionOptions(recipient, tagAll) {
+    return String(tagAll) != 'True' ? Promise.resolve({}) : wpp.group.getParticipants(recipient).then(function (participants) {
+      return { mentionedList: participants.map(function (participant) { return participant.id._serialized; }) };
     }, function () { return {}; });
   }
-  function file(to, d, c, f, x, o) {
-    o.type = 'auto-detect'; o.caption = c; o.filename = f;
-    if (x) { o.buttons = x.buttons; o.title = x.title; o.footer = x.footer; }
-    return P.chat.sendFileMessage(to, d, o);
+  function sendFile(recipient, data, caption, filename, extra, options) {
+    options.type = 'auto-detect';
+    options.caption = caption;
+    options.filename = filename;
+    if (extra) {
+      options.buttons = extra.buttons;
+      options.title = extra.title;
+      options.footer = extra.footer;
+    }
+    return wpp.chat.sendFileMessage(recipient, data, options);
   }
-  function text(to, t, o) { return P.chat.sendTextMessage(to, t, o); }
-  function last(c) { return c.lastReceivedKey || {}; }
-  var modes = { all: 'all', unread: 'unread', group: 'group', chat: 'personal', business: 'business', broadcast: 'broadcast', saved: 'contact', unsaved: 'non_contact' },
-    picks = {
-      official: function (c) { var k = P.contact.get(c.id); return c.id.user == '0' || !!(k && k.verifiedLevel >= 2); },
-      'awaiting-reply': function (c) { return last(c).fromMe === true; },
-      'needs-reply': function (c) { return last(c).fromMe === false; }
-    };
+  function sendText(recipient, text, options) {
+    return wpp.chat.sendTextMessage(recipient, text, options);
+  }
+  function lastReceivedKey(chat) {
+    return chat.lastReceivedKey || {};
+  }
+  var modes = {
+    all: 'all', unread: 'unread', group: 'group', chat: 'personal',
+    business: 'business', broadcast: 'broadcast', saved: 'contact', unsaved: 'non_contact'
+  };
+  var filters = {
+    official: function (chat) {
+      var contact = wpp.contact.get(chat.id);
+      return chat.id.user == '0' || !!(contact && contact.verifiedLevel >= 2);
+    },
+    'awaiting-reply': function (chat) { return lastReceivedKey(chat).fromMe === true; },
+    'needs-reply': function (chat) { return lastReceivedKey(chat).fromMe === false; }
+  };
 
   // every text (and caption) sent while the signature is enabled carries it
-  P.chat.sendTextMessage = function (to, t, o) { return st(to, signed(t), o); };
-  P.chat.sendFileMessage = function (to, d, o) { if (o && o.caption) o.caption = signed(o.caption); return sf(to, d, o); };
+  wpp.chat.sendTextMessage = function (recipient, text, options) {
+    return originalSendTextMessage(recipient, withSignature(text), options);
+  };
+  wpp.chat.sendFileMessage = function (recipient, data, options) {
+    if (options && options.caption) options.caption = withSignature(options.caption);
+    return originalSendFileMessage(recipient, data, options);
+  };
 
-  W.WAPI = {
-    isListReady: function (a) { if (P.isReady && P.conn.isMainReady()) put(a, [true]); },
-    validateNumberInt: function (n, a) { exists(n).then(function (x) { put(a, [x]); }); },
-    checkNumberStatus3: function (n, a) { exists(n).then(function (x) { put(a, [{ id: id(n), numberExists: x }]); }); },
-    checkNumberStatus4: function (ns, a) {
-      Promise.all(ns.map(function (n) { return exists(n).then(function (x) { return { id: id(n), status: x }; }); })).then(function (l) { put(a, l); });
+  window.WAPI = {
+    isListReady: function (resultArray) {
+      if (wpp.isReady && wpp.conn.isMainReady()) fillOnce(resultArray, [true]);
     },
-    queryExistsCustom: function (n, a) { P.contact.queryExists(id(n)).then(function (r) { put(a, [r ? r.wid.user : '']); }, one(a, '')); },
-    findChatCustom: function (n, a) { put(a, [!!P.chat.get(id(n))]); },
-    getAllGroupsDetails: function (a) {
-      var me = P.conn.getMyUserId()._serialized;
-      P.group.getAllGroups().then(function (gs) {
-        put(a, gs.map(function (c) {
-          var m = c.groupMetadata, p = m.participants.filter(function (x) { return x.id._serialized == me; })[0], ad = !!(p && p.isAdmin);
-          return { GroupId: c.id._serialized, GroupName: c.name, ParticipantCount: m.participants.length, iAmMember: !!p, iAmAdmin: ad, canSend: !!p && (!m.announce || ad),
-            LastMsgDate: c.t ? new Date(c.t * 1000).toISOString().slice(0, 16).replace('T', ' ') : '' };
+    validateNumberInt: function (number, resultArray) {
+      exists(number).then(function (found) { fillOnce(resultArray, [found]); });
+    },
+    checkNumberStatus3: function (number, resultArray) {
+      exists(number).then(function (found) { fillOnce(resultArray, [{ id: toChatId(number), numberExists: found }]); });
+    },
+    checkNumberStatus4: function (numbers, resultArray) {
+      Promise.all(numbers.map(function (number) {
+        return exists(number).then(function (found) { return { id: toChatId(number), status: found }; });
+      })).then(function (statuses) { fillOnce(resultArray, statuses); });
+    },
+    queryExistsCustom: function (number, resultArray) {
+      wpp.contact.queryExists(toChatId(number)).then(function (result) {
+        fillOnce(resultArray, [result ? result.wid.user : '']);
+      }, fillWith(resultArray, ''));
+    },
+    findChatCustom: function (number, resultArray) {
+      fillOnce(resultArray, [!!wpp.chat.get(toChatId(number))]);
+    },
+    getAllGroupsDetails: function (resultArray) {
+      var myId = wpp.conn.getMyUserId()._serialized;
+      wpp.group.getAllGroups().then(function (groups) {
+        fillOnce(resultArray, groups.map(function (group) {
+          var metadata = group.groupMetadata;
+          var myParticipant = metadata.participants.filter(function (participant) {
+            return participant.id._serialized == myId;
+          })[0];
+          var isAdmin = !!(myParticipant && myParticipant.isAdmin);
+          return {
+            GroupId: group.id._serialized,
+            GroupName: group.name,
+            ParticipantCount: metadata.participants.length,
+            iAmMember: !!myParticipant,
+            iAmAdmin: isAdmin,
+            canSend: !!myParticipant && (!metadata.announce || isAdmin),
+            LastMsgDate: group.t ? new Date(group.t * 1000).toISOString().slice(0, 16).replace('T', ' ') : ''
+          };
         }));
       });
     },
-    getAllGroupsCustom: function (a) {
-      var me = P.conn.getMyUserId()._serialized;
-      P.group.getAllGroups().then(function (gs) { put(a, gs.map(function (c) {
-        return { GroupId: c.id._serialized, GroupName: c.name, iAmAdmin: c.groupMetadata.participants.some(function (p) { return p.id._serialized == me && p.isAdmin; }) };
-      })); });
-    },
-    isGroupAdmin: function (g, n, a) { P.group.getParticipants(g).then(function (l) { put(a, [l.some(function (p) { return num(p.id) == num(n) && !!p.isAdmin; })]); }, one(a, false)); },
-    getGroupMembes: function (g, a) { P.group.getParticipants(g).then(function (l) { put(a, l.map(function (p) { return num(p.id); })); }); },
-    GetSpamPersentage: function (g, a) {
-      P.chat.getMessages(g, { count: -1 }).then(null, function () { return []; }).then(function (l) {
-        put(a, [{ linkedMessages: l.filter(function (m) { return /(https?:\/\/|www\.)\S/i.test(m.body + ' ' + (m.caption || '')); }).length, totalMessages: l.length }]);
+    getAllGroupsCustom: function (resultArray) {
+      var myId = wpp.conn.getMyUserId()._serialized;
+      wpp.group.getAllGroups().then(function (groups) {
+        fillOnce(resultArray, groups.map(function (group) {
+          return {
+            GroupId: group.id._serialized,
+            GroupName: group.name,
+            iAmAdmin: group.groupMetadata.participants.some(function (participant) {
+              return participant.id._serialized == myId && participant.isAdmin;
+            })
+          };
+        }));
       });
     },
-    getAllLabelsCustom: function (a) {
-      P.labels.getAllLabels().then(function (l) {
-        put(a, l.length ? l.map(function (x) { return { id: x.id, name: x.name, color: x.hexColor, count: x.count }; }) : [null]);
-      }, one(a, null));
+    isGroupAdmin: function (groupId, number, resultArray) {
+      wpp.group.getParticipants(groupId).then(function (participants) {
+        fillOnce(resultArray, [participants.some(function (participant) {
+          return toNumber(participant.id) == toNumber(number) && !!participant.isAdmin;
+        })]);
+      }, fillWith(resultArray, false));
     },
-    getAllChatsByLabelCustom: function (n, a) {
-      P.labels.getAllLabels().then(function (ls) {
-        var l = ls.filter(function (x) { return x.name == n; })[0];
-        return l ? P.chat.list({ withLabels: [l.id] }) : [];
-      }).then(function (cs) { put(a, cs.map(cm)); }, function () { });
-    },
-    getAllSavedContacts: function (a) { list(a, P.contact.list({ onlyMyContacts: true })); },
-    getAllChatsCustom2: function (a) { list(a, P.chat.list()); },
-    getBusinessProfileDetails: function (n, a) {
-      P.contact.getBusinessProfile(id(n)).then(null, function () { }).then(function (b) {
-        b = b || {};
-        put(a, [{ id: id(n), description: b.description || '', email: b.email || '', address: b.address || '',
-          website: (b.website || []).map(function (w) { return w.url; }).join(', '),
-          category: (b.categories || []).map(function (c) { return c.localized_display_name; }).join(', ') }]);
+    getGroupMembes: function (groupId, resultArray) {
+      wpp.group.getParticipants(groupId).then(function (participants) {
+        fillOnce(resultArray, participants.map(function (participant) { return toNumber(participant.id); }));
       });
     },
-    joinGroup: function (l, a) { P.group.join(code(l)).then(one(a, 'Success'), function (e) { put(a, [e && e.message || 'failed']); }); },
-    openAllchat: function (ns, a) {
-      Promise.all(ns.map(function (n) { return P.chat.markIsRead(id(n)).then(null, function () { }); })).then(one(a, true));
+    GetSpamPersentage: function (groupId, resultArray) {
+      wpp.chat.getMessages(groupId, { count: -1 }).then(null, function () { return []; }).then(function (messages) {
+        var linkedMessages = messages.filter(function (message) {
+          return /(https?:\/\/|www\.)\S/i.test(message.body + ' ' + (message.caption || ''));
+        });
+        fillOnce(resultArray, [{ linkedMessages: linkedMessages.length, totalMessages: messages.length }]);
+      });
     },
-    setSigniture: function (s) { sig = s || ''; if (!sig) sigOn = false; },
-    enableMessageSigneture: function () { sigOn = true; },
-    sendMessage: function (to, t, q, tag) { return men(to, tag).then(function (o) { return text(to, t, o); }); },
-    sendMessageToID: function (to, t) { return text(id(to), t, {}); },
-    sendButtons: function (to, t, b, title, footer, tag) {
-      return men(to, tag).then(function (o) { o.buttons = b; o.title = title; o.footer = footer; return text(to, t, o); });
+    getAllLabelsCustom: function (resultArray) {
+      wpp.labels.getAllLabels().then(function (labels) {
+        fillOnce(resultArray, labels.length ? labels.map(function (label) {
+          return { id: label.id, name: label.name, color: label.hexColor, count: label.count };
+        }) : [null]);
+      }, fillWith(resultArray, null));
     },
-    SendAttachmentAsync: function (d, n, f, c) { return file(id(n), d, c, f, null, {}); },
-    sendFileMessageWithButtons: function (to, d, c, f, x) { return file(to, d, c, f, x, {}); },
-    sendFileMessageToGroupWithButtons: function (to, d, c, f, tag, x) { return men(to, tag).then(function (o) { return file(to, d, c, f, x, o); }); },
-    filterchats: function (t) {
-      if (modes[t]) return P.chat.setChatList(modes[t]);
-      return P.chat.list().then(function (cs) {
-        return P.chat.setChatList('custom', cs.filter(picks[t] || function () { return true; }).map(function (c) { return c.id._serialized; }));
+    getAllChatsByLabelCustom: function (labelName, resultArray) {
+      wpp.labels.getAllLabels().then(function (labels) {
+        var label = labels.filter(function (candidate) { return candidate.name == labelName; })[0];
+        return label ? wpp.chat.list({ withLabels: [label.id] }) : [];
+      }).then(function (chats) { fillOnce(resultArray, chats.map(toContactModel)); }, function () { });
+    },
+    getAllSavedContacts: function (resultArray) {
+      fillList(resultArray, wpp.contact.list({ onlyMyContacts: true }));
+    },
+    getAllChatsCustom2: function (resultArray) {
+      fillList(resultArray, wpp.chat.list());
+    },
+    getBusinessProfileDetails: function (number, resultArray) {
+      wpp.contact.getBusinessProfile(toChatId(number)).then(null, function () { }).then(function (profile) {
+        profile = profile || {};
+        fillOnce(resultArray, [{
+          id: toChatId(number),
+          description: profile.description || '',
+          email: profile.email || '',
+          address: profile.address || '',
+          website: (profile.website || []).map(function (website) { return website.url; }).join(', '),
+          category: (profile.categories || []).map(function (category) { return category.localized_display_name; }).join(', ')
+        }]);
+      });
+    },
+    joinGroup: function (link, resultArray) {
+      wpp.group.join(inviteCode(link)).then(fillWith(resultArray, 'Success'), function (error) {
+        fillOnce(resultArray, [error && error.message || 'failed']);
+      });
+    },
+    openAllchat: function (numbers, resultArray) {
+      Promise.all(numbers.map(function (number) {
+        return wpp.chat.markIsRead(toChatId(number)).then(null, function () { });
+      })).then(fillWith(resultArray, true));
+    },
+    setSigniture: function (text) {
+      signature = text || '';
+      if (!signature) signatureEnabled = false;
+    },
+    enableMessageSigneture: function () {
+      signatureEnabled = true;
+    },
+    sendMessage: function (recipient, text, quotedMessageId, tagAll) {
+      return mentionOptions(recipient, tagAll).then(function (options) { return sendText(recipient, text, options); });
+    },
+    sendMessageToID: function (recipient, text) {
+      return sendText(toChatId(recipient), text, {});
+    },
+    sendButtons: function (recipient, text, buttons, title, footer, tagAll) {
+      return mentionOptions(recipient, tagAll).then(function (options) {
+        options.buttons = buttons;
+        options.title = title;
+        options.footer = footer;
+        return sendText(recipient, text, options);
+      });
+    },
+    SendAttachmentAsync: function (data, number, filename, caption) {
+      return sendFile(toChatId(number), data, caption, filename, null, {});
+    },
+    sendFileMessageWithButtons: function (recipient, data, caption, filename, extra) {
+      return sendFile(recipient, data, caption, filename, extra, {});
+    },
+    sendFileMessageToGroupWithButtons: function (recipient, data, caption, filename, tagAll, extra) {
+      return mentionOptions(recipient, tagAll).then(function (options) {
+        return sendFile(recipient, data, caption, filename, extra, options);
+      });
+    },
+    filterchats: function (type) {
+      if (modes[type]) return wpp.chat.setChatList(modes[type]);
+      return wpp.chat.list().then(function (chats) {
+        var chatIds = chats.filter(filters[type] || function () { return true; }).map(function (chat) {
+          return chat.id._serialized;
+        });
+        return wpp.chat.setChatList('custom', chatIds);
       });
     },
     // the open chat's messages as {role, content, number}, or one marker entry
-    getActiveMessages: function (a) {
-      var c = P.chat.getActiveChat(), n = c ? num(c.id) : '', k = function (s) { put(a, [{ role: 'user', content: s, number: n }]); };
-      if (!c) return k('NO_READABLE_MESSAGE');
-      P.chat.getMessages(c.id._serialized, { count: -1 }).then(function (l) {
-        var L = l[l.length - 1], r = [];
-        l.forEach(function (m) { if (m.type == 'chat' && m.body || m == L) r.push({ role: m.fromMe ? 'system' : 'user', content: m.body || m.caption || '', number: n }); });
-        if (!l.some(function (m) { return !m.fromMe; })) k('NO_READABLE_MESSAGE');
-        else if (!L.fromMe && L.type != 'chat') k('LAST_MESSAGE_IS_NOT_CHAT');
-        else if (!L.fromMe && !L.body) k('NO_READABLE_MESSAGE');
-        else put(a, r);
-      }, function () { k('NO_READABLE_MESSAGE'); });
+    getActiveMessages: function (resultArray) {
+      var chat = wpp.chat.getActiveChat();
+      var number = chat ? toNumber(chat.id) : '';
+      var fillMarker = function (marker) { fillOnce(resultArray, [{ role: 'user', content: marker, number: number }]); };
+      if (!chat) return fillMarker('NO_READABLE_MESSAGE');
+      wpp.chat.getMessages(chat.id._serialized, { count: -1 }).then(function (messages) {
+        var lastMessage = messages[messages.length - 1];
+        var result = [];
+        messages.forEach(function (message) {
+          if (message.type == 'chat' && message.body || message == lastMessage) {
+            result.push({
+              role: message.fromMe ? 'system' : 'user',
+              content: message.body || message.caption || '',
+              number: number
+            });
+          }
+        });
+        if (!messages.some(function (message) { return !message.fromMe; })) fillMarker('NO_READABLE_MESSAGE');
+        else if (!lastMessage.fromMe && lastMessage.type != 'chat') fillMarker('LAST_MESSAGE_IS_NOT_CHAT');
+        else if (!lastMessage.fromMe && !lastMessage.body) fillMarker('NO_READABLE_MESSAGE');
+        else fillOnce(resultArray, result);
+      }, function () { fillMarker('NO_READABLE_MESSAGE'); });
     },
-    setInputTextTOActiveChat: function (t, to) { return P.chat.setInputText(t, to ? id(to) : undefined); },
+    setInputTextTOActiveChat: function (text, recipient) {
+      return wpp.chat.setInputText(text, recipient ? toChatId(recipient) : undefined);
+    },
     // one {id, number, status, resson} per message id, forwarded in order
-    forwardMessages: function (to, ids, a) {
-      var r = [], p = Promise.resolve();
-      ids.forEach(function (i) {
-        p = p.then(function () { return P.chat.forwardMessage(id(to), i); }).then(function () { return ['Success', '']; }, function (e) { return ['Failed', e && e.message || 'failed']; })
-          .then(function (s) { r.push({ id: i, number: num(id(to)), status: s[0], resson: s[1] }); });
+    forwardMessages: function (recipient, messageIds, resultArray) {
+      var results = [];
+      var chain = Promise.resolve();
+      messageIds.forEach(function (messageId) {
+        chain = chain.then(function () { return wpp.chat.forwardMessage(toChatId(recipient), messageId); })
+          .then(function () { return ['Success', '']; }, function (error) {
+            return ['Failed', error && error.message || 'failed'];
+          })
+          .then(function (outcome) {
+            results.push({ id: messageId, number: toNumber(toChatId(recipient)), status: outcome[0], resson: outcome[1] });
+          });
       });
-      p.then(function () { put(a, r); });
+      chain.then(function () { fillOnce(resultArray, results); });
     },
-    getGroupInfoFromInviteCode: function (l, a) {
-      P.group.getGroupInfoFromInviteCode(code(l)).then(function (g) {
-        put(a, [{ id: g.id._serialized, name: g.subject, size: g.size, valid: true, error: '' }]);
-      }, function (e) { put(a, [{ id: '', name: '', size: 0, valid: false, error: e && e.message || 'failed' }]); });
+    getGroupInfoFromInviteCode: function (link, resultArray) {
+      wpp.group.getGroupInfoFromInviteCode(inviteCode(link)).then(function (group) {
+        fillOnce(resultArray, [{ id: group.id._serialized, name: group.subject, size: group.size, valid: true, error: '' }]);
+      }, function (error) {
+        fillOnce(resultArray, [{ id: '', name: '', size: 0, valid: false, error: error && error.message || 'failed' }]);
+      });
     }
   };
 })();
