@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using LanviTec.Models;
@@ -52,8 +51,7 @@ namespace LanviTec.Tests
                 Action<int> click = column =>
                 {
                     grid.CurrentCell = grid.Rows[row].Cells[column];
-                    typeof(ManageAccounts).GetMethod("dataGridView1_CellClick", BindingFlags.Instance | BindingFlags.NonPublic)
-                        .Invoke(manage, new object[] { grid, new DataGridViewCellEventArgs(column, row) });
+                    Session.Call(manage, "dataGridView1_CellClick", grid, new DataGridViewCellEventArgs(column, row));
                 };
                 Assert.Equal(new[] { Strings.Unloadtheaccounttomanagesettings }, TestEnv.Messages(() => click(2)));
 

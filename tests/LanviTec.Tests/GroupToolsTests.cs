@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using OfficeOpenXml;
@@ -162,7 +161,7 @@ namespace LanviTec.Tests
                 w.Show();
                 var grid = Session.Field<DataGridView>(w, "dataGridView1");
                 await TestEnv.WaitFor(() => grid.Rows.Count == 2);
-                Action<string> click = name => typeof(GroupManagement).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(w, new object[] { null, EventArgs.Empty });
+                Action<string> click = name => Session.Call(w, name, null, EventArgs.Empty);
                 grid.ClearSelection();
                 var friends = grid.Rows.Cast<DataGridViewRow>().First(r => (string)r.Cells[0].Value == "Friends");
                 friends.Selected = true;

@@ -68,5 +68,11 @@ namespace LanviTec.Tests
 
         public static T Field<T>(object owner, string name) =>
             (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+
+        /// <summary>
+        /// Calls owner's private method (an event handler the window wires to a click).
+        /// </summary>
+        public static void Call(object owner, string name, params object[] args) =>
+            owner.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(owner, args);
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using MaterialSkin.Controls;
@@ -202,7 +201,7 @@ namespace LanviTec.Tests
         }
 
         private static void Click(MessageSignature w) =>
-            typeof(MessageSignature).GetMethod("materialCheckbox1_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(w, new object[] { null, null });
+            Session.Call(w, "materialCheckbox1_Click", null, null);
 
         [Fact]
         public void Exported_settings_are_restored_by_import()
