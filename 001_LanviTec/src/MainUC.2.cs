@@ -607,6 +607,8 @@ namespace LanviTec
         {
             webBrowser11.Document.Body.MouseUp += new HtmlElementEventHandler(Body_MouseDown11);
             bool isBusiness = await WPPHelper.isBusiness(wv);
+            if (IsDisposed)
+                return;
            
             // The panel receives the account type and can disable the business-only buttons.
             disableNonbusinessControls(isBusiness);

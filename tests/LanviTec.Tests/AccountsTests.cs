@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
@@ -32,8 +33,7 @@ namespace LanviTec.Tests
                 main.Show();
                 Assert.Equal(new[] { "One" }, Tabs(main));
 
-                var manage = new ManageAccounts(main);
-                var add = new AddAccount(main, manage);
+                var add = new AddAccount(main, new ManageAccounts(main));
                 add.txtAccountName.Text = "Two";
                 add.btnSave_Click(null, null);
                 Assert.Equal(new[] { "One", "Two" }, Tabs(main));
@@ -45,22 +45,48 @@ namespace LanviTec.Tests
                 uc.scheduleAdded();
                 Assert.True(uc.schedulerTimer.Enabled);
 
-                manage.Show();
-                var grid = Session.Field<DataGridView>(manage, "dataGridView1");
-                int row = grid.Rows.Cast<DataGridViewRow>().Single(r => ((DataRow)r.Tag)["sessionName"].ToString() == "Two").Index;
-                Action<int> click = column =>
+                // Manage Accounts opened as its button opens it (modal); the clicks on Two's row are
+                // made while it is open, then it is closed
+                Action<Action<Action<int>>> manageAccounts = clicks =>
                 {
-                    grid.CurrentCell = grid.Rows[row].Cells[column];
-                    Session.Call(manage, "dataGridView1_CellClick", grid, new DataGridViewCellEventArgs(column, row));
+                    Exception failed = null;
+                    var open = new Timer { Interval = 200 };
+                    open.Tick += (o, e) =>
+                    {
+                        open.Stop();
+                        var manage = Application.OpenForms.OfType<ManageAccounts>().Single();
+                        var grid = Session.Field<DataGridView>(manage, "dataGridView1");
+                        int row = grid.Rows.Cast<DataGridViewRow>().Single(r => ((DataRow)r.Tag)["sessionName"].ToString() == "Two").Index;
+                        try
+                        {
+                            clicks(column =>
+                            {
+                                grid.CurrentCell = grid.Rows[row].Cells[column];
+                                Session.Call(manage, "dataGridView1_CellClick", grid, new DataGridViewCellEventArgs(column, row));
+                            });
+                        }
+                        catch (Exception ex) { failed = ex; }
+                        manage.Close();
+                    };
+                    open.Start();
+                    Session.Call(main, "btnManageAccounts_Click", null, EventArgs.Empty);
+                    if (failed != null) throw failed;
                 };
-                Assert.Equal(new[] { Strings.Unloadtheaccounttomanagesettings }, TestEnv.Messages(() => click(2)));
+                List<string> refused = null;
+                manageAccounts(click =>
+                {
+                    refused = TestEnv.Messages(() => click(2));
+                    click(1);
+                });
+                Assert.Equal(new[] { Strings.Unloadtheaccounttomanagesettings }, refused);
 
-                // unload: the tab goes, and nothing of that account runs on
-                click(1);
+                // unload: the tab goes, and nothing of that account runs on, even once a panel
+                // load that was pending has finished
+                await Task.Delay(5000);
                 Assert.Equal(new[] { "One" }, Tabs(main));
                 Assert.Equal("0", repo.getSessionById(twoId).Rows[0]["isLoaded"].ToString());
                 Assert.False(uc.schedulerTimer.Enabled);
-                click(1);
+                manageAccounts(click => click(1));
                 Assert.Equal(new[] { "One", "Two" }, Tabs(main));
 
                 // delete, answered Yes in the confirmation
@@ -69,7 +95,7 @@ namespace LanviTec.Tests
                 var answer = new Timer { Interval = 200 };
                 answer.Tick += (o, e) => Application.OpenForms.OfType<MaterialDialog>().ToList().ForEach(d => d.DialogResult = DialogResult.OK);
                 answer.Start();
-                click(3);
+                manageAccounts(click => click(3));
                 answer.Stop();
                 Assert.Equal(new[] { "One" }, Tabs(main));
                 Assert.Equal(0, repo.ReadDataExists("Two").Rows.Count);
