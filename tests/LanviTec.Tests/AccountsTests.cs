@@ -55,10 +55,10 @@ namespace LanviTec.Tests
                     {
                         open.Stop();
                         var manage = Application.OpenForms.OfType<ManageAccounts>().Single();
-                        var grid = Session.Field<DataGridView>(manage, "dataGridView1");
-                        int row = grid.Rows.Cast<DataGridViewRow>().Single(r => ((DataRow)r.Tag)["sessionName"].ToString() == "Two").Index;
                         try
                         {
+                            var grid = Session.Field<DataGridView>(manage, "dataGridView1");
+                            int row = grid.Rows.Cast<DataGridViewRow>().Single(r => ((DataRow)r.Tag)["sessionName"].ToString() == "Two").Index;
                             clicks(column =>
                             {
                                 grid.CurrentCell = grid.Rows[row].Cells[column];
