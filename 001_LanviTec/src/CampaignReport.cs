@@ -22,7 +22,7 @@ namespace LanviTec
         /// </summary>
         private BroadcastTransactionModel broadcastTransactionModel;
         /// <summary>
-        /// Path of the generated report file, set on load and reused by export.
+        /// Path of the generated report file, set on load, reused by export and deleted on dispose.
         /// </summary>
         private string tmpfile;
         private string scheduleName;
@@ -81,6 +81,7 @@ namespace LanviTec
                 System.IO.File.Copy(tmpfile, saveFileDialog.FileName, true);
                 Utils.showAlert(Strings.Filedownloadedsuccessfully, Alert.enmType.Success);
             }
+            saveFileDialog.Dispose();
         }
 
         protected override void Dispose(bool disposing)
@@ -89,6 +90,9 @@ namespace LanviTec
             {
                 components.Dispose();
             }
+            // The report's temp file goes with the dialog.
+            if (disposing && tmpfile != null)
+                File.Delete(tmpfile);
             base.Dispose(disposing);
         }
 

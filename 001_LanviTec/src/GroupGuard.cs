@@ -31,7 +31,6 @@ namespace LanviTec
         public const string settingName_GROUP_GUARD = "GROUP_GUARD";
         private readonly MainUC mainUC;
         private GroupGuardSettingsModel settings;
-        private string lastMessageId;
         public CheckedListBox lstGroups;
         public MaterialTextBox2 txtWarning;
         public MaterialTextBox2 txtMaxWarnings;
@@ -107,15 +106,14 @@ namespace LanviTec
         }
 
         /// <summary>
-        /// Handles a group message once (MainUC may pass it twice when both bots run).
+        /// Handles a group message that MainUC passes on while the bot runs.
         /// </summary>
         public async void gotNewMessage(IncommingMessageModel msg)
         {
             try
             {
-                if (!mainUC._isGroupBorRunnig || settings == null || msg.fromMe || msg.id == lastMessageId)
+                if (!mainUC._isGroupBorRunnig || settings == null || msg.fromMe)
                     return;
-                lastMessageId = msg.id;
                 string author = (msg.author ?? "").Replace("@c.us", "");
                 if (!settings.groups.Contains(msg.from) || !Regex.IsMatch(msg.body ?? "", @"(https?://|www\.)\S", RegexOptions.IgnoreCase)
                     || author == "" || await WPPHelper.isGroupAdmin(mainUC.wv, msg.from, author))

@@ -214,6 +214,8 @@ namespace LanviTec
 
 		private async void exitGroupsToolStripMenuItem_Click(object sender, EventArgs e)
 		{
+			// The rows are taken before the calls: the selection may change while they run.
+			var selectedRows = dataGridView1.SelectedRows;
 			List<GroupsDetailsModel> grpMmodelLst = getSelectedGroups();
 			// Clearing iAmMember before the calls is what makes contextMenuStrip1_Opening disable
 			// Exit for these rows next time. The result of groupExit does not change the grid
@@ -223,7 +225,7 @@ namespace LanviTec
 			{
 				bool isDone = await WPPHelper.groupExit(_group.GroupId, mainUC.wv);
 			}
-			foreach (DataGridViewRow row in dataGridView1.SelectedRows)
+			foreach (DataGridViewRow row in selectedRows)
 			{
 				row.Cells[2].Value = Strings.No;
 			}
@@ -232,6 +234,7 @@ namespace LanviTec
 		}
 		private async void removeFromListToolStripMenuItem_Click(object sender, EventArgs e)
 		{
+			var selectedRows = dataGridView1.SelectedRows;
 			List<GroupsDetailsModel> grpMmodelLst = getSelectedGroups();
 			// Clears showInList on each model, then calls groupDelete for every selected group
 			// before the grid rows are removed.
@@ -240,7 +243,7 @@ namespace LanviTec
 			{
 				bool isDone = await WPPHelper.groupDelete(_group.GroupId, mainUC.wv);
 			}
-			foreach (DataGridViewRow row in dataGridView1.SelectedRows)
+			foreach (DataGridViewRow row in selectedRows)
 			{
 				dataGridView1.Rows.RemoveAt(row.Index);
 			}

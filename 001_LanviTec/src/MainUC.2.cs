@@ -265,7 +265,7 @@ namespace LanviTec
             }
             else
             {
-                string jsScript = @"document.head.insertAdjacentHTML('beforeend', `<style id=""chatgpt_disabled"">._CRM_CHATGPT{ display:none !important }</style>`)";
+                string jsScript = @"if(!document.getElementById('chatgpt_disabled'))document.head.insertAdjacentHTML('beforeend', `<style id=""chatgpt_disabled"">._CRM_CHATGPT{ display:none !important }</style>`)";
                 webView21.ExecuteScriptAsync(jsScript);
             }
         }
@@ -798,13 +798,15 @@ namespace LanviTec
 
         /// <summary>
         /// The environment must exist before navigating; if initizated failed and showed its error,
-        /// CoreWebView2 is still null here.
+        /// CoreWebView2 is still null here and nothing more is done.
         /// Navigation happens only after the await, because CoreWebView2 is null until
         /// EnsureCoreWebView2Async has completed.
         /// </summary>
         public async void InitBrowser()
         {
             await initizated();
+            if (webView21.CoreWebView2 == null)
+                return;
             webView21.CoreWebView2.Navigate("https://web.whatsapp.com/");
             webView21.CoreWebView2.PermissionRequested += CoreWebView2_PermissionRequested;
         }
@@ -868,14 +870,15 @@ namespace LanviTec
                 if (foo.from != null)
                 {
                     // Senders containing "@newsletter" and messages without a body are ignored;
-                    // senders containing "@g.us" go to group guard, all others to the auto-reply
-                    // form.
+                    // senders containing "@g.us" go to group guard (here only while it is not
+                    // running: stage two passes them on then), all others to the auto-reply form.
                     if (!foo.from.Contains("@newsletter"))
                     {
                         if (foo.body != null)
                         {
                             if (foo.from.Contains("@g.us") == true)
                             {
+                                if (isGroupBorRunnig == false)
                                 try
                                 {
                                     groupGuard.gotNewMessage(foo);

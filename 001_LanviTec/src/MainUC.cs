@@ -213,9 +213,9 @@ namespace LanviTec
         /// the links themselves stay in the page. If the element is absent, the remove call fails
         /// inside the page and nothing changes.
         /// Toggles translate links with a style element whose id is message_translation_disabled
-        /// and which hides .translateMsg. Disabling appends that element; enabling removes it. If
-        /// the element is absent, getElementById returns null and the removal fails inside the page
-        /// without affecting this method.
+        /// and which hides .translateMsg. Disabling appends that element unless it is there already;
+        /// enabling removes it. If the element is absent, getElementById returns null and the
+        /// removal fails inside the page without affecting this method.
         /// </summary>
         public void enableDisableMessageTranslation()
         {

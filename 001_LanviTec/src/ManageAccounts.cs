@@ -169,10 +169,10 @@ namespace LanviTec
                     try
                     {
                         // The profile folder is the session id under the profiles folder and is
-                        // removed with all its contents; an exception here is caught, so the steps
-                        // after it still run.
+                        // removed with all its contents once the record is gone; an exception here
+                        // is caught, so the steps after it still run.
                         var path = Config.GetProfilesFolderPath() + "\\" + dbSessionId;
-                        if (Directory.Exists(path))
+                        if (deleteResult == 1 && Directory.Exists(path))
                             Directory.Delete(path,true);
                     }
                     catch (Exception)
@@ -182,7 +182,7 @@ namespace LanviTec
                     
 
                     // The tabs are rebuilt and the grid is reloaded only when DeleteSession
-                    // returned 1; the profile folder step has already run either way.
+                    // returned 1, as the profile folder is removed only then.
                     if (deleteResult == 1)
                     {
 

@@ -1,7 +1,7 @@
 /*
  * Stores and reads the app's records in one SQLite file through a single repository class whose
  * methods each open a fresh connection, run one statement or query, then close and dispose it.
- * Reads go through a shared DataSet that is reset before each fill. The filled table is either
+ * Reads fill a new DataSet each time, so a table handed out stays intact. The filled table is either
  * handed back to the caller or mapped into model objects. Some schema is created on demand:
  * ReadData adds missing Sessions columns, the AI-assistant methods create their settings, prompts
  * and history tables, and the general-settings methods create their table, each before using it.
@@ -37,8 +37,8 @@ namespace LanviTec
         private SQLiteCommand cmd;
         private SQLiteDataAdapter adapter;
         /// <summary>
-        /// Shared result holder: every query method calls ds.Reset() before Fill, so that Tables[0]
-        /// is the table of the current query and not one left from an earlier call.
+        /// Result holder: every query method fills a new DataSet, so that Tables[0] is the table of
+        /// the current query and a table returned by an earlier call keeps its rows.
         /// </summary>
         DataSet ds = new DataSet();
         /// <summary>
@@ -198,10 +198,9 @@ namespace LanviTec
                 cmd.Connection = conn;
                 cmd.Parameters.Add(new SQLiteParameter("@settingsId", settinId));
                 adapter = new SQLiteDataAdapter(cmd);
-                // Reset drops the tables of the previous query from the shared DataSet; without
-                // it, Fill would add rows into the table left by an earlier query, and Tables[0]
-                // could hold stale rows.
-                ds.Reset();
+                // A new DataSet: Fill into the old one would add rows to the table left by an
+                // earlier query, and clearing that one would empty a table a caller still holds.
+                ds = new DataSet();
                 adapter.Fill(ds);
                 dt = ds.Tables[0];
                 conn.Close();
@@ -243,7 +242,7 @@ namespace LanviTec
                 cmd.Connection = conn;
                 cmd.Parameters.Add(new SQLiteParameter("@sessionId", sessionId));
                 adapter = new SQLiteDataAdapter(cmd);
-                ds.Reset();
+                ds = new DataSet();
                 adapter.Fill(ds);
                 dt = ds.Tables[0];
                 conn.Close();
@@ -263,7 +262,7 @@ namespace LanviTec
                     // stored "5" gives 5. An empty or non-numeric value makes Convert.ToInt32
                     // throw, which lands in the catch and turns the whole result into null.
                     chatGPTSettingsModel.historyLenghth = Convert.ToInt32(dt.Rows[0]["historyLenghth"].ToString());
-                    // Must stay after the reads above: get_prompts resets the shared ds and
+                    // Must stay after the reads above: get_prompts replaces ds and
                     // reassigns dt. Reading dt.Rows[0] after this call would see the prompts
                     // result instead of the settings row.
                     chatGPTSettingsModel.prompts = get_prompts(chatGPTSettingsModel.Id);
@@ -424,7 +423,7 @@ namespace LanviTec
                 cmd.Connection = conn;
                 cmd.Parameters.Add(new SQLiteParameter("@number", number));
                     adapter = new SQLiteDataAdapter(cmd);
-                ds.Reset();
+                ds = new DataSet();
                 adapter.Fill(ds);
                 dt = ds.Tables[0];
                 conn.Close();
@@ -548,7 +547,7 @@ namespace LanviTec
                 cmd = new SQLiteCommand();
                 string commandString = "SELECT * FROM Sessions";
                 adapter = new SQLiteDataAdapter(commandString, conn);
-                ds.Reset();
+                ds = new DataSet();
                 adapter.Fill(ds);
                 dt = ds.Tables[0];
                 conn.Close();
@@ -577,7 +576,7 @@ namespace LanviTec
                 cmd.Connection = conn;
                 cmd.Parameters.Add(new SQLiteParameter("@sessionName", sessionName));
                 adapter = new SQLiteDataAdapter(cmd);
-                ds.Reset();
+                ds = new DataSet();
                 adapter.Fill(ds);
                 dt = ds.Tables[0];
                 conn.Close();
@@ -792,7 +791,7 @@ namespace LanviTec
                 cmd.Connection = conn;
                 cmd.Parameters.Add(new SQLiteParameter("@Id", templateId));
                 adapter = new SQLiteDataAdapter(cmd);
-                ds.Reset();
+                ds = new DataSet();
                 adapter.Fill(ds);
                 dt = ds.Tables[0];
                 conn.Close();
@@ -821,7 +820,7 @@ namespace LanviTec
                 cmd.Connection = conn;
                 cmd.Parameters.Add(new SQLiteParameter("@Id", templateId));
                 adapter = new SQLiteDataAdapter(cmd);
-                ds.Reset();
+                ds = new DataSet();
                 adapter.Fill(ds);
                 dt = ds.Tables[0];
                 conn.Close();
@@ -850,7 +849,7 @@ namespace LanviTec
                 cmd.Connection = conn;
                 cmd.Parameters.Add(new SQLiteParameter("@sesionID", sessionId));
                 adapter = new SQLiteDataAdapter(cmd);
-                ds.Reset();
+                ds = new DataSet();
                 adapter.Fill(ds);
                 dt = ds.Tables[0];
                 conn.Close();
@@ -879,7 +878,7 @@ namespace LanviTec
                 cmd.Connection = conn;
                 cmd.Parameters.Add(new SQLiteParameter("@sessionId", sessionId));
                 adapter = new SQLiteDataAdapter(cmd);
-                ds.Reset();
+                ds = new DataSet();
                 adapter.Fill(ds);
                 dt = ds.Tables[0];
                 conn.Close();
@@ -907,7 +906,7 @@ namespace LanviTec
                 cmd.Connection = conn;
                 cmd.Parameters.Add(new SQLiteParameter("@SessionId", sessionId));
                 adapter = new SQLiteDataAdapter(cmd);
-                ds.Reset();
+                ds = new DataSet();
                 adapter.Fill(ds);
                 dt = ds.Tables[0];
                 conn.Close();
@@ -932,7 +931,7 @@ namespace LanviTec
                 cmd.Connection = conn;
                 cmd.Parameters.Add(new SQLiteParameter("@Id", Id));
                 adapter = new SQLiteDataAdapter(cmd);
-                ds.Reset();
+                ds = new DataSet();
                 adapter.Fill(ds);
                 dt = ds.Tables[0];
                 conn.Close();
@@ -962,7 +961,7 @@ namespace LanviTec
                 cmd.Connection = conn;
                 cmd.Parameters.Add(new SQLiteParameter("@sessionId", sessionId));
                 adapter = new SQLiteDataAdapter(cmd);
-                ds.Reset();
+                ds = new DataSet();
                 adapter.Fill(ds);
                 dt = ds.Tables[0];
                 conn.Close();
@@ -991,7 +990,7 @@ namespace LanviTec
                 cmd.Connection = conn;
                 cmd.Parameters.Add(new SQLiteParameter("@sessionId", sessionId));
                 adapter = new SQLiteDataAdapter(cmd);
-                ds.Reset();
+                ds = new DataSet();
                 adapter.Fill(ds);
                 dt = ds.Tables[0];
                 conn.Close();
@@ -1317,6 +1316,9 @@ namespace LanviTec
             // This local dt hides the field of the same name. getGeneralSettingBYName also creates
             // the table, so the write that follows always finds it.
             DataTable dt = getGeneralSettingBYName(settingName, sessionId);
+            // null: the lookup failed and has shown its error; nothing is written.
+            if (dt == null)
+                return;
             if (dt.Rows.Count>0)
             {
                 UpdateGeneralSettings(settingName, settingValue, sessionId);
@@ -1384,7 +1386,7 @@ namespace LanviTec
                 cmd.Parameters.Add(new SQLiteParameter("@settingName", settingName));
                 cmd.Parameters.Add(new SQLiteParameter("@sessionId", sessionId));
                 adapter = new SQLiteDataAdapter(cmd);
-                ds.Reset();
+                ds = new DataSet();
                 adapter.Fill(ds);
                 dt = ds.Tables[0];
                 conn.Close();
@@ -1416,7 +1418,7 @@ namespace LanviTec
                 cmd.Parameters.Add(new SQLiteParameter("@settingName", settingName));
                 cmd.Parameters.Add(new SQLiteParameter("@sessionId", sessionId));
                 adapter = new SQLiteDataAdapter(cmd);
-                ds.Reset();
+                ds = new DataSet();
                 adapter.Fill(ds);
                 dt = ds.Tables[0];
                 conn.Close();

@@ -344,8 +344,8 @@ namespace LanviTec
             return selectedtext;
         }
         /// <summary>
-        /// Asks the chat service for a reply to UserInput. Messages are added in this order: stored
-        /// history for this number, the configured system prompts, the language instructions, and
+        /// Asks the chat service for a reply to UserInput. Messages are added in this order: the
+        /// given chat messages, stored history for this number, the configured system prompts, the language instructions, and
         /// finally the user input. The new exchange is returned but never written to history by
         /// this method.
         /// </summary>
@@ -380,10 +380,12 @@ namespace LanviTec
                     if (cMsg.role == "user")
                     {
                         ChatMessage chatMessageUser = new ChatMessage(ChatMessageRole.User, cMsg.content);
+                        chat.Messages.Add(chatMessageUser);
                     }
                     else if (cMsg.role == "system")
                     {
                         ChatMessage chatMessageSystem = new ChatMessage(ChatMessageRole.Assistant, cMsg.content);
+                        chat.Messages.Add(chatMessageSystem);
                     }
                 }
             }
@@ -881,11 +883,11 @@ namespace LanviTec
                         FullText.Substring(iPos1, iPos2 - iPos1) +
                         (IncludeEndString ? EndString : "");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 // When EndString is not found, iPos2 is -1, Substring gets a negative length and
-                // throws. In that case the exception's text is returned as the result.
-                return ex.ToString();
+                // throws. Nothing lies between the markers then, so the result is empty.
+                return "";
             }
         }
         /// <summary>

@@ -52,7 +52,7 @@ namespace LanviTec
                 }
                
             }
-            if(retryCount > 10) return  1;
+            if(retryCount > 10) return  3;
             string result ="";
             
             try
@@ -663,10 +663,10 @@ namespace LanviTec
             if (message.Contains("@everyone") || message.Contains("@EVERYONE"))
             {
                 tagAll = true;
-                message = message.Replace("@everyone", "");
+                message = message.Replace("@everyone", "").Replace("@EVERYONE", "");
             }
 
-            SendDirectMessageAsyncGroup(webView21, number, message, messageId, tagAll,holder);
+            await SendDirectMessageAsyncGroup(webView21, number, message, messageId, tagAll,holder);
             return true;
 
         }
@@ -676,7 +676,7 @@ namespace LanviTec
             CheckExecutingAssembly();
             await markIsRead(webView21,number);
             await Task.Delay(500);
-            SendDirectMessageAsync(webView21, number, message, buttonsModel);
+            await SendDirectMessageAsync(webView21, number, message, buttonsModel);
             return true;
 
         }
@@ -762,7 +762,7 @@ namespace LanviTec
             return ss;
         }
 
-        public static async void SendDirectMessageAsyncGroup(WebView2 webView21, string to, string message,string messageId=null,bool tagAll=false,ButtonHolderModel buttonHolder=null)
+        public static async Task SendDirectMessageAsyncGroup(WebView2 webView21, string to, string message,string messageId=null,bool tagAll=false,ButtonHolderModel buttonHolder=null)
         {
             CheckExecutingAssembly();
             if (buttonHolder != null)
@@ -857,7 +857,7 @@ namespace LanviTec
 
         }
 
-        public static async void SendDirectMessageAsync(WebView2 webView21, string to, string message, List<ButtonHolderModel> buttonHolder=null)
+        public static async Task SendDirectMessageAsync(WebView2 webView21, string to, string message, List<ButtonHolderModel> buttonHolder=null)
         {
             CheckExecutingAssembly();
             if (buttonHolder !=null && buttonHolder.Count() > 0)
@@ -1002,7 +1002,7 @@ namespace LanviTec
 
             if (caption.Contains("@everyone") || caption.Contains("@EVERYONE"))
             {
-                caption = caption.Replace("@everyone", "");
+                caption = caption.Replace("@everyone", "").Replace("@EVERYONE", "");
                 tagAll = true;
             }
             string exJS = "WAPI.sendFileMessageToGroupWithButtons(" + JsString(groupId) + "," + JsString(ImageBase64) + "," + JsString(caption) + "," + JsString(fileName) + ",`" + tagAll.ToString() + "`," + extraString + ")";
@@ -1124,7 +1124,7 @@ namespace LanviTec
             extJS = "window.alllabels.length;";
             int totalCount = 0;
             int totalcheck = 0;
-            while (totalCount==0)
+            while (totalCount==0 && totalcheck <= 10)
             {
                 try
                 {
@@ -1241,11 +1241,16 @@ namespace LanviTec
                 exJS = "window.chats.length";
                 string totalDone = "0";
                 await Task.Delay(500);
-                while (Convert.ToInt32(totalDone) == 0)
+                int attempts = 0;
+                while (Convert.ToInt32(totalDone) == 0 && attempts <= 10)
                 {
 
                     totalDone = await webView21.ExecuteScriptAsync(exJS);
-
+                    if (Convert.ToInt32(totalDone) == 0)
+                    {
+                        await Task.Delay(500);
+                        attempts = attempts + 1;
+                    }
 
                 }
 
@@ -1386,11 +1391,16 @@ namespace LanviTec
             exJS = "window.State.length";
             string totalDone = "0";
             await Task.Delay(500);
-            while (Convert.ToInt32(totalDone) == 0)
+            int attempts = 0;
+            while (Convert.ToInt32(totalDone) == 0 && attempts <= 10)
             {
 
                 totalDone = await webView21.ExecuteScriptAsync(exJS);
-
+                if (Convert.ToInt32(totalDone) == 0)
+                {
+                    await Task.Delay(500);
+                    attempts = attempts + 1;
+                }
 
             }
 

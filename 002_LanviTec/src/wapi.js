@@ -28,10 +28,10 @@
   function toContactModel(contact) {
     return { number: toNumber(contact.id), name: contact.name };
   }
-  // a list that may be empty: a single null then, as WPPHelper waits for at least one element
+  // a list that may be empty: nothing is pushed then, and WPPHelper stops polling after a few seconds
   function fillList(resultArray, promise) {
     promise.then(function (items) {
-      fillOnce(resultArray, items.length ? items.map(toContactModel) : [null]);
+      fillOnce(resultArray, items.map(toContactModel));
     }, fillWith(resultArray, null));
   }
   function withSignature(text) {
@@ -162,9 +162,9 @@
     },
     getAllLabelsCustom: function (resultArray) {
       wpp.labels.getAllLabels().then(function (labels) {
-        fillOnce(resultArray, labels.length ? labels.map(function (label) {
+        fillOnce(resultArray, labels.map(function (label) {
           return { id: label.id, name: label.name, color: label.hexColor, count: label.count };
-        }) : [null]);
+        }));
       }, fillWith(resultArray, null));
     },
     getAllChatsByLabelCustom: function (labelName, resultArray) {

@@ -162,6 +162,10 @@ namespace LanviTec.Tests
             TestEnv.OnUi(async () =>
             {
                 var s = await Session.Start();
+                s.UC.enableDisableChatGPT(); // as a chat open does, while still switched off
+                await TestEnv.WaitFor(() => s.Js("document.querySelectorAll('#chatgpt_disabled').length") != "0");
+                await Task.Delay(500);
+                Assert.Equal("1", s.Js("document.querySelectorAll('#chatgpt_disabled').length"));
                 var settings = Open(s, "chatGPTSettings", new ChatGPTSettings(s.UC));
                 settings.Show();
                 settings.txtAPIKey.Text = "sk-test";

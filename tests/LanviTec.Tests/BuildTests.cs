@@ -27,6 +27,12 @@ namespace LanviTec.Tests
             Assert.Equal("NO", repo.getGeneralSettingBYNameString(statics.settingName_EnableTrans, "p1"));
             Assert.Equal(1, repo.getGeneralSettingBYName(statics.settingName_EnableTrans, "p1").Rows.Count);
             Assert.Equal("", repo.getGeneralSettingBYNameString(statics.settingName_EnableTrans, "p2") ?? "");
+
+            // A table a query returned stays filled when the same repository runs the next query.
+            repo.AddSession("Kept");
+            var sessions = repo.ReadData();
+            repo.getGeneralSettingBYName(statics.settingName_EnableTrans, "p1");
+            Assert.Equal("Kept", sessions.Rows[0]["sessionName"]);
         }
 
         [Fact]

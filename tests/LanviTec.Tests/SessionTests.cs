@@ -39,6 +39,8 @@ namespace LanviTec.Tests
             {
                 var s = await Session.Start();
                 var wv = s.UC.wv;
+                var panel = s.Panel;
+                Assert.True(wv.Left < panel.Left && wv.Width > 3 * panel.Width, wv.Bounds + " " + panel.Bounds); // client 80% left, panel 20% right
                 Assert.Equal(CoreWebView2PermissionState.Allow, wv.CoreWebView2.PermissionState);
                 Assert.Equal("15550000001", await WPPHelper.getMyUserId(wv));
                 Assert.True(await WPPHelper.isBusiness(wv));
@@ -161,9 +163,9 @@ namespace LanviTec.Tests
                 }
 
                 s.Js("__account.labels=[];__account.contacts=[];__account.chats=[]");
-                Assert.Equal(new LableModel[] { null }, await WPPHelper.getAllLabels(wv));
-                Assert.Equal(new WAPI_ContactModel[] { null }, await WPPHelper.getMyContacts(wv));
-                Assert.Equal(new WAPI_ContactModel[] { null }, await WPPHelper.getAllChats(wv));
+                Assert.Empty(await WPPHelper.getAllLabels(wv));
+                Assert.Empty(await WPPHelper.getMyContacts(wv));
+                Assert.Empty(await WPPHelper.getAllChats(wv));
                 s.Close();
             });
         }

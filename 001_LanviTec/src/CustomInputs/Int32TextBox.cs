@@ -20,9 +20,11 @@ namespace LanviTec.CustomInputs
 
             if (char.IsDigit(keyInput, 0))
             {
-                // Digits are OK
+                // Digits are OK where the text stays an integer: not before the sign, not past Int32
+                if (!int.TryParse(this.Text.Remove(this.SelectionStart, this.SelectionLength).Insert(this.SelectionStart, keyInput), NumberStyles.AllowLeadingSign, numberFormatInfo, out int value))
+                    e.Handled = true;
             }
-            else if (keyInput.Equals(negativeSign) && (this.SelectionStart == 0))
+            else if (keyInput.Equals(negativeSign) && (this.SelectionStart == 0) && !this.Text.Remove(0, this.SelectionLength).StartsWith(negativeSign))
             {
                 // Let the negative number go through (only at first position)
             }
@@ -58,9 +60,13 @@ namespace LanviTec.CustomInputs
                 {
                     return;
                 }
-                else if (int.TryParse(text, out int res))//it's valid integer
+                else if (int.TryParse(text, NumberStyles.AllowLeadingSign, CultureInfo.CurrentCulture, out int res))//it's valid integer, without spaces or line breaks
                 {
                     if (res < 0 && SelectionStart != 0) //filter out negative integers if pasted in non-initial position
+                    {
+                        return;
+                    }
+                    if (!int.TryParse(Text.Remove(SelectionStart, SelectionLength).Insert(SelectionStart, text), NumberStyles.AllowLeadingSign, CultureInfo.CurrentCulture, out res)) //so must be the text it makes
                     {
                         return;
                     }
