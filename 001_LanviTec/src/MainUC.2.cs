@@ -879,12 +879,14 @@ namespace LanviTec
                             if (foo.from.Contains("@g.us") == true)
                             {
                                 if (isGroupBorRunnig == false)
-                                try
                                 {
-                                    groupGuard.gotNewMessage(foo);
-                                }
-                                catch (Exception ex)
-                                {
+                                    try
+                                    {
+                                        groupGuard.gotNewMessage(foo);
+                                    }
+                                    catch (Exception ex)
+                                    {
+                                    }
                                 }
                             }
                             else

@@ -21,10 +21,10 @@ namespace LanviTec.CustomInputs
             if (char.IsDigit(keyInput, 0))
             {
                 // Digits are OK where the text stays an integer: not before the sign, not past Int32
-                if (!int.TryParse(this.Text.Remove(this.SelectionStart, this.SelectionLength).Insert(this.SelectionStart, keyInput), NumberStyles.AllowLeadingSign, numberFormatInfo, out int value))
+                if (!int.TryParse(TextWith(keyInput), NumberStyles.AllowLeadingSign, numberFormatInfo, out _))
                     e.Handled = true;
             }
-            else if (keyInput.Equals(negativeSign) && (this.SelectionStart == 0) && !this.Text.Remove(0, this.SelectionLength).StartsWith(negativeSign))
+            else if (keyInput.Equals(negativeSign) && (this.SelectionStart == 0) && !TextWith("").StartsWith(negativeSign))
             {
                 // Let the negative number go through (only at first position)
             }
@@ -42,6 +42,11 @@ namespace LanviTec.CustomInputs
                 e.Handled = true;
             }
         }
+
+        /// <summary>
+        /// The text as it reads once input takes the place of the selection.
+        /// </summary>
+        private string TextWith(string input) => Text.Remove(SelectionStart, SelectionLength).Insert(SelectionStart, input);
 
         protected override void WndProc(ref Message m)
         {
@@ -66,7 +71,7 @@ namespace LanviTec.CustomInputs
                     {
                         return;
                     }
-                    if (!int.TryParse(Text.Remove(SelectionStart, SelectionLength).Insert(SelectionStart, text), NumberStyles.AllowLeadingSign, CultureInfo.CurrentCulture, out res)) //so must be the text it makes
+                    if (!int.TryParse(TextWith(text), NumberStyles.AllowLeadingSign, CultureInfo.CurrentCulture, out _)) //so must be the text it makes
                     {
                         return;
                     }
