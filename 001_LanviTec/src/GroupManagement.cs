@@ -218,19 +218,24 @@ namespace LanviTec
 			var selectedRows = dataGridView1.SelectedRows;
 			List<GroupsDetailsModel> grpMmodelLst = getSelectedGroups();
 			// Clearing iAmMember before the calls is what makes contextMenuStrip1_Opening disable
-			// Exit for these rows next time. The result of groupExit does not change the grid
-			// update that follows.
+			// Exit for these rows next time. A group whose groupExit fails is marked a member again,
+			// keeps its grid cell, and holds back the success message.
 			grpMmodelLst.ForEach(x => x.iAmMember = false);
 			foreach (var _group in grpMmodelLst)
 			{
 				bool isDone = await WPPHelper.groupExit(_group.GroupId, mainUC.wv);
+				_group.iAmMember = !isDone;
 			}
 			foreach (DataGridViewRow row in selectedRows)
 			{
-				row.Cells[2].Value = Strings.No;
+				if (!((GroupsDetailsModel)row.Tag).iAmMember)
+					row.Cells[2].Value = Strings.No;
 			}
-			MaterialSnackBar SnackBarMessage = new MaterialSnackBar(Strings.YouhavebeenremovedfromSelectedGroups, Strings.OK, true);
-			SnackBarMessage.Show(this);
+			if (grpMmodelLst.All(x => !x.iAmMember))
+			{
+				MaterialSnackBar SnackBarMessage = new MaterialSnackBar(Strings.YouhavebeenremovedfromSelectedGroups, Strings.OK, true);
+				SnackBarMessage.Show(this);
+			}
 		}
 		private async void removeFromListToolStripMenuItem_Click(object sender, EventArgs e)
 		{

@@ -172,6 +172,7 @@ namespace LanviTec
             }
             catch (Exception e)
             {
+                conn?.Dispose();
                 // throw; rethrows the original exception with its stack trace; unlike the read
                 // methods, this path shows no message box.
                 throw;
@@ -217,6 +218,7 @@ namespace LanviTec
             }
             catch (Exception e)
             {
+                conn?.Dispose();
                 MessageBox.Show(e.Message);
             }
             return prompts;
@@ -271,6 +273,7 @@ namespace LanviTec
             }
             catch (Exception e)
             {
+                conn?.Dispose();
                 MessageBox.Show(e.Message);
                 return null;
             }
@@ -323,6 +326,7 @@ namespace LanviTec
                 }
                 catch (Exception e)
                 {
+                    conn?.Dispose();
                     throw;
                 }
             }
@@ -440,6 +444,7 @@ namespace LanviTec
             }
             catch (Exception e)
             {
+                conn?.Dispose();
                 MessageBox.Show(e.Message);
                 return null;
             }
@@ -556,6 +561,7 @@ namespace LanviTec
             }
             catch (Exception e)
             {
+                conn?.Dispose();
                 MessageBox.Show(e.Message);
                 return null;
             }
@@ -585,6 +591,7 @@ namespace LanviTec
             }
             catch (Exception e)
             {
+                conn?.Dispose();
                 MessageBox.Show(e.Message);
                 return null;
             }
@@ -800,6 +807,7 @@ namespace LanviTec
             }
             catch (Exception e)
             {
+                conn?.Dispose();
                 MessageBox.Show(e.Message);
                 return null;
             }
@@ -829,6 +837,7 @@ namespace LanviTec
             }
             catch (Exception e)
             {
+                conn?.Dispose();
                 MessageBox.Show(e.Message);
                 return null;
             }
@@ -858,6 +867,7 @@ namespace LanviTec
             }
             catch (Exception e)
             {
+                conn?.Dispose();
                 MessageBox.Show(e.Message);
                 return null;
             }
@@ -887,6 +897,7 @@ namespace LanviTec
             }
             catch (Exception e)
             {
+                conn?.Dispose();
                 MessageBox.Show(e.Message);
                 return null;
             }
@@ -915,6 +926,7 @@ namespace LanviTec
             }
             catch (Exception e)
             {
+                conn?.Dispose();
                 MessageBox.Show(e.Message);
                 return null;
             }
@@ -940,6 +952,7 @@ namespace LanviTec
             }
             catch (Exception e)
             {
+                conn?.Dispose();
                 MessageBox.Show(e.Message);
                 return null;
             }
@@ -970,6 +983,7 @@ namespace LanviTec
             }
             catch (Exception e)
             {
+                conn?.Dispose();
                 MessageBox.Show(e.Message);
                 return null;
             }
@@ -999,6 +1013,7 @@ namespace LanviTec
             }
             catch (Exception e)
             {
+                conn?.Dispose();
                 MessageBox.Show(e.Message);
                 return null;
             }
@@ -1395,6 +1410,7 @@ namespace LanviTec
             }
             catch (Exception e)
             {
+                conn?.Dispose();
                 MessageBox.Show(e.Message);
                 return null;
             }
@@ -1435,6 +1451,7 @@ namespace LanviTec
             }
             catch (Exception e)
             {
+                conn?.Dispose();
                 MessageBox.Show(e.Message);
                 return null;
             }
