@@ -346,8 +346,8 @@ namespace LanviTec
         /// <summary>
         /// Asks the chat service for a reply to UserInput. Messages are added in this order: the
         /// given chat messages, stored history for this number, the configured system prompts, the
-        /// language instructions, and finally the user input. The new exchange is returned but never written to history by
-        /// this method.
+        /// language instructions, and finally the user input. The new exchange is returned but
+        /// never written to history by this method.
         /// </summary>
         public static async System.Threading.Tasks.Task<string> requestResponseGPT(global::Models.ChatGPTSettingsModel chatGPTSettingsModel, string UserInput,string number, bool _rememberBotChatHistory = true, List<ActiveChatMessagesModel> chatMsgs = null)
         {
