@@ -92,9 +92,9 @@ namespace LanviTec
 
             try
             {
-                string ss =  await webView21.ExecuteScriptAsync("document.body.contains(document.getElementById('side'))");
+                string sideShown =  await webView21.ExecuteScriptAsync("document.body.contains(document.getElementById('side'))");
 
-                result= bool.Parse(ss);
+                result= bool.Parse(sideShown);
             }
             catch (Exception ex)
             {
@@ -145,14 +145,14 @@ namespace LanviTec
 
             try
             {
-                string ss = await webView21.ExecuteScriptAsync("WPP.chat.getActiveChat().__x_id._serialized");
-                if(ss.Contains("@g.us"))
+                string chatId = await webView21.ExecuteScriptAsync("WPP.chat.getActiveChat().__x_id._serialized");
+                if(chatId.Contains("@g.us"))
                 {
                     return "";
                 }
 
-                ss= ss.Replace("@c.us","").Replace("\"","");
-                return ss;
+                chatId= chatId.Replace("@c.us","").Replace("\"","");
+                return chatId;
                 
                 
             }
@@ -184,16 +184,16 @@ namespace LanviTec
             }
             exJS = "window.__groups.length";
             string totalDone = "0";
-            int MaxCount = 0;
+            int attempts = 0;
             Thread.Sleep(500);
-            while (MaxCount<=10 && Convert.ToInt32(totalDone) == 0)
+            while (attempts<=10 && Convert.ToInt32(totalDone) == 0)
             {
                 exJS = "window.__groups.length";
                 totalDone = await webView21.ExecuteScriptAsync(exJS);
 
                 await Task.Delay(500);
-                MaxCount++;
-                if (MaxCount == 5)
+                attempts++;
+                if (attempts == 5)
                 {
                     exJS = "window.WAPI.getAllGroupsDetails(window.__groups )";
                     try
@@ -211,14 +211,14 @@ namespace LanviTec
 
             if (Convert.ToInt32(totalDone) > 100)
             {
-                int _counter = 100; int OtotalIncrement = 0;
+                int batchSize = 100; int offset = 0;
                 
 
-                while (OtotalIncrement < Convert.ToInt32(totalDone))
+                while (offset < Convert.ToInt32(totalDone))
                 {
-                    exJS = "window.__groups.slice("+ OtotalIncrement + "," +(OtotalIncrement+_counter)+ ")";
+                    exJS = "window.__groups.slice("+ offset + "," +(offset+batchSize)+ ")";
 
-                    OtotalIncrement = OtotalIncrement + _counter;
+                    offset = offset + batchSize;
 
                     result = await webView21.ExecuteScriptAsync(exJS);
                     if (result != "")
@@ -265,16 +265,16 @@ namespace LanviTec
                 }
                 exJS = "window.__groups.length";
                 string totalDone = "0";
-                int MaxCount = 0;
+                int attempts = 0;
                 Thread.Sleep(500);
-                while (MaxCount<=10 && Convert.ToInt32(totalDone) == 0)
+                while (attempts<=10 && Convert.ToInt32(totalDone) == 0)
                 {
                     exJS = "window.__groups.length";
                     totalDone = await webView21.ExecuteScriptAsync(exJS);
 
                     await Task.Delay(500);
-                    MaxCount++;
-                    if(MaxCount  == 5)
+                    attempts++;
+                    if(attempts  == 5)
                     {
                         exJS = "window.WAPI.getAllGroupsCustom(window.__groups )";
                         try
@@ -292,14 +292,14 @@ namespace LanviTec
 
                 if (Convert.ToInt32(totalDone) > 100)
                 {
-                    int _counter = 100; int OtotalIncrement = 0;
+                    int batchSize = 100; int offset = 0;
 
 
-                    while (OtotalIncrement < Convert.ToInt32(totalDone))
+                    while (offset < Convert.ToInt32(totalDone))
                     {
-                        exJS = "window.__groups.slice(" + OtotalIncrement + "," + (OtotalIncrement + _counter) + ")";
+                        exJS = "window.__groups.slice(" + offset + "," + (offset + batchSize) + ")";
 
-                        OtotalIncrement = OtotalIncrement + _counter;
+                        offset = offset + batchSize;
 
                         result = await webView21.ExecuteScriptAsync(exJS);
                         if (result != "")
@@ -451,8 +451,8 @@ namespace LanviTec
         public static async Task<bool> removeParticipants(string GroupId, string ParticipantNumber, WebView2 webView21)
         {
             CheckExecutingAssembly();
-            string suffix = ParticipantNumber.EndsWith("@lid") ? ParticipantNumber : ParticipantNumber + "@c.us";
-            string exJS = "WPP.group.removeParticipants(" + JsString(GroupId) + ", [" + JsString(suffix) + "]);";
+            string participant = ParticipantNumber.EndsWith("@lid") ? ParticipantNumber : ParticipantNumber + "@c.us";
+            string exJS = "WPP.group.removeParticipants(" + JsString(GroupId) + ", [" + JsString(participant) + "]);";
             await webView21.ExecuteScriptAsync(exJS);
             return true;
         }
@@ -636,12 +636,12 @@ namespace LanviTec
              catch (Exception)
              {
                  
-                 return number.ToString();
+                 return number;
              }
 
              if (result == "")
              {
-                 return number.ToString();
+                 return number;
              }
              else
              {
@@ -684,7 +684,7 @@ namespace LanviTec
         public static async Task<bool> markIsComposingGroup(WebView2 webView21, string GroupId, int interval)
         {
             CheckExecutingAssembly();
-            await webView21.ExecuteScriptAsync("WPP.chat.markIsComposing(" + JsString(GroupId) + ", " + Convert.ToInt32(interval) + ");");
+            await webView21.ExecuteScriptAsync("WPP.chat.markIsComposing(" + JsString(GroupId) + ", " + interval + ");");
             await Task.Delay(interval);
             return true;
         }
@@ -757,9 +757,9 @@ namespace LanviTec
         public static async Task<string > getMyUserId(WebView2 webView21)
         {
             CheckExecutingAssembly();
-            string ss =  await webView21.ExecuteScriptAsync("WPP.conn.getMyUserId().user");
-            ss = SanitiseString(ss);
-            return ss;
+            string userId =  await webView21.ExecuteScriptAsync("WPP.conn.getMyUserId().user");
+            userId = SanitiseString(userId);
+            return userId;
         }
 
         public static async Task SendDirectMessageAsyncGroup(WebView2 webView21, string to, string message,string messageId=null,bool tagAll=false,ButtonHolderModel buttonHolder=null)
@@ -767,7 +767,7 @@ namespace LanviTec
             CheckExecutingAssembly();
             if (buttonHolder != null)
             {
-                string strim = "window.WAPI.sendButtons(" + JsString(to) + "," + JsString(message) + ",[ ";
+                string script = "window.WAPI.sendButtons(" + JsString(to) + "," + JsString(message) + ",[ ";
                 
                 
                 string _buttonString = "";
@@ -790,9 +790,9 @@ namespace LanviTec
                     }
                 }
                
-                strim = strim + _buttonString + "]," + JsString(buttonHolder.title) + "," + JsString(buttonHolder.footer) + ",`"+ tagAll.ToString()  + "`)";
+                script = script + _buttonString + "]," + JsString(buttonHolder.title) + "," + JsString(buttonHolder.footer) + ",`"+ tagAll.ToString()  + "`)";
 
-                await webView21.ExecuteScriptAsync(strim);
+                await webView21.ExecuteScriptAsync(script);
             }
 
             else  if (messageId == null)
@@ -862,8 +862,8 @@ namespace LanviTec
             CheckExecutingAssembly();
             if (buttonHolder !=null && buttonHolder.Count() > 0)
             {
-                string suffix = to.EndsWith("@lid") ? to : to + "@c.us";
-                string strim = "window.WAPI.sendButtons(" + JsString(suffix) + "," + JsString(message) + ",[ ";
+                string target = to.EndsWith("@lid") ? to : to + "@c.us";
+                string script = "window.WAPI.sendButtons(" + JsString(target) + "," + JsString(message) + ",[ ";
              
 
                 string _buttonString = "";
@@ -888,9 +888,9 @@ namespace LanviTec
                     }
                 }
 
-                strim = strim + _buttonString + "]," + JsString(bHolder.title) + "," + JsString(bHolder.footer) + ")";
+                script = script + _buttonString + "]," + JsString(bHolder.title) + "," + JsString(bHolder.footer) + ")";
 
-                await webView21.ExecuteScriptAsync(strim);
+                await webView21.ExecuteScriptAsync(script);
             }
 
             else
@@ -956,8 +956,8 @@ namespace LanviTec
                 extraString = extraString + ",title: " + JsString(buttonHoler.title);
                 extraString = extraString + ",footer:" + JsString(buttonHoler.footer) + "}";
             }
-            string suffix = number.EndsWith("@lid") ? number : number + "@c.us";
-            string exJS = "WAPI.sendFileMessageWithButtons(" + JsString(suffix) + "," + JsString(ImageBase64) + "," + JsString(caption) + "," + JsString(fileName) + "," + extraString + ")";
+            string target = number.EndsWith("@lid") ? number : number + "@c.us";
+            string exJS = "WAPI.sendFileMessageWithButtons(" + JsString(target) + "," + JsString(ImageBase64) + "," + JsString(caption) + "," + JsString(fileName) + "," + extraString + ")";
             await webView21.ExecuteScriptAsync(exJS);
             return true;
         }
@@ -1055,8 +1055,8 @@ namespace LanviTec
                 to = to + "@c.us";
             }
 
-            string strim = "WPP.chat.sendVCardContactMessage(" + JsString(to) + ", {id: " + JsString(number.EndsWith("@lid") ? number : number + "@c.us") + ",name: " + JsString(name) + "});";
-            await webView21.ExecuteScriptAsync(strim);
+            string script = "WPP.chat.sendVCardContactMessage(" + JsString(to) + ", {id: " + JsString(number.EndsWith("@lid") ? number : number + "@c.us") + ",name: " + JsString(name) + "});";
+            await webView21.ExecuteScriptAsync(script);
 
             return true;
         }
@@ -1069,8 +1069,8 @@ namespace LanviTec
                 to = to + "@c.us";
             }
 
-            string strim = "WPP.chat.sendLocationMessage(" + JsString(to) + ", {lat: Number(" + JsString(lat) + "),lng: Number(" + JsString(lng) + "),name: " + JsString(name) + ", address: " + JsString(address) + ", url: " + JsString(url) + " });";
-            await webView21.ExecuteScriptAsync(strim);
+            string script = "WPP.chat.sendLocationMessage(" + JsString(to) + ", {lat: Number(" + JsString(lat) + "),lng: Number(" + JsString(lng) + "),name: " + JsString(name) + ", address: " + JsString(address) + ", url: " + JsString(url) + " });";
+            await webView21.ExecuteScriptAsync(script);
 
             return true;
         }
@@ -1078,10 +1078,10 @@ namespace LanviTec
         public  static async Task<bool> SendListMessageToGroup(WebView2 webView21, string to,ListMessageModel listMessageModel)
         {
             CheckExecutingAssembly();
-            string strim = "WPP.chat.sendListMessage(" + JsString(to) + ", ";
+            string script = "WPP.chat.sendListMessage(" + JsString(to) + ", ";
             var options = JsonConvert.SerializeObject(listMessageModel);
-            strim = strim + options + ");";
-            await webView21.ExecuteScriptAsync(strim);
+            script = script + options + ");";
+            await webView21.ExecuteScriptAsync(script);
             return true;
         }
 
@@ -1089,19 +1089,19 @@ namespace LanviTec
         {
             CheckExecutingAssembly();
             string target = to.EndsWith("@lid") ? to : to + "@c.us";
-            string strim = "WPP.chat.sendListMessage(" + JsString(target) + ", ";
+            string script = "WPP.chat.sendListMessage(" + JsString(target) + ", ";
             var options = JsonConvert.SerializeObject(listMessageModel);
-            strim = strim + options + ");";
-            await webView21.ExecuteScriptAsync(strim);
+            script = script + options + ");";
+            await webView21.ExecuteScriptAsync(script);
             return true;
         }
 
         public  static async Task<bool> isBusiness(WebView2 webView21)
         {
             CheckExecutingAssembly();
-            string ss = "";
-            ss =  await webView21.ExecuteScriptAsync("WPP.profile.isBusiness()");
-            if(ss =="false")
+            string business = "";
+            business =  await webView21.ExecuteScriptAsync("WPP.profile.isBusiness()");
+            if(business =="false")
             {
                 return false;
             }
@@ -1118,8 +1118,8 @@ namespace LanviTec
             string extJS = "window.alllabels=[];";
             await webView21.ExecuteScriptAsync(extJS);
             await Task.Delay(500);
-            string ss = "WAPI.getAllLabelsCustom(window.alllabels)";
-            await webView21.ExecuteScriptAsync(ss);
+            extJS = "WAPI.getAllLabelsCustom(window.alllabels)";
+            await webView21.ExecuteScriptAsync(extJS);
             await Task.Delay(500);
             extJS = "window.alllabels.length;";
             int totalCount = 0;
@@ -1145,8 +1145,8 @@ namespace LanviTec
                 
             }
 
-            string alllabels = await webView21.ExecuteScriptAsync("window.alllabels");
-            allLables = JsonConvert.DeserializeObject<List<Models.LableModel>>(alllabels);
+            string labelsJson = await webView21.ExecuteScriptAsync("window.alllabels");
+            allLables = JsonConvert.DeserializeObject<List<Models.LableModel>>(labelsJson);
             return allLables;
         }
 
@@ -1176,10 +1176,10 @@ namespace LanviTec
             CheckExecutingAssembly();
             try
             {
-                string ss = "";
-                ss = await webView21.ExecuteScriptAsync("typeof(WPP)");
-                ss = SanitiseString(ss);
-                if (ss == "undefined")
+                string wppType = "";
+                wppType = await webView21.ExecuteScriptAsync("typeof(WPP)");
+                wppType = SanitiseString(wppType);
+                if (wppType == "undefined")
                 {
                     return false;
                 }
@@ -1202,9 +1202,9 @@ namespace LanviTec
             CheckExecutingAssembly();
             try
             {
-                string ss = await webView21.ExecuteScriptAsync("typeof(WPP)");
-                ss = SanitiseString(ss);
-                if (ss == "undefined")
+                string wppType = await webView21.ExecuteScriptAsync("typeof(WPP)");
+                wppType = SanitiseString(wppType);
+                if (wppType == "undefined")
                 {
                     return false;
                 }
@@ -1463,21 +1463,21 @@ namespace LanviTec
             return JsonConvert.SerializeObject(value ?? "");
         }
 
-        private static string SanitiseString(string strim)
+        private static string SanitiseString(string value)
         {
-            if(strim!="")
+            if(value!="")
             {
-                strim = strim.Replace("\"", "");
+                value = value.Replace("\"", "");
             }
            
-            return strim;
+            return value;
         }
 
         public static async Task<Models.BusinessProfileModel> getBusinessProfile(WebView2 webView21,string number)
         {
             Models.BusinessProfileModel businessProfileModel = new Models.BusinessProfileModel();
             string exJS = "window.bpResults = [];";
-            var res = await webView21.ExecuteScriptAsync(exJS);
+            await webView21.ExecuteScriptAsync(exJS);
 
            
             exJS = "WAPI.getBusinessProfileDetails(" + JsString(number) + ",window.bpResults)";
