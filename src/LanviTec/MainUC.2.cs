@@ -947,7 +947,7 @@ namespace LanviTec
                         if (Convert.ToInt32(_intFooterexistCount) == 0)
                         {
                             await webView21.CoreWebView2.ExecuteScriptAsync(StaticScriptStore.appenFoolterMainArea);
-                            await webView21.CoreWebView2.ExecuteScriptAsync(StaticScriptStore.getd3);
+                            await webView21.CoreWebView2.ExecuteScriptAsync(StaticScriptStore.keepFooterStrip);
                             // Defines the page function that quick reply buttons call. It posts
                             // back a qr_button_clicked message carrying the reply id, and this
                             // same handler receives it.

@@ -19,7 +19,7 @@ for(var i=0;i<l.length;i++){var c=l[i].querySelector('.msg-select');if(c&&c.chec
 chrome.webview.postMessage({type:'FWDtoCRM',selectedIds:ids})})})()";
 
         // Puts the strip (with its buttons and listeners) back when the client redraws the conversation pane.
-        public static string getd3 = @"(function(){if(window.LanviTec_keep||!window.WPP)return;window.LanviTec_keep=1;
+        public static string keepFooterStrip = @"(function(){if(window.LanviTec_keep||!window.WPP)return;window.LanviTec_keep=1;
 var k=function(){var s=window.LanviTec_strip,f=document.querySelector('#main footer');if(s&&f&&!f.querySelector('.LanviTec_weard_1'))f.appendChild(s)};
 WPP.on('chat.new_message',k);WPP.on('chat.active_chat',k)})()";
 

@@ -223,9 +223,9 @@ namespace LanviTec
         /// Extension method that adds a filtering KeyPress handler. Each call adds another
         /// subscription, so calling it twice on one box runs the same checks twice per key.
         /// </summary>
-        public static void acceptOnlyNumbers(this MaterialTextBox2 materialTextBox21)
+        public static void acceptOnlyNumbers(this MaterialTextBox2 textBox)
         {
-            materialTextBox21.KeyPress += MaterialTextBox21_KeyPress;
+            textBox.KeyPress += NumbersOnly_KeyPress;
         }
 
         /// <summary>
@@ -237,7 +237,7 @@ namespace LanviTec
         /// casts sender to TextBox, so it depends on the control being one. Example: with text
         /// "12.5", typing '7' is accepted, while 'a' and a second '.' are rejected.
         /// </summary>
-        private static void MaterialTextBox21_KeyPress(object sender, KeyPressEventArgs e)
+        private static void NumbersOnly_KeyPress(object sender, KeyPressEventArgs e)
         {
             // Rejects any printable character other than a digit or '.'. Minus signs and letters
             // are therefore blocked.
@@ -269,8 +269,7 @@ namespace LanviTec
         {
             // Environment.NewLine is "\r\n" on Windows, so a lone "\n" inside the number survives.
             // Trim only removes whitespace left at the two ends.
-            var strTelephone = number.Replace(" ", "").Replace(Environment.NewLine, "").Replace("+", "").Trim().Replace("-", "");
-            return strTelephone;
+            return number.Replace(" ", "").Replace(Environment.NewLine, "").Replace("+", "").Trim().Replace("-", "");
         }
         /// <summary>
         /// Maps a stored model key to the library's Model constant by exact, case-sensitive
@@ -340,8 +339,7 @@ namespace LanviTec
         /// </summary>
         public static string sanitizeStringName(string selectedtext)
         {
-            selectedtext = selectedtext.Replace("\\", "").Replace("/", "");
-            return selectedtext;
+            return selectedtext.Replace("\\", "").Replace("/", "");
         }
         /// <summary>
         /// Asks the chat service for a reply to UserInput. Messages are added in this order: the
@@ -657,8 +655,7 @@ namespace LanviTec
                 // time. A non-numeric part makes Convert.ToInt32 throw, and an impossible date
                 // such as month 13 makes the DateTime constructor throw, so one bad row fails the
                 // whole call.
-                var __datetime = new DateTime(Convert.ToInt32(reminderRow["year"].ToString()), Convert.ToInt32(reminderRow["month"].ToString()), Convert.ToInt32(reminderRow["day"].ToString()), Convert.ToInt32(reminderRow["hour"].ToString()), Convert.ToInt32(reminderRow["minute"].ToString()), 0);
-                reminderModel.reminderDatetime = __datetime;
+                reminderModel.reminderDatetime = new DateTime(Convert.ToInt32(reminderRow["year"].ToString()), Convert.ToInt32(reminderRow["month"].ToString()), Convert.ToInt32(reminderRow["day"].ToString()), Convert.ToInt32(reminderRow["hour"].ToString()), Convert.ToInt32(reminderRow["minute"].ToString()), 0);
                 reminderCheckedList.Add(reminderModel);
             }
             // Runs as a second pass over the parsed list, so database updates only start once
@@ -732,8 +729,7 @@ namespace LanviTec
                 // reminder table's hour and minute. Seconds are 0.
                 // Local date with seconds set to 0, built from the integer parts parsed just
                 // above.
-                var __datetime = new DateTime(scheduleModel.year, scheduleModel.month, scheduleModel.day, scheduleModel.hours, scheduleModel.minutes, 0);
-                scheduleModel.scheduleDatetime = __datetime;
+                scheduleModel.scheduleDatetime = new DateTime(scheduleModel.year, scheduleModel.month, scheduleModel.day, scheduleModel.hours, scheduleModel.minutes, 0);
                 scheduleCheckedList.Add(scheduleModel);
             }
             foreach (var scheduleModel in scheduleCheckedList)
@@ -903,9 +899,7 @@ namespace LanviTec
             {
                 // A new time-seeded Random is created on every call in .NET Framework, so calls
                 // made in very quick succession can return the same number.
-                Random rand = new Random();
-                int randomNo = rand.Next(min, max);
-                return randomNo;
+                return new Random().Next(min, max);
             }
             catch (Exception)
             {
@@ -924,10 +918,8 @@ namespace LanviTec
         /// </summary>
         public static string exactDatetime()
         {
-            string datetime = "";
             DateTime now = DateTime.Now;
-            datetime = now.Year.ToString() + "-" + now.Month.ToString() + "-" + now.Day.ToString() + " " + now.Hour.ToString() + ":" + now.Minute.ToString() + ":" + now.Second.ToString();
-            return datetime;
+            return now.Year.ToString() + "-" + now.Month.ToString() + "-" + now.Day.ToString() + " " + now.Hour.ToString() + ":" + now.Minute.ToString() + ":" + now.Second.ToString();
         }
 
         /// <summary>
@@ -939,10 +931,10 @@ namespace LanviTec
         /// </summary>
         public static void setTooltiop(Control control, string caption)
         {
-            ToolTip ToolTip1 = new ToolTip();
-            ToolTip1.BackColor = Color.Black;
-            ToolTip1.ForeColor = Color.Wheat;
-            ToolTip1.SetToolTip(control, caption);
+            ToolTip toolTip = new ToolTip();
+            toolTip.BackColor = Color.Black;
+            toolTip.ForeColor = Color.Wheat;
+            toolTip.SetToolTip(control, caption);
         }
 
         /// <summary>
@@ -1206,13 +1198,13 @@ TextShade.WHITE);
         /// Binds the display text and value to the Name and Id properties of ComboboxItem. Items
         /// are appended without clearing, so calling this twice lists every entry twice.
         /// </summary>
-        public static void fillCombobox(MaterialComboBox materialComboBox7, List<ComboboxItem> items)
+        public static void fillCombobox(MaterialComboBox comboBox, List<ComboboxItem> items)
         {
-            materialComboBox7.DisplayMember = "Name";
-            materialComboBox7.ValueMember = "Id";
+            comboBox.DisplayMember = "Name";
+            comboBox.ValueMember = "Id";
             foreach (var item in items)
             {
-                materialComboBox7.Items.Add(item);
+                comboBox.Items.Add(item);
             }
         }
         /// <summary>
@@ -1220,19 +1212,19 @@ TextShade.WHITE);
         /// the same Id still selects the listed item. The index is counted alongside the loop. With
         /// no match, the current selection stays as it is.
         /// </summary>
-        public static void setCboSelectedItem(MaterialComboBox materialComboBox1, ComboboxItem messageType)
+        public static void setCboSelectedItem(MaterialComboBox comboBox, ComboboxItem messageType)
         {
             int i = 0;
             // Every entry is cast to ComboboxItem in the foreach, so a combo holding another type
             // throws InvalidCastException here.
-            foreach (ComboboxItem item in materialComboBox1.Items)
+            foreach (ComboboxItem item in comboBox.Items)
             {
                 if (item.Id == messageType.Id)
                 {
                     // The first item with a matching Id is selected and the loop stops. If nothing
                     // matches, the current selection is left unchanged.
-                    materialComboBox1.SelectedItem = item;
-                    materialComboBox1.SelectedIndex = i;
+                    comboBox.SelectedItem = item;
+                    comboBox.SelectedIndex = i;
                     break;
                 }
                 i++;
@@ -1244,12 +1236,11 @@ TextShade.WHITE);
         /// If the selected object is not a ComboboxItem, the cast throws and a ComboboxItem built
         /// with "" and 0 is returned instead.
         /// </summary>
-        public static ComboboxItem getSelectedComboboxItem(MaterialComboBox materialComboBox7)
+        public static ComboboxItem getSelectedComboboxItem(MaterialComboBox comboBox)
         {
             try
             {
-                var selectedItem = (ComboboxItem)materialComboBox7.SelectedItem;
-                return selectedItem;
+                return (ComboboxItem)comboBox.SelectedItem;
             }
             catch (Exception)
             {

@@ -117,10 +117,10 @@ namespace LanviTec
                     // shown, but the file is still added after the box is dismissed.
                     // Converts bytes to megabytes using 1024 × 1024. Example: 13,000,000 bytes is
                     // about 12.4, which is above the limit.
-                    var size2 = ((float)size / 1024) / 1024;
+                    var sizeInMegabytes = ((float)size / 1024) / 1024;
                     // The warning only informs. The file is still added to the list after the box is
                     // closed.
-                    if (size2 > 12.0)
+                    if (sizeInMegabytes > 12.0)
                     {
                         MessageBox.Show(Strings.YouraretryingtosendLargefile, Strings.Warning, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     }
@@ -192,26 +192,26 @@ namespace LanviTec
         {
             // Splitting on '\n' only means CRLF text keeps a trailing '\r' on each line, so a CRLF
             // blank line is "\r" and is not treated as empty.
-            var result = text.Split('\n');
+            var lines = text.Split('\n');
 
             string replacedText = "";
-            var root = 1;
-            foreach (string x in result)
+            var lineNumber = 1;
+            foreach (string line in lines)
             {
 
                 // Lines that are exactly empty are skipped and do not appear in the output at all.
-                if (x != "")
+                if (line != "")
                 {
-                    var lineRes = x;
+                    var lineRes = line;
                     // Only the first KEY marker on a line is chosen, through
                     // ExtractBetweenTwoStrings. Replace then substitutes every identical copy of
                     // that marker on the line with the same choice.
-                    if (x.Contains("{{ KEY :"))
+                    if (line.Contains("{{ KEY :"))
                     {
                         // Only the first KEY marker on a line is read, and the text after the
                         // colon is kept exactly as written. For example, "{{ KEY : a|b }}" yields
                         // the options " a" and "b ".
-                        var key = ExtractBetweenTwoStrings(x, "{{ KEY :", "}}", false, false);
+                        var key = ExtractBetweenTwoStrings(line, "{{ KEY :", "}}", false, false);
                         string[] wordOptions = key.Split('|');
                         // getRandom(0, Length) returns an index from 0 to Length - 1, so
                         // "Hi|Hello" yields one of its two options at random.
@@ -221,7 +221,7 @@ namespace LanviTec
                         var spniedKeyValue = wordOptions[getRandom(0, wordOptions.Length)];
                         // The marker is rebuilt from the extracted key, so every identical copy of
                         // that exact marker on the line receives the same chosen option.
-                        lineRes = x.Replace("{{ KEY :" + key + "}}", spniedKeyValue);
+                        lineRes = line.Replace("{{ KEY :" + key + "}}", spniedKeyValue);
                     }
 
                     // One number between 10000 and 49999 is drawn per line, so every RANDOM marker
@@ -259,7 +259,7 @@ namespace LanviTec
                     // A '\n' is added after every kept line except the final element of the split,
                     // so single newlines between lines are restored. Example: "a\nb" gives "a\n"
                     // followed by "b".
-                    if (root < result.Count())
+                    if (lineNumber < lines.Count())
                     {
                         lineRes = lineRes + "\n";
                         replacedText += lineRes;
@@ -268,15 +268,14 @@ namespace LanviTec
                     {
                         replacedText += lineRes;
                     }
-                    root++;
+                    lineNumber++;
                 }
             }
             // Backticks are removed from the whole result after substitution, including any that
             // came from parameter values.
             // Backticks are removed from the whole result, including any that came from parameter
             // values or KEY options.
-            replacedText = replacedText.Replace("`", "");
-            return replacedText;
+            return replacedText.Replace("`", "");
         }
     }
 
