@@ -1,12 +1,13 @@
 /*
  * Holds a session's numeric id and text symbol in plain settable properties, with no validation.
+ * Mutable data holder with unvalidated properties; Symbol is null until set.
  */
 namespace LanviTec
 {
     /// <summary>
     /// Data structure representing a WhatsApp session.
     /// </summary>
-    public partial class Sessions
+    public class Sessions
     {
 
         // Unique identifier for the session
@@ -19,5 +20,5 @@ namespace LanviTec
         /// </summary>
         private string symbol;
         public string Symbol { get => symbol; set => symbol = value; }
-    }
-}
+    } // end class
+} // end namespace
