@@ -47,8 +47,8 @@ namespace LanviTec
             String campaignReportHTML = Utils.GenerateReport(this.broadcastTransactionModel);
             
             // A new GUID on every load keeps separate dialogs from sharing a temp file.
-            String GUID = Guid.NewGuid().ToString() + ".html";
-            tmpfile = Config.GetTempFolderPath() + @"\" + GUID;
+            String reportFileName = Guid.NewGuid().ToString() + ".html";
+            tmpfile = Config.GetTempFolderPath() + @"\" + reportFileName;
             System.IO.File.Create(tmpfile).Dispose();
 
             // StreamWriter overwrites the empty file that was just created.
@@ -58,7 +58,7 @@ namespace LanviTec
             }
 
             // An absolute path becomes a file URI, so the browser renders the temp copy.
-            webBrowser1.Url = new Uri(String.Format(tmpfile));
+            webBrowser1.Url = new Uri(tmpfile);
         }
 
         private void initLanguages()

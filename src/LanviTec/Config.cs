@@ -385,13 +385,13 @@ namespace LanviTec
             {
                 Directory.CreateDirectory(WaSenderFolder);
             }
-            string ChromeProfileFolder = Path.Combine(WaSenderFolder, ProfilesFolder);
-            if (!Directory.Exists(ChromeProfileFolder))
+            string profilesFolder = Path.Combine(WaSenderFolder, ProfilesFolder);
+            if (!Directory.Exists(profilesFolder))
             {
-                Directory.CreateDirectory(ChromeProfileFolder);
+                Directory.CreateDirectory(profilesFolder);
             }
 
-            return ChromeProfileFolder;
+            return profilesFolder;
         }
 
         public static string RemoveSpecialCharacters(string str)
@@ -421,13 +421,13 @@ namespace LanviTec
             {
                 Directory.CreateDirectory(WaSenderFolder);
             }
-            string ChromeProfileFolder = Path.Combine(WaSenderFolder, TempFolderName);
-            if (!Directory.Exists(ChromeProfileFolder))
+            string tempFolder = Path.Combine(WaSenderFolder, TempFolderName);
+            if (!Directory.Exists(tempFolder))
             {
-                Directory.CreateDirectory(ChromeProfileFolder);
+                Directory.CreateDirectory(tempFolder);
             }
 
-            return ChromeProfileFolder;
+            return tempFolder;
         }
 
         public static string GetProcessLoggerFolderPath()
@@ -479,9 +479,8 @@ namespace LanviTec
             {
                 Directory.CreateDirectory(WaSenderFolder);
             }
-            string _KeyMarkersFile = Path.Combine(WaSenderFolder, KeyMarkersFile);
+            return Path.Combine(WaSenderFolder, KeyMarkersFile);
 
-            return _KeyMarkersFile;
         }
 
         public static string GetGeneralSettingsFilePath()
@@ -492,9 +491,8 @@ namespace LanviTec
             {
                 Directory.CreateDirectory(WaSenderFolder);
             }
-            string _GeneralSettingsFile = Path.Combine(WaSenderFolder, GeneralSettingsFile);
+            return Path.Combine(WaSenderFolder, GeneralSettingsFile);
 
-            return _GeneralSettingsFile;
         }
 
 

@@ -163,10 +163,10 @@ namespace LanviTec
                 // prompts deleted.
                 if (i == 1)
                 {
-                    delete_prompts_by_settingId(chatGPTSettingsModel.Id.ToString());
+                    delete_prompts_by_settingId(chatGPTSettingsModel.Id);
                     foreach (string prompt in chatGPTSettingsModel.prompts)
                     {
-                        insert_prompts(prompt, chatGPTSettingsModel.Id.ToString());
+                        insert_prompts(prompt, chatGPTSettingsModel.Id);
                     }
                 }
             }
@@ -297,7 +297,7 @@ namespace LanviTec
                 cmd = new SQLiteCommand();
                 cmd.CommandText = @"INSERT INTO chatGPTSettings (Id,APIKey,Model,MaxTokens,Temperature,language,sessionId,enableWithMessages,historyLenghth) VALUES(@Id,@APIKey,@Model,@MaxTokens,@Temperature,@language,@sessionId,@enableWithMessages,@historyLenghth)";
                 cmd.Connection = conn;
-                cmd.Parameters.Add(new SQLiteParameter("@Id", chatGPTSettingsModel.Id.ToString()));
+                cmd.Parameters.Add(new SQLiteParameter("@Id", chatGPTSettingsModel.Id));
                 cmd.Parameters.Add(new SQLiteParameter("@APIKey", chatGPTSettingsModel.APIKey));
 
                 cmd.Parameters.Add(new SQLiteParameter("@APIKey", chatGPTSettingsModel.APIKey));
@@ -320,7 +320,7 @@ namespace LanviTec
                     {
                         foreach(string prompt in chatGPTSettingsModel.prompts)
                         {
-                            insert_prompts(prompt, chatGPTSettingsModel.Id.ToString());
+                            insert_prompts(prompt, chatGPTSettingsModel.Id);
                         }
                     }
                 }
@@ -1100,15 +1100,15 @@ namespace LanviTec
         /// Strings.Pending, so an edited schedule counts as not yet run whatever its earlier status
         /// was.
         /// </summary>
-        public void UpdateSchedule(string scheduleId,string sessioId, string name, DateTime sessionDatetime, string camp_json_string)
+        public void UpdateSchedule(string scheduleId,string sessioId, string name, DateTime scheduleDatetime, string camp_json_string)
         {
             // The time is stored as separate integer parts. Seconds, milliseconds and the DateTime
             // kind are dropped, so 14:30:59 is stored as hour 14, minute 30.
-            int day = sessionDatetime.Day;
-            int month = sessionDatetime.Month;
-            int year = sessionDatetime.Year;
-            int hour = sessionDatetime.Hour;
-            int minute = sessionDatetime.Minute;
+            int day = scheduleDatetime.Day;
+            int month = scheduleDatetime.Month;
+            int year = scheduleDatetime.Year;
+            int hour = scheduleDatetime.Hour;
+            int minute = scheduleDatetime.Minute;
             
             conn = new SQLiteConnection(connectString);
             cmd = new SQLiteCommand();
@@ -1204,13 +1204,13 @@ namespace LanviTec
         /// Inserts a schedule under a new GUID with status Strings.Pending and splits the DateTime
         /// into parts the same way UpdateSchedule does. The generated Id is not returned.
         /// </summary>
-        public void InsertSchedule(string sessioId,string name, DateTime sessionDatetime,string camp_json_string)
+        public void InsertSchedule(string sessioId,string name, DateTime scheduleDatetime,string camp_json_string)
         {
-            int day = sessionDatetime.Day;
-            int month = sessionDatetime.Month;
-            int year = sessionDatetime.Year;
-            int hour = sessionDatetime.Hour;
-            int minute = sessionDatetime.Minute;
+            int day = scheduleDatetime.Day;
+            int month = scheduleDatetime.Month;
+            int year = scheduleDatetime.Year;
+            int hour = scheduleDatetime.Hour;
+            int minute = scheduleDatetime.Minute;
             string guid = Guid.NewGuid().ToString();
 
             conn = new SQLiteConnection(connectString);
@@ -1441,8 +1441,7 @@ namespace LanviTec
                 conn.Dispose();
                 if (dt.Rows.Count > 0)
                 {
-                    string textString = dt.Rows[0]["settingValue"].ToString().Trim();
-                    return textString;
+                    return dt.Rows[0]["settingValue"].ToString().Trim();
                 }
                 else
                 {
