@@ -11,7 +11,7 @@ using AngleSharp.Scripting;
 using Jint;
 using Mono.WebBrowser;
 using Mono.WebBrowser.DOM;
-using A = AngleSharp.Dom;
+using Dom = AngleSharp.Dom;
 using Exception = System.Exception;
 
 #pragma warning disable 67
@@ -19,9 +19,9 @@ namespace Mono.WebKit
 {
     public class WebBrowser : IWebBrowser, INavigation
     {
-        internal static Exception NS => new NotSupportedException();
+        internal static Exception NotSupported => new NotSupportedException();
         Document doc;
-        int navs;
+        int navigations;
 
         public bool Load(IntPtr handle, int width, int height) => true;
         public void Shutdown() { }
@@ -30,14 +30,14 @@ namespace Mono.WebKit
         public void Activate() { }
         public void Deactivate() { }
         public void Resize(int width, int height) { }
-        public void Render(byte[] data) => throw NS;
-        public void Render(string html) => throw NS;
-        public void Render(string html, string uri, string contentType) => throw NS;
-        public void ExecuteScript(string script) => throw NS;
+        public void Render(byte[] data) => throw NotSupported;
+        public void Render(string html) => throw NotSupported;
+        public void Render(string html, string uri, string contentType) => throw NotSupported;
+        public void ExecuteScript(string script) => throw NotSupported;
         public bool Initialized => true;
-        public IWindow Window => throw NS;
+        public IWindow Window => throw NotSupported;
         public IDocument Document => doc;
-        public bool Offline { get => false; set => throw NS; }
+        public bool Offline { get => false; set => throw NotSupported; }
         public INavigation Navigation => this;
 
         public event NodeEventHandler KeyDown, KeyPress, KeyUp, MouseClick, MouseDoubleClick, MouseDown, MouseEnter, MouseLeave, MouseMove, MouseUp;
@@ -56,169 +56,169 @@ namespace Mono.WebKit
         // The page loads off the UI thread; the load events come back on it, like a real engine's.
         public void Go(string url)
         {
-            int n = ++navs;
+            int navigation = ++navigations;
             var ui = SynchronizationContext.Current;
             LoadStarted?.Invoke(this, new LoadStartedEventArgs(url, ""));
-            var t = Task.Run(() => Open(url));
-            if (ui == null) { t.Wait(); Done(n, url, t.Result); }
-            else t.ContinueWith(_ => ui.Post(s => Done(n, url, t.Result), null));
+            var load = Task.Run(() => Open(url));
+            if (ui == null) { load.Wait(); Done(navigation, url, load.Result); }
+            else load.ContinueWith(_ => ui.Post(state => Done(navigation, url, load.Result), null));
         }
 
-        static Task<A.IDocument> Open(string url)
+        static Task<Dom.IDocument> Open(string url)
         {
-            var u = new Uri(url);
-            string p = u.IsFile ? u.LocalPath.Replace('\\', '/') : null;
-            string html = p != null && File.Exists(p) ? File.ReadAllText(p) : "";
+            var uri = new Uri(url);
+            string path = uri.IsFile ? uri.LocalPath.Replace('\\', '/') : null;
+            string html = path != null && File.Exists(path) ? File.ReadAllText(path) : "";
             return BrowsingContext.New(Configuration.Default.WithJs()).OpenAsync(r => r.Content(html).Address(url));
         }
 
-        void Done(int n, string url, A.IDocument d)
+        void Done(int navigation, string url, Dom.IDocument loaded)
         {
-            if (n != navs) return;
-            doc = new Document(d, url);
+            if (navigation != navigations) return;
+            doc = new Document(loaded, url);
             LoadCommited?.Invoke(this, new LoadCommitedEventArgs(url));
             LoadFinished?.Invoke(this, new LoadFinishedEventArgs(url));
         }
 
-        public bool Back() => throw NS;
-        public bool Forward() => throw NS;
-        public void Home() => throw NS;
+        public bool Back() => throw NotSupported;
+        public bool Forward() => throw NotSupported;
+        public void Home() => throw NotSupported;
         // WinForms calls Refresh (a reload) whenever the control's Enabled state changes, e.g. while
         // a modal dialog is open; nothing is drawn, so the loaded page stays and is reported loaded
         // again (WinForms hides the document until a load finishes).
         public void Reload() { if (doc != null) LoadFinished?.Invoke(this, new LoadFinishedEventArgs(doc.Url)); }
         public void Reload(ReloadOption option) => Reload();
-        public void Stop() => throw NS;
-        public void Go(int index) => throw NS;
-        public void Go(int index, bool relative) => throw NS;
-        public void Go(string url, LoadFlags flags) => throw NS;
-        public bool CanGoBack => throw NS;
-        public bool CanGoForward => throw NS;
-        public int HistoryCount => throw NS;
+        public void Stop() => throw NotSupported;
+        public void Go(int index) => throw NotSupported;
+        public void Go(int index, bool relative) => throw NotSupported;
+        public void Go(string url, LoadFlags flags) => throw NotSupported;
+        public bool CanGoBack => throw NotSupported;
+        public bool CanGoForward => throw NotSupported;
+        public int HistoryCount => throw NotSupported;
     }
 
     class Node : INode
     {
-        internal readonly A.INode N;
-        internal Node(A.INode n) { N = n; }
-        internal static Exception NS => WebBrowser.NS;
-        public override bool Equals(object o) => o is Node x && x.N == N;
-        public override int GetHashCode() => N.GetHashCode();
+        internal readonly Dom.INode Inner;
+        internal Node(Dom.INode inner) { Inner = inner; }
+        internal static Exception NotSupported => WebBrowser.NotSupported;
+        public override bool Equals(object other) => other is Node node && node.Inner == Inner;
+        public override int GetHashCode() => Inner.GetHashCode();
 
-        public INode InsertBefore(INode child, INode refChild) => throw NS;
-        public INode ReplaceChild(INode child, INode oldChild) => throw NS;
-        public INode RemoveChild(INode child) => throw NS;
-        public INode AppendChild(INode child) => throw NS;
-        public void FireEvent(string name) => throw NS;
-        public void AttachEventHandler(string name, EventHandler h) => throw NS;
-        public void DetachEventHandler(string name, EventHandler h) => throw NS;
-        public void AttachEventHandler(string name, Delegate h) => throw NS;
-        public void DetachEventHandler(string name, Delegate h) => throw NS;
-        public IAttributeCollection Attributes => throw NS;
-        public INodeList ChildNodes => throw NS;
-        public INode FirstChild => throw NS;
-        public INode LastChild => throw NS;
-        public string LocalName => throw NS;
-        public INode Next => throw NS;
-        public IDocument Owner => throw NS;
-        public INode Parent => throw NS;
-        public INode Previous => throw NS;
-        public NodeType Type => throw NS;
-        public string Value { get => throw NS; set => throw NS; }
-        public IntPtr AccessibleObject => throw NS;
+        public INode InsertBefore(INode child, INode refChild) => throw NotSupported;
+        public INode ReplaceChild(INode child, INode oldChild) => throw NotSupported;
+        public INode RemoveChild(INode child) => throw NotSupported;
+        public INode AppendChild(INode child) => throw NotSupported;
+        public void FireEvent(string name) => throw NotSupported;
+        public void AttachEventHandler(string name, EventHandler handler) => throw NotSupported;
+        public void DetachEventHandler(string name, EventHandler handler) => throw NotSupported;
+        public void AttachEventHandler(string name, Delegate handler) => throw NotSupported;
+        public void DetachEventHandler(string name, Delegate handler) => throw NotSupported;
+        public IAttributeCollection Attributes => throw NotSupported;
+        public INodeList ChildNodes => throw NotSupported;
+        public INode FirstChild => throw NotSupported;
+        public INode LastChild => throw NotSupported;
+        public string LocalName => throw NotSupported;
+        public INode Next => throw NotSupported;
+        public IDocument Owner => throw NotSupported;
+        public INode Parent => throw NotSupported;
+        public INode Previous => throw NotSupported;
+        public NodeType Type => throw NotSupported;
+        public string Value { get => throw NotSupported; set => throw NotSupported; }
+        public IntPtr AccessibleObject => throw NotSupported;
         // Nothing raises these: the engine has no input (Mono's element events carry no mouse button anyway).
         public event NodeEventHandler Click, DoubleClick, KeyDown, KeyPress, KeyUp, MouseDown, MouseEnter, MouseLeave, MouseMove, MouseOver, MouseUp, OnFocus, OnBlur;
     }
 
     class Element : Node, IElement
     {
-        A.IElement E => (A.IElement)N;
-        Element(A.IElement e) : base(e) { }
-        internal static Element Of(A.IElement e) => e == null ? null : new Element(e);
+        Dom.IElement InnerElement => (Dom.IElement)Inner;
+        Element(Dom.IElement element) : base(element) { }
+        internal static Element Of(Dom.IElement element) => element == null ? null : new Element(element);
 
-        public IElement AppendChild(IElement child) => Of((A.IElement)E.AppendChild(((Element)child).E));
-        public string GetAttribute(string name) => E.GetAttribute(name) ?? "";
-        public void SetAttribute(string name, string value) => E.SetAttribute(name, value);
-        public bool HasAttribute(string name) => E.HasAttribute(name);
-        public IElementCollection GetElementsByTagName(string name) => new Elements(E.GetElementsByTagName(name));
-        public string InnerText { get => E.TextContent; set => E.TextContent = value; }
-        public string InnerHTML { get => E.InnerHtml; set => E.InnerHtml = value; }
-        public string OuterHTML { get => E.OuterHtml; set => throw NS; }
-        public string TagName => E.TagName;
+        public IElement AppendChild(IElement child) => Of((Dom.IElement)InnerElement.AppendChild(((Element)child).InnerElement));
+        public string GetAttribute(string name) => InnerElement.GetAttribute(name) ?? "";
+        public void SetAttribute(string name, string value) => InnerElement.SetAttribute(name, value);
+        public bool HasAttribute(string name) => InnerElement.HasAttribute(name);
+        public IElementCollection GetElementsByTagName(string name) => new Elements(InnerElement.GetElementsByTagName(name));
+        public string InnerText { get => InnerElement.TextContent; set => InnerElement.TextContent = value; }
+        public string InnerHTML { get => InnerElement.InnerHtml; set => InnerElement.InnerHtml = value; }
+        public string OuterHTML { get => InnerElement.OuterHtml; set => throw NotSupported; }
+        public string TagName => InnerElement.TagName;
 
-        public void Blur() => throw NS;
-        public void Focus() => throw NS;
-        public void ScrollIntoView(bool top) => throw NS;
-        public IElementCollection All => throw NS;
-        public IElementCollection Children => throw NS;
-        public int ClientWidth => throw NS;
-        public int ClientHeight => throw NS;
-        public int ScrollHeight => throw NS;
-        public int ScrollWidth => throw NS;
-        public int ScrollLeft { get => throw NS; set => throw NS; }
-        public int ScrollTop { get => throw NS; set => throw NS; }
-        public int OffsetHeight => throw NS;
-        public int OffsetWidth => throw NS;
-        public int OffsetLeft => throw NS;
-        public int OffsetTop => throw NS;
-        public IElement OffsetParent => throw NS;
-        public string OuterText { get => throw NS; set => throw NS; }
-        public string Style { get => throw NS; set => throw NS; }
-        public int TabIndex { get => throw NS; set => throw NS; }
-        public bool Disabled { get => throw NS; set => throw NS; }
-        public Stream ContentStream => throw NS;
+        public void Blur() => throw NotSupported;
+        public void Focus() => throw NotSupported;
+        public void ScrollIntoView(bool top) => throw NotSupported;
+        public IElementCollection All => throw NotSupported;
+        public IElementCollection Children => throw NotSupported;
+        public int ClientWidth => throw NotSupported;
+        public int ClientHeight => throw NotSupported;
+        public int ScrollHeight => throw NotSupported;
+        public int ScrollWidth => throw NotSupported;
+        public int ScrollLeft { get => throw NotSupported; set => throw NotSupported; }
+        public int ScrollTop { get => throw NotSupported; set => throw NotSupported; }
+        public int OffsetHeight => throw NotSupported;
+        public int OffsetWidth => throw NotSupported;
+        public int OffsetLeft => throw NotSupported;
+        public int OffsetTop => throw NotSupported;
+        public IElement OffsetParent => throw NotSupported;
+        public string OuterText { get => throw NotSupported; set => throw NotSupported; }
+        public string Style { get => throw NotSupported; set => throw NotSupported; }
+        public int TabIndex { get => throw NotSupported; set => throw NotSupported; }
+        public bool Disabled { get => throw NotSupported; set => throw NotSupported; }
+        public Stream ContentStream => throw NotSupported;
     }
 
     class Elements : ArrayList, IElementCollection
     {
-        internal Elements(IEnumerable<A.IElement> es) { foreach (var e in es) Add(Element.Of(e)); }
-        IElement IElementCollection.this[int i] { get => (IElement)this[i]; set => throw Node.NS; }
-        INode INodeList.this[int i] { get => (INode)this[i]; set => throw Node.NS; }
+        internal Elements(IEnumerable<Dom.IElement> elements) { foreach (var element in elements) Add(Element.Of(element)); }
+        IElement IElementCollection.this[int index] { get => (IElement)this[index]; set => throw Node.NotSupported; }
+        INode INodeList.this[int index] { get => (INode)this[index]; set => throw Node.NotSupported; }
     }
 
     class Document : Node, IDocument
     {
-        A.IDocument D => (A.IDocument)N;
-        internal Document(A.IDocument d, string url) : base(d) { Url = url; }
+        Dom.IDocument InnerDocument => (Dom.IDocument)Inner;
+        internal Document(Dom.IDocument document, string url) : base(document) { Url = url; }
 
         public string Url { get; }
-        public IElement Body => Element.Of(D.Body);
-        public IElement DocumentElement => Element.Of(D.DocumentElement);
-        public IElement GetElementById(string id) => Element.Of(D.GetElementById(id));
-        public IElementCollection GetElementsByTagName(string name) => new Elements(D.GetElementsByTagName(name));
-        public IElement CreateElement(string name) => Element.Of(D.CreateElement(name));
+        public IElement Body => Element.Of(InnerDocument.Body);
+        public IElement DocumentElement => Element.Of(InnerDocument.DocumentElement);
+        public IElement GetElementById(string id) => Element.Of(InnerDocument.GetElementById(id));
+        public IElementCollection GetElementsByTagName(string name) => new Elements(InnerDocument.GetElementsByTagName(name));
+        public IElement CreateElement(string name) => Element.Of(InnerDocument.CreateElement(name));
         // No layout, so no element is under any point.
         public IElement GetElement(int x, int y) => null;
-        public string Title { get => D.Title; set => throw NS; }
+        public string Title { get => InnerDocument.Title; set => throw NotSupported; }
 
         // Mono passes "eval ('name(args)');". Like IE, a failing script answers null instead of throwing.
         public string InvokeScript(string script)
         {
-            try { var v = D.Context.GetService<JsScriptingService>().GetOrCreateJint(D).Evaluate(script); return v.IsUndefined() || v.IsNull() ? null : v.ToString(); }
+            try { var value = InnerDocument.Context.GetService<JsScriptingService>().GetOrCreateJint(InnerDocument).Evaluate(script); return value.IsUndefined() || value.IsNull() ? null : value.ToString(); }
             catch (Exception) { return null; }
         }
 
-        public IAttribute CreateAttribute(string name) => throw NS;
-        public void Write(string text) => throw NS;
-        public IElement Active => throw NS;
-        public string ActiveLinkColor { get => throw NS; set => throw NS; }
-        public IElementCollection Anchors => throw NS;
-        public IElementCollection Applets => throw NS;
-        public string Background { get => throw NS; set => throw NS; }
-        public string BackColor { get => throw NS; set => throw NS; }
-        public string Charset { get => throw NS; set => throw NS; }
-        public string Cookie { get => throw NS; set => throw NS; }
-        public IDocumentType DocType => throw NS;
-        public string Domain => throw NS;
-        public string ForeColor { get => throw NS; set => throw NS; }
-        public IElementCollection Forms => throw NS;
-        public IElementCollection Images => throw NS;
-        public IDOMImplementation Implementation => throw NS;
-        public string LinkColor { get => throw NS; set => throw NS; }
-        public IElementCollection Links => throw NS;
-        public IStylesheetList Stylesheets => throw NS;
-        public string VisitedLinkColor { get => throw NS; set => throw NS; }
-        public IWindow Window => throw NS;
+        public IAttribute CreateAttribute(string name) => throw NotSupported;
+        public void Write(string text) => throw NotSupported;
+        public IElement Active => throw NotSupported;
+        public string ActiveLinkColor { get => throw NotSupported; set => throw NotSupported; }
+        public IElementCollection Anchors => throw NotSupported;
+        public IElementCollection Applets => throw NotSupported;
+        public string Background { get => throw NotSupported; set => throw NotSupported; }
+        public string BackColor { get => throw NotSupported; set => throw NotSupported; }
+        public string Charset { get => throw NotSupported; set => throw NotSupported; }
+        public string Cookie { get => throw NotSupported; set => throw NotSupported; }
+        public IDocumentType DocType => throw NotSupported;
+        public string Domain => throw NotSupported;
+        public string ForeColor { get => throw NotSupported; set => throw NotSupported; }
+        public IElementCollection Forms => throw NotSupported;
+        public IElementCollection Images => throw NotSupported;
+        public IDOMImplementation Implementation => throw NotSupported;
+        public string LinkColor { get => throw NotSupported; set => throw NotSupported; }
+        public IElementCollection Links => throw NotSupported;
+        public IStylesheetList Stylesheets => throw NotSupported;
+        public string VisitedLinkColor { get => throw NotSupported; set => throw NotSupported; }
+        public IWindow Window => throw NotSupported;
         public event EventHandler LoadStopped;
     }
 }

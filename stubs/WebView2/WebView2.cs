@@ -126,19 +126,19 @@ namespace Microsoft.Web.WebView2.Core
         public event EventHandler<CoreWebView2BasicAuthenticationRequestedEventArgs> BasicAuthenticationRequested;
         public event EventHandler<CoreWebView2PermissionRequestedEventArgs> PermissionRequested;
 
-        void Post(Action a) { ui.BeginInvoke(a); }
+        void Post(Action action) { ui.BeginInvoke(action); }
 
         public async void Navigate(string uri)
         {
-            int n = ++navigations;
+            int navigation = ++navigations;
             Source = uri;
             engine = null;
             if ((Environment?.Options?.AdditionalBrowserArguments ?? "").Contains("--proxy-server"))
                 Post(() =>
                 {
-                    var a = new CoreWebView2BasicAuthenticationRequestedEventArgs();
-                    BasicAuthenticationRequested?.Invoke(this, a);
-                    BasicAuthenticationResponse = a.Response;
+                    var args = new CoreWebView2BasicAuthenticationRequestedEventArgs();
+                    BasicAuthenticationRequested?.Invoke(this, args);
+                    BasicAuthenticationResponse = args.Response;
                 });
             string page = System.Environment.GetEnvironmentVariable("WEBCLIENT_PAGE")
                 ?? Path.Combine(Path.GetDirectoryName(new Uri(typeof(CoreWebView2).Assembly.CodeBase).LocalPath), "webclient", "index.html");
@@ -165,11 +165,11 @@ namespace Microsoft.Web.WebView2.Core
             }
             Post(() =>
             {
-                if (n != navigations) return;
+                if (navigation != navigations) return;
                 engine = service.GetOrCreateJint(doc);
-                var a = new CoreWebView2PermissionRequestedEventArgs(uri);
-                PermissionRequested?.Invoke(this, a);
-                PermissionState = a.State;
+                var args = new CoreWebView2PermissionRequestedEventArgs(uri);
+                PermissionRequested?.Invoke(this, args);
+                PermissionState = args.State;
             });
         }
 
@@ -186,8 +186,8 @@ namespace Microsoft.Web.WebView2.Core
             if (engine == null) return "null";
             try
             {
-                JsValue v = new JsonSerializer(engine).Serialize(engine.Evaluate(javaScript), JsValue.Undefined, JsValue.Undefined);
-                return v.IsUndefined() ? "null" : v.ToString();
+                JsValue json = new JsonSerializer(engine).Serialize(engine.Evaluate(javaScript), JsValue.Undefined, JsValue.Undefined);
+                return json.IsUndefined() ? "null" : json.ToString();
             }
             catch (Exception ex)
             {
