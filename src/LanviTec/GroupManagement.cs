@@ -183,8 +183,7 @@ namespace LanviTec
 			}
 
 			string FolderPath = Config.GetTempFolderPath();
-			var file = System.IO.Path.Combine(FolderPath, "ChatList_" + Guid.NewGuid().ToString() + ".xlsx");
-			string NewFileName = file.ToString();
+			string NewFileName = System.IO.Path.Combine(FolderPath, "ChatList_" + Guid.NewGuid().ToString() + ".xlsx");
 
 			// The template is read by relative path, so it resolves against the process's current
 			// directory.
@@ -270,11 +269,10 @@ namespace LanviTec
 				try
 				{
 					SpamPersentageModel spamDetails = await WPPHelper.calculateSpam(item.GroupId, mainUC.wv);
-					decimal sss = Convert.ToDecimal(spamDetails.linkedMessages / spamDetails.totalMessages * 100);
-					double dd = (((double)spamDetails.linkedMessages / (double)spamDetails.totalMessages) * 100);
+					double exactPercentage = (((double)spamDetails.linkedMessages / spamDetails.totalMessages) * 100);
 					// Math.Round defaults to rounding halves to even: 1 linked of 8 total gives
 					// 12.5, shown as "12 %".
-					int percentage = Convert.ToInt32(Math.Round(dd, 0));
+					int percentage = Convert.ToInt32(Math.Round(exactPercentage, 0));
 					row.Cells[6].Value = percentage.ToString() + " %";
 				}
 				catch (Exception)

@@ -128,8 +128,8 @@ namespace LanviTec
             // the side panel is never loaded.
             string content_css = System.IO.File.ReadAllText("helpdocs\\css\\content.css");
 
-            string jsModifyCSSonBLurPorfile = @"document.head.insertAdjacentHTML('beforeend', `<style>" + content_css + "</style>`)";
-            webView21.ExecuteScriptAsync(jsModifyCSSonBLurPorfile);
+            string jsContentCss = @"document.head.insertAdjacentHTML('beforeend', `<style>" + content_css + "</style>`)";
+            webView21.ExecuteScriptAsync(jsContentCss);
 
             string
                 jsScript = "";
@@ -281,7 +281,7 @@ namespace LanviTec
         /// window or create one on first use. Clicks other than a plain left click, and clicks on
         /// elements without a known data-id, do nothing.
         /// </summary>
-        private void Body_MouseDown11(object sender, HtmlElementEventArgs e)
+        private void Body_MouseUp(object sender, HtmlElementEventArgs e)
         {
             // Only left-button releases act, so right or middle clicks on the panel are ignored.
             if (e.MouseButtonsPressed != MouseButtons.Left) return;
@@ -605,7 +605,7 @@ namespace LanviTec
         /// </summary>
         private async void browser11_DocumentCompleted(object sender, WebBrowserDocumentCompletedEventArgs e)
         {
-            webBrowser11.Document.Body.MouseUp += new HtmlElementEventHandler(Body_MouseDown11);
+            webBrowser11.Document.Body.MouseUp += new HtmlElementEventHandler(Body_MouseUp);
             bool isBusiness = await WPPHelper.isBusiness(wv);
             if (IsDisposed)
                 return;
@@ -737,11 +737,9 @@ namespace LanviTec
         /// </summary>
         public async void timerInitChecker_Tick(object sender, EventArgs e)
         {
-            WebView2 vw = webView21;
-
             try
             {
-                bool isInitiated = await WPPHelper.isWaInited(vw);
+                bool isInitiated = await WPPHelper.isWaInited(webView21);
 
                 if (isInitiated)
                 {
@@ -792,8 +790,7 @@ namespace LanviTec
         /// </summary>
         public async Task<List<LableModel>> getAllLabels()
         {
-            List<LableModel> allLabels = await WPPHelper.getAllLabels(wv);
-            return allLabels;
+            return await WPPHelper.getAllLabels(wv);
         }
 
         /// <summary>
@@ -838,8 +835,7 @@ namespace LanviTec
 
         public async Task<bool> openChatBottom(string number)
         {
-            bool isSend = await WPPHelper.openChatBottom(wv, number);
-            return isSend;
+            return await WPPHelper.openChatBottom(wv, number);
         }
 
         /// <summary>
@@ -865,24 +861,24 @@ namespace LanviTec
             if (isBotRunning == true)
             {
                 string loginDataAsJson = args.WebMessageAsJson;
-                IncommingMessageModel foo = JsonConvert.DeserializeObject<IncommingMessageModel>(loginDataAsJson);
+                IncommingMessageModel incoming = JsonConvert.DeserializeObject<IncommingMessageModel>(loginDataAsJson);
                 // Non-message events have no from value and skip stage one.
-                if (foo.from != null)
+                if (incoming.from != null)
                 {
                     // Senders containing "@newsletter" and messages without a body are ignored;
                     // senders containing "@g.us" go to group guard (here only while it is not
                     // running: stage two passes them on then), all others to the auto-reply form.
-                    if (!foo.from.Contains("@newsletter"))
+                    if (!incoming.from.Contains("@newsletter"))
                     {
-                        if (foo.body != null)
+                        if (incoming.body != null)
                         {
-                            if (foo.from.Contains("@g.us") == true)
+                            if (incoming.from.Contains("@g.us") == true)
                             {
                                 if (isGroupBorRunnig == false)
                                 {
                                     try
                                     {
-                                        groupGuard.gotNewMessage(foo);
+                                        groupGuard.gotNewMessage(incoming);
                                     }
                                     catch (Exception ex)
                                     {
@@ -890,7 +886,7 @@ namespace LanviTec
                                 }
                             }
                             else
-                                waAutoReplyForm.gotNewMessage(foo);
+                                waAutoReplyForm.gotNewMessage(incoming);
                         }
                     }
                 }
@@ -899,13 +895,13 @@ namespace LanviTec
             if (isGroupBorRunnig == true)
             {
                 string loginDataAsJson = args.WebMessageAsJson;
-                IncommingMessageModel foo = JsonConvert.DeserializeObject<IncommingMessageModel>(loginDataAsJson);
-                foo.author = foo.author == null ? "" : foo.author.Replace("@c.us", "");
-                if (foo.from != null)
+                IncommingMessageModel incoming = JsonConvert.DeserializeObject<IncommingMessageModel>(loginDataAsJson);
+                incoming.author = incoming.author == null ? "" : incoming.author.Replace("@c.us", "");
+                if (incoming.from != null)
                 {
-                    if (foo.from.Contains("@g.us") == true)
+                    if (incoming.from.Contains("@g.us") == true)
                     {
-                        groupGuard.gotNewMessage(foo);
+                        groupGuard.gotNewMessage(incoming);
                     }
                 }
             }
@@ -944,7 +940,7 @@ namespace LanviTec
                         {
                         }
 
-                        if (Convert.ToInt32(_intFooterexistCount) == 0)
+                        if (_intFooterexistCount == 0)
                         {
                             await webView21.CoreWebView2.ExecuteScriptAsync(StaticScriptStore.appenFoolterMainArea);
                             await webView21.CoreWebView2.ExecuteScriptAsync(StaticScriptStore.keepFooterStrip);
@@ -1020,13 +1016,13 @@ namespace LanviTec
                         var _data = args.WebMessageAsJson;
                         // Opens a Translation window for the clicked message, using the profile's
                         // source and target language codes from Utils.
-                        MessageTranslateReceiveModel foo = JsonConvert.DeserializeObject<MessageTranslateReceiveModel>(_data);
+                        MessageTranslateReceiveModel translateRequest = JsonConvert.DeserializeObject<MessageTranslateReceiveModel>(_data);
                         try
                         {
                             // Source and target language codes come from the profile's translation
                             // settings, and the window opens with the message text from the page.
                             Translation t;
-                            t = new Translation(foo.message, Utils.isMessageTranslation_Source_Short_code(ProfileId), Utils.isMessageTranslation_Target_Short_code(ProfileId));
+                            t = new Translation(translateRequest.message, Utils.isMessageTranslation_Source_Short_code(ProfileId), Utils.isMessageTranslation_Target_Short_code(ProfileId));
                             t.Show();
                         }
                         catch (Exception ex)
@@ -1047,16 +1043,16 @@ namespace LanviTec
                     // Selected message ids go to the broadcast window: a new window gets them
                     // through its constructor, and an open one gets them through fillSelectedIds.
                     // An empty or null selection is ignored.
-                    MessageSelectionModel foo = JsonConvert.DeserializeObject<MessageSelectionModel>(_data);
-                    if (foo.selectedIds != null && foo.selectedIds.Count() > 0)
+                    MessageSelectionModel selection = JsonConvert.DeserializeObject<MessageSelectionModel>(_data);
+                    if (selection.selectedIds != null && selection.selectedIds.Count() > 0)
                     {
                         if (newBroadcast == null)
                         {
-                            newBroadcast = new NewBroadcast(this, false, null, foo.selectedIds);
+                            newBroadcast = new NewBroadcast(this, false, null, selection.selectedIds);
                         }
                         else
                         {
-                            newBroadcast.fillSelectedIds(foo.selectedIds);
+                            newBroadcast.fillSelectedIds(selection.selectedIds);
                         }
                         newBroadcast.Show();
                         newBroadcast.Activate();
@@ -1175,7 +1171,7 @@ namespace LanviTec
                 // "clip.mp4".
                 var fullBase64 = "data:" + contentType + ";base64," + filebase64;
 
-                // The name without its folder, set above (splitting on a backslash kept Linux folders).
+                // The name without its folder, set above.
                 string FileName = file.fileName;
 
                 // Waits 500 ms before each file.
@@ -1254,8 +1250,8 @@ namespace LanviTec
                             // Marking the schedule Running before opening RunBroadcast keeps the
                             // next tick from starting it again.
                             schedules.Where(x => x.Id == pendings.Id).FirstOrDefault().status = Strings.Running;
-                            RunBroadcast newBroadcast = new RunBroadcast(pendings.broadcastTransactionModel, this, pendings.Id, false);
-                            newBroadcast.Show();
+                            RunBroadcast runBroadcast = new RunBroadcast(pendings.broadcastTransactionModel, this, pendings.Id, false);
+                            runBroadcast.Show();
                         }
                         catch (Exception ex)
                         {

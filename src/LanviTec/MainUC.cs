@@ -153,12 +153,12 @@ namespace LanviTec
            
             try
             {
-                string prosFile = Config.GetProfilesFolderPath();
+                string profilesFolderPath = Config.GetProfilesFolderPath();
 
                 // For a profiles folder "Profiles" and ProfileId "7", the path becomes
                 // "Profiles\7".
                 // For a ProfileId of 7 this gives "<profiles folder>\7".
-                profileName = prosFile + "\\" + ProfileId;
+                profileName = profilesFolderPath + "\\" + ProfileId;
 
                 if (!Directory.Exists(profileName))
                 {
@@ -428,9 +428,9 @@ namespace LanviTec
         /// The parameter carries the business flag, not visibility. It reaches the panel as the
         /// text "True" or "False".
         /// </summary>
-        private void disableNonbusinessControls(bool visible)
+        private void disableNonbusinessControls(bool isBusiness)
         {
-            webBrowser11.Document.InvokeScript("setisBusiness", new string[] { visible.ToString() });
+            webBrowser11.Document.InvokeScript("setisBusiness", new string[] { isBusiness.ToString() });
         }
 
         /// <summary>
@@ -475,7 +475,7 @@ namespace LanviTec
             catch (Exception ex)
             {
                 // On failure the error is shown and the control is left without a core.
-                MessageBox.Show(ex.Message, "Error");
+                MessageBox.Show(ex.Message, Strings.Error);
             }
         }
 
@@ -586,8 +586,8 @@ namespace LanviTec
 
             if (schedules != null)
             {
-                int remCount = schedules.Where(x => x.status == Strings.Pending).Count();
-                timerRequired = remCount != 0;
+                int scheduleCount = schedules.Where(x => x.status == Strings.Pending).Count();
+                timerRequired = scheduleCount != 0;
 
             }
             

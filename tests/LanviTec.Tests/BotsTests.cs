@@ -59,7 +59,7 @@ namespace LanviTec.Tests
 
         static string Bodies() => string.Join("|", Sent("send").Select(l => (string)l["to"] + ":" + (string)l["body"]));
 
-        // The window as MainUC's Body_MouseDown11 keeps it: in its field, where page messages reach it.
+        // The window as MainUC's Body_MouseUp keeps it: in its field, where page messages reach it.
         static T Open<T>(Session s, string field, T form)
         {
             typeof(MainUC).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(s.UC, form);
