@@ -29,7 +29,7 @@ namespace LanviTec
         }
 
         /// <summary>
-        /// Index 0 contacts, 1 all chats, 2 groups; the lists' null entries (an empty list) are skipped.
+        /// Index 0 contacts, 1 all chats, 2 groups; a null entry (a fetch that failed) is skipped.
         /// </summary>
         public async void btnExtract_Click(object sender, EventArgs e)
         {
